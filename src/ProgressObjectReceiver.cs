@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ProgressObjectReceiver : MonoBehaviour
+{
+ public void OnCancelDialogFunction(string message)
+ {
+	 Debug.Log("OnCancelDialogFunction: " + message);
+ }
+}
