@@ -29,27 +29,27 @@ public class CherryMasterMgr : MonoBehaviour
 		{
 			timer = 0.0f;
 
-			int c2 = SpinCodePack.Instance.abandonEvent[ (int)EventFlagAttr.CHERRY2 ];
-			int bell = SpinCodePack.Instance.abandonEvent[ (int)EventFlagAttr.BELL ];
+			int c2 = SpinCodePack.Instance.abandonEvent[ (int)SpinIndex.Spin_Cherry2 ];
+			int bell = SpinCodePack.Instance.abandonEvent[ (int)SpinIndex.Spin_Bell ];
 
 			// A count of zero shows the event's maximum count instead.
-			if(c2 == 0) c2 = SpinCodePack.Instance.eventAbandonMaxCount[ (int)EventFlagAttr.CHERRY2 ];
-			if(bell == 0) bell = SpinCodePack.Instance.eventAbandonMaxCount[ (int)EventFlagAttr.BELL ];
+			if(c2 == 0) c2 = SpinCodePack.Instance.eventAbandonMaxCount[ (int)SpinIndex.Spin_Cherry2 ];
+			if(bell == 0) bell = SpinCodePack.Instance.eventAbandonMaxCount[ (int)SpinIndex.Spin_Bell ];
 
 			cherryEventCountText.text = c2.ToString();
 			bellEventCountText.text = bell.ToString();
 		}
 
-		if( SpinCodePack.Instance.eventOn[ (int)EventFlagAttr.CHERRY2 ] == true)
+		if( SpinCodePack.Instance.eventOn[ (int)SpinIndex.Spin_Cherry2 ] == true)
 		{
 			cherryEventCountText.GetComponent<CrBaseOnOff2>().SetAction(true);
 			// The flag is reset once handled, so the effect starts only once per event.
-			SpinCodePack.Instance.eventOn[ (int)EventFlagAttr.CHERRY2 ] = false;
+			SpinCodePack.Instance.eventOn[ (int)SpinIndex.Spin_Cherry2 ] = false;
 		}
-		if( SpinCodePack.Instance.eventOn[ (int)EventFlagAttr.BELL ] == true)
+		if( SpinCodePack.Instance.eventOn[ (int)SpinIndex.Spin_Bell ] == true)
 		{
 			bellEventCountText.GetComponent<CrBaseOnOff2>().SetAction(true);
-			SpinCodePack.Instance.eventOn[ (int)EventFlagAttr.BELL ] = false;
+			SpinCodePack.Instance.eventOn[ (int)SpinIndex.Spin_Bell ] = false;
 		}
 
 		// Messages of one character or less are ignored. The message is cleared so it pops up only

@@ -620,7 +620,7 @@ public class FSlotOneCtrl : MonoBehaviour
     void SetCorrentLine(LineAttr attr)
     {
 
-        if (attr == LineAttr.none) return;
+        if (attr == LineAttr.없음) return;
 
         int k = (int)attr;
 

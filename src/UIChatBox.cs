@@ -76,7 +76,7 @@ public class UIChatBox : TCPPacket {
     Debug.Log("chat protocol:" + protocol);
     switch (protocol)
     {
-      case (int)PROTOCOL.MSG_POINT_CHAT_NTF:
+      case (int)Protocol.MSG_POINT_CHAT_NTF:
         S_MSG_POINT_CHAT_NTF chat;
         chat = rPackets.READ_MSG_POINT_CHAT_NTF(packet);
         string rNickName, mNickName;

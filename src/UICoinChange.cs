@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Javelin;
 
 /// <summary>
 /// Gift-to-coin dialog. The buttons only change the local gift and coin values, and the balances
@@ -42,7 +41,7 @@ public class UICoinChange : TCPPacket {
   {
     switch (protocol)
     {
-      case (uint)PROTOCOL.MSG_GIFT2COIN_ANS:
+      case (uint)Protocol.MSG_GIFT2COIN_ANS:
         {
           S_MSG_GIFT2COIN_ANS info = rPackets.READ_MSG_GIFT2COIN_ANS(packet);
           // Any other result leaves the dialog open with its pending values.
@@ -120,7 +119,7 @@ public class UICoinChange : TCPPacket {
 
     NStream nstream = WritePackets.WRITE_MSG_GIFT2COIN_REQ(startGift, startCoin, gift, coin);
 
-    ClientSession.Instance.WritePacket((uint)PROTOCOL.MSG_GIFT2COIN_REQ, nstream.Packets, nstream.PacketSize);
+    ClientSession.Instance.WritePacket((uint)Protocol.MSG_GIFT2COIN_REQ, nstream.Packets, nstream.PacketSize);
   }
 
   public void PressCancel()

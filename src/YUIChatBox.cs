@@ -63,7 +63,7 @@ public class YUIChatBox : TCPPacket {
 		
 		if (what == 1)		// open
 		{
-			if (WWWLocated.Instance.gameName == GameName.Game_9fb)
+			if (WWWLocated.Instance.gameName == GameName.Game_Cherry)
 			{
 				spos = new Vector2(777f,-80f);	epos = new Vector2(495f,-80f);
 			}
@@ -74,7 +74,7 @@ public class YUIChatBox : TCPPacket {
 		}
 		if (what == 2)		// close
 		{
-            if (WWWLocated.Instance.gameName == GameName.Game_9fb)
+            if (WWWLocated.Instance.gameName == GameName.Game_Cherry)
             {
 				spos = new Vector2(495f,-80f);	epos = new Vector2(777f,-80f);
 			}
@@ -314,7 +314,7 @@ public class YUIChatBox : TCPPacket {
 	{
 		switch (protocol)
 		{
-		case (uint)PROTOCOL.PT_GAME_CHATALL  :
+		case (uint)Protocol.MSG_PT_GAME_CHATALL  :
 			S_MSG_PT_GAME_CHATALL rpsa = rpacket.READ_MSG_PT_GAME_CHATALL(packet);
 			string names = FixString(rpsa.who);
 			string dams = FixString(rpsa.str);
@@ -323,14 +323,14 @@ public class YUIChatBox : TCPPacket {
 			if (rpsa.notice > 0) set = 3;
 			AddChatString((short)set,names, dams);
 			break;
-		case (uint)PROTOCOL.PT_GAME_CHAT_USER  :
+		case (uint)Protocol.MSG_PT_GAME_CHAT_USER  :
 			S_MSG_PT_GAME_CHAT_USER rpsu = rpacket.READ_MSG_PT_GAME_CHAT_USER(packet);
 			string names1 = FixString(rpsu.who);
 			string dams1 = FixString(rpsu.str);
 			int set1 = 0;
 			AddChatString((short)set1,names1, dams1);
 			break;
-		case (uint)PROTOCOL.PT_GAME_CHAT2 :
+		case (uint)Protocol.MSG_PT_GAME_CHAT2 :
 			S_MSG_PT_GAME_CHAT2 rpsa2 = rpacket.READ_MSG_PT_GAME_CHAT2(packet);
 			if (rpsa2.flag > 0 && MyInfo.Instance.manager < 2)
 			{
@@ -342,7 +342,7 @@ public class YUIChatBox : TCPPacket {
 				AddChatString((short)set2,names2, dams2);
 			}
 			break;
-		case (uint)PROTOCOL.PT_GAME_CHAT_P2PID :
+		case (uint)Protocol.MSG_PT_GAME_CHAT_P2PID :
 			S_MSG_PT_GAME_CHAT_P2PID rpsap = rpacket.READ_MSG_PT_GAME_CHAT_P2PID(packet);
 			// Stored so outgoing chat carries it.
 			MyInfo.Instance.p2pid = rpsap.p2pid;
@@ -452,7 +452,7 @@ public class YUIChatBox : TCPPacket {
 				if (MyInfo.Instance.chatEnable)
 				{
 					NStream res =  WritePackets.WRITE_MSG_PT_GAME_CHAT_USER(MyInfo.Instance.nickName,chatLine,(short)MyInfo.Instance.manager,(short)MyInfo.Instance.chanel,(short)GameInfo.Instance.roomNum,(short)MyInfo.Instance.p2pid);
-					ClientSession.Instance.WritePacket ((uint)PROTOCOL.PT_GAME_CHAT_USER, res.Packets, res.PacketSize);
+					ClientSession.Instance.WritePacket ((uint)Protocol.MSG_PT_GAME_CHAT_USER, res.Packets, res.PacketSize);
 				}
 				else AddChatString(0,MyInfo.Instance.nickName,"본 회원은 채팅불가 합니다.");
 			}

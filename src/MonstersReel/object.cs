@@ -13,6 +13,7 @@ public struct WARNING
 	public int index;
 }
 
+namespace MonstersReel {
 /// <summary>
 /// Values follow member order from 0, so inserting or moving a member shifts every later value. As
 /// declared, Reel_Dragon is 12.
@@ -33,6 +34,7 @@ public enum ReelAttrib
 	Reel_Joker,
 	Reel_Dragon,
 };
+}
 
 /// <summary>
 /// Request and answer codes have no fixed offset. ROOMIN_ANS 300 is below its REQ 301, and

@@ -1,0 +1,256 @@
+// The host: runs the frame loop in real time (or faster, with --speed) and takes the user's
+// commands, one a line, between frames. A command that waits holds the ones after it.
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class Host
+{
+	public const string Help =
+@"commands:
+  press Class.Method [arg]   press the button wired to that handler (or call it, if none is)
+  click PATH                 click the object at PATH (""Canvas/Main/ButtonLogin"", ""Grid/Room(Clone)[3]/Button"")
+  type PATH TEXT             type TEXT into the InputField at PATH
+  gui Class N TEXT           type TEXT into the N-th IMGUI text field (from 0) that Class draws
+  guiclick Class N           click the N-th IMGUI button (from 0) that Class draws
+  key NAME                   press a key (Return, Escape, A, S, D, ...)
+  wait SECONDS               let the game run
+  waitfor TEXT [SECONDS]     run until TEXT is on the screen (10 s at most)
+  show                       print the scene and every text, input field, button and IMGUI item
+  quit                       close the program, as the user closing the window
+  help                       this list";
+
+	readonly ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
+	readonly float speed;
+	float waitUntil = -1;
+	string waitText;
+
+	public Host(float speed)
+	{
+		this.speed = speed;
+		PlayerLoop.SceneBuilder = Scenes.Load;
+		PlayerLoop.BeforeFrame = Commands;
+	}
+
+	public void Feed(string line) { commands.Enqueue(line); }
+
+	// Reads commands from standard input; its end is the same as quit.
+	public void ReadConsole()
+	{
+		new Thread(() =>
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null) Feed(line);
+			Feed("quit");
+		}) { IsBackground = true }.Start();
+	}
+
+	public int Run(string scene)
+	{
+		PlayerLoop.LoadScene(scene);
+		Stopwatch clock = Stopwatch.StartNew();
+		double last = 0;
+		while (!PlayerLoop.HasQuit)
+		{
+			double now = clock.Elapsed.TotalSeconds;
+			float dt = (float)Math.Min(now - last, 0.1) * speed;
+			last = now;
+			PlayerLoop.Frame(dt);
+			double spare = 1.0 / 60 - (clock.Elapsed.TotalSeconds - now);
+			if (spare > 0) Thread.Sleep(TimeSpan.FromSeconds(spare));
+		}
+		Console.WriteLine("quit");
+		return 0;
+	}
+
+	void Commands()
+	{
+		if (waitUntil >= 0)
+		{
+			if (waitText != null && Screen().Contains(waitText))
+			{
+				Console.WriteLine("found: " + waitText);
+				waitUntil = -1;
+			}
+			else if (UnityEngine.Time.time < waitUntil) return;
+			else if (waitText != null) Console.WriteLine("not found: " + waitText);
+			waitUntil = -1;
+			waitText = null;
+		}
+		while (waitUntil < 0 && commands.TryDequeue(out string line))
+		{
+			if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+			try { Do(line.Trim()); }
+			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+		}
+	}
+
+	void Do(string line)
+	{
+		string[] w = line.Split(new[] { ' ' }, 2);
+		string rest = w.Length > 1 ? w[1] : string.Empty;
+		switch (w[0])
+		{
+			case "press": Press(rest); break;
+			case "click": Click(Path(rest)); break;
+			case "type":
+				{
+					string[] a = rest.Split(new[] { ' ' }, 2);
+					Path(a[0]).GetComponent<InputField>().text = a.Length > 1 ? a[1] : string.Empty;
+					break;
+				}
+			case "gui":
+				{
+					string[] a = rest.Split(new[] { ' ' }, 3);
+					GUI.TypeInto(Find(a[0]), int.Parse(a[1]), a.Length > 2 ? a[2] : string.Empty);
+					break;
+				}
+			case "guiclick":
+				{
+					string[] a = rest.Split(' ');
+					GUI.Click(Find(a[0]), int.Parse(a[1]));
+					break;
+				}
+			case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
+			case "wait": waitUntil = UnityEngine.Time.time + float.Parse(rest, CultureInfo.InvariantCulture); break;
+			case "waitfor":
+				{
+					int sp = rest.LastIndexOf(' ');
+					float secs = 10;
+					if (sp > 0 && float.TryParse(rest.Substring(sp + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float s))
+					{
+						secs = s;
+						rest = rest.Substring(0, sp);
+					}
+					waitText = rest;
+					waitUntil = UnityEngine.Time.time + secs * speed;
+					break;
+				}
+			case "show": Console.Write(Screen()); break;
+			case "quit": Application.Quit(); break;
+			case "help": Console.WriteLine(Help); break;
+			default: Console.WriteLine("unknown command: " + w[0] + " (help lists them)"); break;
+		}
+	}
+
+	// press Class.Method [arg]: the button the scene wired to that handler, if there is one;
+	// a button that is off (disabled, not interactable or hidden) refuses the press.
+	void Press(string rest)
+	{
+		string[] a = rest.Split(new[] { ' ' }, 2);
+		int dot = a[0].LastIndexOf('.');
+		string cls = a[0].Substring(0, dot), method = a[0].Substring(dot + 1);
+		List<Button> wired = AllComponents<Button>(true).Where(b => b.onClick.Listeners.Any(l => l.Method.Name == method && Is(l.Target, cls))).ToList();
+		if (wired.Count > 0 && a.Length == 1)
+		{
+			Button on = wired.FirstOrDefault(b => b.gameObject.activeInHierarchy && b.enabled && b.interactable);
+			if (on == null) Console.WriteLine("button " + a[0] + " is off");
+			else Click(on.gameObject);
+			return;
+		}
+		MonoBehaviour target = Find(cls);
+		MethodInfo m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (a.Length > 1 ? 1 : 0));
+		if (m == null) throw new Exception("no method " + a[0]);
+		object[] args = a.Length > 1 ? new[] { Convert.ChangeType(a[1], m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null;
+		object r = m.Invoke(target, args);
+		if (r is System.Collections.IEnumerator e) target.StartCoroutine(e);
+	}
+
+	static bool Is(object target, string cls)
+	{
+		for (Type t = target?.GetType(); t != null; t = t.BaseType)
+			if (t.Name == cls || t.FullName == cls) return true;
+		return false;
+	}
+
+	// A click: pointer down and up to the object's handlers, then its button, if it is on.
+	static void Click(GameObject go)
+	{
+		PointerEventData e = new PointerEventData();
+		foreach (IPointerDownHandler h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(e);
+		foreach (IPointerUpHandler h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(e);
+		Button b = go.GetComponent<Button>();
+		if (b != null)
+		{
+			if (b.enabled && b.interactable) b.onClick.Invoke();
+			else Console.WriteLine("button " + PathOf(go.transform) + " is off");
+		}
+	}
+
+	static MonoBehaviour Find(string cls)
+	{
+		MonoBehaviour mb = AllComponents<MonoBehaviour>(false).FirstOrDefault(c => Is(c, cls));
+		if (mb == null) throw new Exception("no active " + cls);
+		return mb;
+	}
+
+	static IEnumerable<T> AllComponents<T>(bool inactiveToo)
+	{
+		return PlayerLoop.AllObjects().Where(g => inactiveToo || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>());
+	}
+
+	// An active object by path from a root; "Name[2]" takes the third child of that name.
+	static GameObject Path(string path)
+	{
+		IEnumerable<Transform> level = PlayerLoop.Roots().Where(g => g.activeInHierarchy).Select(g => g.transform);
+		Transform t = null;
+		foreach (string part in path.Split('/'))
+		{
+			string name = part;
+			int index = 0;
+			int br = part.IndexOf('[');
+			if (br > 0)
+			{
+				index = int.Parse(part.Substring(br + 1, part.Length - br - 2));
+				name = part.Substring(0, br);
+			}
+			t = level.Where(x => x.name == name && x.gameObject.activeInHierarchy).ElementAtOrDefault(index);
+			if (t == null) throw new Exception("no active object " + path);
+			level = t.Cast<Transform>();
+		}
+		return t.gameObject;
+	}
+
+	public static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	// The screen as text: the scene, then every active text, input field and button, and what
+	// each OnGUI drew.
+	public static string Screen()
+	{
+		StringBuilder sb = new StringBuilder();
+		sb.AppendLine("scene: " + PlayerLoop.ActiveScene);
+		foreach (GameObject root in PlayerLoop.Roots()) Describe(root.transform, sb);
+		foreach (MonoBehaviour mb in GUI.Drawing().Where(m => m.isActiveAndEnabled))
+			foreach (GUI.Item i in GUI.Drawn(mb))
+				sb.AppendLine("  " + mb.GetType().Name + " [GUI " + i.kind + (i.index >= 0 ? " " + i.index : string.Empty) + "] \"" + i.text + "\"");
+		return sb.ToString();
+	}
+
+	static void Describe(Transform t, StringBuilder sb)
+	{
+		if (!t.gameObject.activeInHierarchy) return;
+		Text text = t.GetComponent<Text>();
+		if (text != null && text.enabled) sb.AppendLine("  " + PathOf(t) + " [Text] \"" + text.text + "\"");
+		InputField input = t.GetComponent<InputField>();
+		if (input != null) sb.AppendLine("  " + PathOf(t) + " [InputField] \"" + input.text + "\"");
+		Button b = t.GetComponent<Button>();
+		if (b != null)
+		{
+			string handlers = string.Join(",", b.onClick.Listeners.Where(l => !l.Method.Name.Contains("<")).Select(l => l.Target.GetType().Name + "." + l.Method.Name));
+			sb.AppendLine("  " + PathOf(t) + " [Button" + (handlers.Length > 0 ? " " + handlers : string.Empty) + "]" + (b.enabled && b.interactable ? string.Empty : " (off)"));
+		}
+		foreach (Transform c in t) Describe(c, sb);
+	}
+}

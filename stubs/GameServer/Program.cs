@@ -1,0 +1,26 @@
+// Stand-in for the game's servers, started on its own: `dotnet run --project stubs/GameServer --
+// [--web PORT] [--tcp PORT]` (also GAME_WEB_PORT and GAME_TCP_PORT; 0 takes a free port). It
+// prints the ports it took and runs until it is stopped.
+using System;
+using System.Threading;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		int web = Setting(args, "--web", "GAME_WEB_PORT", 8080);
+		int tcp = Setting(args, "--tcp", "GAME_TCP_PORT", 9000);
+		GameServer server = new GameServer();
+		server.Start(web, tcp);
+		Console.WriteLine("web 127.0.0.1:" + server.WebPort + " tcp 127.0.0.1:" + server.TcpPort);
+		Thread.Sleep(Timeout.Infinite);
+	}
+
+	static int Setting(string[] args, string name, string env, int fallback)
+	{
+		int i = Array.IndexOf(args, name);
+		if (i >= 0 && i + 1 < args.Length) return int.Parse(args[i + 1]);
+		string e = Environment.GetEnvironmentVariable(env);
+		return e != null ? int.Parse(e) : fallback;
+	}
+}

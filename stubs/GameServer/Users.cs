@@ -1,0 +1,5 @@
+// The stand-in's users.
+public class User
+{
+	public string Id = string.Empty;
+}

@@ -1,0 +1,60 @@
+using System;
+using Xunit;
+
+// From the launch to the login screen.
+public class BootTests
+{
+	[Fact]
+	public void StartReachesTheLoginScreenAndKeepsTheHeartbeat()
+	{
+		GameServer server = new GameServer();
+		server.Start(0, 0);
+		try
+		{
+			using (PlayerRun player = new PlayerRun(server))
+			{
+				Assert.True(player.WaitFor("Version 1.7.1"), player.Output);
+				Assert.True(player.WaitFor(server.SettingText), player.Output);
+				// 97 goes out at once and every 3 s after; each 98 reaches the TCPPacket components.
+				Assert.True(server.WaitReceived(97, 2, TimeSpan.FromSeconds(10)), player.Output);
+				Assert.True(player.WaitOutput("proto:98"), player.Output);
+			}
+		}
+		finally { server.Stop(); }
+	}
+
+	[Fact]
+	public void ServerDownEndsInNetErrorAndQuits()
+	{
+		GameServer server = new GameServer();
+		server.Start(0, 0);
+		server.StopGame();
+		try
+		{
+			using (PlayerRun player = new PlayerRun(server))
+			{
+				Assert.True(player.WaitFor("scene: NetError"), player.Output);
+				Assert.True(player.WaitExit(), player.Output);
+			}
+		}
+		finally { server.Stop(); }
+	}
+
+	[Fact]
+	public void LostConnectionEndsInNetErrorAndQuits()
+	{
+		GameServer server = new GameServer();
+		server.Start(0, 0);
+		try
+		{
+			using (PlayerRun player = new PlayerRun(server))
+			{
+				Assert.True(player.WaitFor("Version 1.7.1"), player.Output);
+				server.StopGame();
+				Assert.True(player.WaitFor("scene: NetError"), player.Output);
+				Assert.True(player.WaitExit(), player.Output);
+			}
+		}
+		finally { server.Stop(); }
+	}
+}

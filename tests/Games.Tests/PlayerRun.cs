@@ -1,0 +1,89 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+
+// The player as a user runs it: its own process, with HTTP_PROXY pointing at the server
+// stand-in, commands typed into its standard input and its output read back.
+public sealed class PlayerRun : IDisposable
+{
+	readonly Process process;
+	readonly StringBuilder output = new StringBuilder();
+	public readonly string Prefs;
+
+	public PlayerRun(GameServer server, string scene = "Start", float speed = 4, string prefs = null)
+	{
+		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
+		ProcessStartInfo info = new ProcessStartInfo("dotnet")
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+			UseShellExecute = false,
+			WorkingDirectory = Path.GetTempPath()
+		};
+		info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Player.dll"));
+		info.ArgumentList.Add("--scene");
+		info.ArgumentList.Add(scene);
+		info.ArgumentList.Add("--speed");
+		info.ArgumentList.Add(speed.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		string proxy = "http://127.0.0.1:" + server.WebPort;
+		info.Environment["HTTP_PROXY"] = proxy;
+		info.Environment["http_proxy"] = proxy;
+		info.Environment.Remove("NO_PROXY");
+		info.Environment.Remove("no_proxy");
+		info.Environment["PLAYERPREFS_FILE"] = Prefs;
+		process = Process.Start(info);
+		process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+		process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
+		process.BeginOutputReadLine();
+		process.BeginErrorReadLine();
+	}
+
+	public string Output { get { lock (output) return output.ToString(); } }
+
+	public void Send(string command)
+	{
+		process.StandardInput.WriteLine(command);
+		process.StandardInput.Flush();
+	}
+
+	// True when TEXT shows on the screen (a text, input field, button or IMGUI item) in time.
+	public bool WaitFor(string text, double seconds = 20)
+	{
+		int from = Output.Length;
+		Send("waitfor " + text + " " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		DateTime end = DateTime.Now + TimeSpan.FromSeconds(seconds + 10);
+		while (DateTime.Now < end && !process.HasExited)
+		{
+			string o = "\n" + Output.Substring(from);
+			if (o.Contains("\nnot found: " + text)) return false;
+			if (o.Contains("\nfound: " + text)) return true;
+			Thread.Sleep(20);
+		}
+		return false;
+	}
+
+	// Waits until the output has the text (a log line or what a command printed).
+	public bool WaitOutput(string text, double seconds = 20)
+	{
+		DateTime end = DateTime.Now + TimeSpan.FromSeconds(seconds);
+		while (DateTime.Now < end)
+		{
+			if (Output.Contains(text)) return true;
+			if (process.HasExited) return Output.Contains(text);
+			Thread.Sleep(20);
+		}
+		return false;
+	}
+
+	public bool WaitExit(double seconds = 20) { return process.WaitForExit((int)(seconds * 1000)); }
+
+	public void Dispose()
+	{
+		if (!process.HasExited) process.Kill(true);
+		process.Dispose();
+		File.Delete(Prefs);
+	}
+}
