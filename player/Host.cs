@@ -38,7 +38,7 @@ public class Host
 	{
 		this.speed = speed;
 		PlayerLoop.SceneBuilder = Scenes.Load;
-		PlayerLoop.BeforeFrame = Commands;
+		PlayerLoop.HostInput = Commands;
 	}
 
 	public void Feed(string line) { commands.Enqueue(line); }

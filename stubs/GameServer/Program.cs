@@ -1,6 +1,6 @@
 // Stand-in for the game's servers, started on its own: `dotnet run --project stubs/GameServer --
-// [--web PORT] [--tcp PORT]` (also GAME_WEB_PORT and GAME_TCP_PORT; 0 takes a free port). It
-// prints the ports it took and runs until it is stopped.
+// [--web PORT] [--tcp PORT] [--user ID:PASSWORD[:NICK[:COIN[:MONEY]]]]...` (also GAME_WEB_PORT and
+// GAME_TCP_PORT; 0 takes a free port). It prints the ports it took and runs until it is stopped.
 using System;
 using System.Threading;
 
@@ -11,6 +11,14 @@ public static class Program
 		int web = Setting(args, "--web", "GAME_WEB_PORT", 8080);
 		int tcp = Setting(args, "--tcp", "GAME_TCP_PORT", 9000);
 		GameServer server = new GameServer();
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] != "--user") continue;
+			string[] u = args[i + 1].Split(':');
+			User user = server.AddUser(u[0], u[1], u.Length > 2 ? u[2] : u[0]);
+			if (u.Length > 3) user.Coin = int.Parse(u[3]);
+			if (u.Length > 4) user.Money = int.Parse(u[4]);
+		}
 		server.Start(web, tcp);
 		Console.WriteLine("web 127.0.0.1:" + server.WebPort + " tcp 127.0.0.1:" + server.TcpPort);
 		Thread.Sleep(Timeout.Infinite);

@@ -87,3 +87,28 @@ public sealed class PlayerRun : IDisposable
 		File.Delete(Prefs);
 	}
 }
+
+public static class Play
+{
+	// A server stand-in on free loopback ports with one user (coin and money to play with).
+	public static GameServer Server(string id = "user01", string password = "pass01", string nick = "Tester")
+	{
+		GameServer server = new GameServer();
+		server.Start(0, 0);
+		User u = server.AddUser(id, password, nick);
+		u.Coin = 5000;
+		u.Money = 20000;
+		u.Gift = 300;
+		return server;
+	}
+
+	// From the launch to the main lobby, as the user types it.
+	public static void Login(this PlayerRun player, string id = "user01", string password = "pass01")
+	{
+		Xunit.Assert.True(player.WaitFor("Version 1.7.1"), player.Output);
+		player.Send("type Canvas/Main/inputId " + id);
+		player.Send("type Canvas/Main/inputPass " + password);
+		player.Send("press LobbyLogin.PressLogin");
+		Xunit.Assert.True(player.WaitFor("scene: LobbyMain"), player.Output);
+	}
+}
