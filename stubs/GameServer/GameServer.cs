@@ -30,6 +30,15 @@ public class TcpAttribute : Attribute
 	public TcpAttribute(uint protocol) { Protocol = protocol; }
 }
 
+// A line typed at the stand-in's console: its first word names the command.
+[AttributeUsage(AttributeTargets.Method)]
+public class CommandAttribute : Attribute
+{
+	public readonly string Name;
+
+	public CommandAttribute(string name) { Name = name; }
+}
+
 public class HttpRequest
 {
 	public string Path;
@@ -111,6 +120,7 @@ public partial class GameServer
 	readonly object gate = new object();
 	readonly Dictionary<string, MethodInfo> httpHandlers = new Dictionary<string, MethodInfo>();
 	readonly Dictionary<uint, MethodInfo> tcpHandlers = new Dictionary<uint, MethodInfo>();
+	readonly Dictionary<string, MethodInfo> commands = new Dictionary<string, MethodInfo>();
 	readonly List<Client> clients = new List<Client>();
 	TcpListener webListener;
 	TcpListener tcpListener;
@@ -132,6 +142,8 @@ public partial class GameServer
 			HttpAttribute h = m.GetCustomAttribute<HttpAttribute>();
 			if (h != null) httpHandlers[h.Page] = m;
 			foreach (TcpAttribute t in m.GetCustomAttributes<TcpAttribute>()) tcpHandlers[t.Protocol] = m;
+			CommandAttribute k = m.GetCustomAttribute<CommandAttribute>();
+			if (k != null) commands[k.Name] = m;
 		}
 	}
 
@@ -251,6 +263,14 @@ public partial class GameServer
 	}
 
 	partial void Disconnected(Client c);
+
+	// Runs a console line: `[Command("name")] string Name(string rest)`; gives what it printed.
+	public string Command(string line)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, 2);
+		if (!commands.TryGetValue(w[0], out MethodInfo m)) return "commands: " + string.Join(", ", commands.Keys.OrderBy(k => k));
+		lock (gate) return (string)m.Invoke(this, new object[] { w.Length > 1 ? w[1] : string.Empty });
+	}
 
 	// Waits until a frame of the protocol has come, for tests and scripts.
 	public bool WaitReceived(uint protocol, int count, TimeSpan timeout)

@@ -1,6 +1,7 @@
 // Stand-in for the game's servers, started on its own: `dotnet run --project stubs/GameServer --
 // [--web PORT] [--tcp PORT] [--user ID:PASSWORD[:NICK[:COIN[:MONEY]]]]...` (also GAME_WEB_PORT and
-// GAME_TCP_PORT; 0 takes a free port). It prints the ports it took and runs until it is stopped.
+// GAME_TCP_PORT; 0 takes a free port). It prints the ports it took, runs the commands typed at its
+// console (see the README) and runs until it is stopped.
 using System;
 using System.Threading;
 
@@ -21,6 +22,9 @@ public static class Program
 		}
 		server.Start(web, tcp);
 		Console.WriteLine("web 127.0.0.1:" + server.WebPort + " tcp 127.0.0.1:" + server.TcpPort);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+			if (line.Trim().Length > 0) Console.WriteLine(server.Command(line));
 		Thread.Sleep(Timeout.Infinite);
 	}
 
