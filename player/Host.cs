@@ -158,7 +158,7 @@ public class Host
 			return;
 		}
 		MonoBehaviour target = Find(cls);
-		MethodInfo m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (a.Length > 1 ? 1 : 0));
+		MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (a.Length > 1 ? 1 : 0));
 		if (m == null) throw new Exception("no method " + a[0]);
 		object[] args = a.Length > 1 ? new[] { Convert.ChangeType(a[1], m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null;
 		object r = m.Invoke(target, args);
@@ -243,6 +243,8 @@ public class Host
 		if (!t.gameObject.activeInHierarchy) return;
 		Text text = t.GetComponent<Text>();
 		if (text != null && text.enabled) sb.AppendLine("  " + PathOf(t) + " [Text] \"" + text.text + "\"");
+		// A size the scene or the code set (Unity's default is 100x100), such as a progress bar's.
+		if (t is RectTransform r && r.sizeDelta != new Vector2(100, 100)) sb.AppendLine("  " + PathOf(t) + " [RectTransform] " + r.sizeDelta.x + "x" + r.sizeDelta.y);
 		InputField input = t.GetComponent<InputField>();
 		if (input != null) sb.AppendLine("  " + PathOf(t) + " [InputField] \"" + input.text + "\"");
 		Button b = t.GetComponent<Button>();

@@ -1,6 +1,6 @@
 // Stand-in for the game's servers, started on its own: `dotnet run --project stubs/GameServer --
-// [--web PORT] [--tcp PORT] [--user ID:PASSWORD[:NICK[:COIN[:MONEY]]]]...` (also GAME_WEB_PORT and
-// GAME_TCP_PORT; 0 takes a free port). It prints the ports it took, runs the commands typed at its
+// [--web PORT] [--tcp PORT] [--user ID:PASSWORD[:NICK[:COIN[:MONEY]]]]...` and the asset-bundle
+// settings of Bundles.cs (also GAME_WEB_PORT and GAME_TCP_PORT; 0 takes a free port). It prints the ports it took, runs the commands typed at its
 // console (see the README) and runs until it is stopped.
 using System;
 using System.Threading;
@@ -20,6 +20,7 @@ public static class Program
 			if (u.Length > 3) user.Coin = int.Parse(u[3]);
 			if (u.Length > 4) user.Money = int.Parse(u[4]);
 		}
+		server.BundleSettings(args);
 		server.Start(web, tcp);
 		Console.WriteLine("web 127.0.0.1:" + server.WebPort + " tcp 127.0.0.1:" + server.TcpPort);
 		string line;

@@ -12,7 +12,7 @@ public sealed class PlayerRun : IDisposable
 	readonly StringBuilder output = new StringBuilder();
 	public readonly string Prefs;
 
-	public PlayerRun(GameServer server, string scene = "Start", float speed = 4, string prefs = null)
+	public PlayerRun(GameServer server, string scene = "Start", float speed = 4, string prefs = null, System.Collections.Generic.IDictionary<string, string> env = null)
 	{
 		Prefs = prefs ?? Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid().ToString("N") + ".txt");
 		ProcessStartInfo info = new ProcessStartInfo("dotnet")
@@ -34,6 +34,7 @@ public sealed class PlayerRun : IDisposable
 		info.Environment.Remove("NO_PROXY");
 		info.Environment.Remove("no_proxy");
 		info.Environment["PLAYERPREFS_FILE"] = Prefs;
+		if (env != null) foreach (System.Collections.Generic.KeyValuePair<string, string> e in env) info.Environment[e.Key] = e.Value;
 		process = Process.Start(info);
 		process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
 		process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (output) output.AppendLine(e.Data); };
