@@ -1,8 +1,7 @@
 // Stand-in for the game's servers, started on its own: `dotnet run --project stubs/GameServer --
 // [--web PORT] [--tcp PORT] [--user ID:PASSWORD[:NICK[:COIN[:MONEY]]]]...` (also GAME_WEB_PORT and
 // GAME_TCP_PORT; 0 takes a free port) and the bundle settings of Bundles.cs. It prints the ports it
-// took, runs the commands typed at its
-// console (see the README) and runs until it is stopped.
+// took, runs the commands typed at its console (see the README) and runs until it is stopped.
 using System;
 using System.Threading;
 
