@@ -251,6 +251,12 @@ public class Host
 			string handlers = string.Join(",", b.onClick.Listeners.Where(l => !l.Method.Name.Contains("<")).Select(l => l.Target.GetType().Name + "." + l.Method.Name));
 			sb.AppendLine("  " + PathOf(t) + " [Button" + (handlers.Length > 0 ? " " + handlers : string.Empty) + "]" + (b.enabled && b.interactable ? string.Empty : " (off)"));
 		}
+		WebcamTex cam = t.GetComponent<WebcamTex>();
+		if (cam != null && cam.enabled && cam.tex != null)
+		{
+			Color[] px = cam.tex.GetPixels();
+			sb.AppendLine("  " + PathOf(t) + " [WebcamTex] frames " + cam.tex.applyCount + " mean " + string.Join(",", new Func<Color, float>[] { c => c.r, c => c.g, c => c.b }.Select(f => (int)(px.Average(f) * 255))));
+		}
 		foreach (Transform c in t) Describe(c, sb);
 	}
 }

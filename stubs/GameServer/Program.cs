@@ -1,7 +1,8 @@
 // Stand-in for the game's servers, started on its own: `dotnet run --project stubs/GameServer --
-// [--web PORT] [--tcp PORT] [--user ID:PASSWORD[:NICK[:COIN[:MONEY]]]]...` (also GAME_WEB_PORT and
-// GAME_TCP_PORT; 0 takes a free port). It prints the ports it took, runs the commands typed at its
-// console (see the README) and runs until it is stopped.
+// [--web PORT] [--tcp PORT] [--stream PORT] [--user ID:PASSWORD[:NICK[:COIN[:MONEY]]]]...` (also
+// GAME_WEB_PORT, GAME_TCP_PORT and GAME_STREAM_PORT, the webcam stream server, 3000 unless set; 0
+// takes a free port). It prints the ports it took, runs the commands typed at its console (see the
+// README) and runs until it is stopped.
 using System;
 using System.Threading;
 
@@ -11,6 +12,7 @@ public static class Program
 	{
 		int web = Setting(args, "--web", "GAME_WEB_PORT", 8080);
 		int tcp = Setting(args, "--tcp", "GAME_TCP_PORT", 9000);
+		int stream = Setting(args, "--stream", "GAME_STREAM_PORT", 3000);
 		GameServer server = new GameServer();
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
@@ -21,7 +23,8 @@ public static class Program
 			if (u.Length > 4) user.Money = int.Parse(u[4]);
 		}
 		server.Start(web, tcp);
-		Console.WriteLine("web 127.0.0.1:" + server.WebPort + " tcp 127.0.0.1:" + server.TcpPort);
+		server.StartStream(stream);
+		Console.WriteLine("web 127.0.0.1:" + server.WebPort + " tcp 127.0.0.1:" + server.TcpPort + " stream 127.0.0.1:" + server.StreamPort);
 		string line;
 		while ((line = Console.ReadLine()) != null)
 			if (line.Trim().Length > 0) Console.WriteLine(server.Command(line));
