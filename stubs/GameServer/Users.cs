@@ -32,9 +32,6 @@ public partial class GameServer
 {
 	public readonly Dictionary<string, User> Users = new Dictionary<string, User>();
 
-	// How many pages of rooms the lobby's pager shows; the login answer carries it.
-	public int RoomPages = 1;
-
 	public User AddUser(string id, string password, string nick)
 	{
 		lock (gate)
