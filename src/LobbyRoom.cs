@@ -139,14 +139,14 @@ public class LobbyRoom : TCPPacket {
 	public void PagePrev()
 	{
 		lock( g_critSec ) {
-			StartCoroutine(IReadRoomInfo(-1));
+			StartCoroutine(IReadRoomInfo(page - 1));
 		}
 	}
 
 	public void PageNext()
 	{
 		lock( g_critSec ) {
-			StartCoroutine(IReadRoomInfo(1));
+			StartCoroutine(IReadRoomInfo(page + 1));
 		}
 	}
 

@@ -104,7 +104,7 @@ public class LobbyRoomLotteryDlg : BaseWinDialog {
 		if (gameType == 1)
 			flag = 11;
 
-		NStream ns = WritePackets.WRITE_MSG_PT_ROOM_IN_USER (0, (short)roomNum, MyInfo.Instance.userID, MyInfo.Instance.userName, flag);
+		NStream ns = WritePackets.WRITE_MSG_PT_ROOM_IN_USER (0, (short)roomNum, MyInfo.Instance.userID, MyInfo.Instance.nickName, flag);
 		ClientSession.Instance.WritePacket (1602, ns.Packets, ns.PacketSize);
 
 		GameInfo.Instance.roomID = roomID;

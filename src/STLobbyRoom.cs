@@ -157,7 +157,7 @@ public class STLobbyRoom : TCPPacket
 	{
 		lock (g_critSec)
 		{   
-			StartCoroutine(IReadRoomInfo(-1));
+			StartCoroutine(IReadRoomInfo(page - 1));
 		}
 	}
 
@@ -165,7 +165,7 @@ public class STLobbyRoom : TCPPacket
 	{
 		lock (g_critSec)
 		{
-			StartCoroutine(IReadRoomInfo(1));
+			StartCoroutine(IReadRoomInfo(page + 1));
 		}
 	}
  

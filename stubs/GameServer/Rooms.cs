@@ -22,9 +22,10 @@ public class Room
 	public byte Bell;
 	public short GameMode;
 	public short Fever;
-	// The user who entered the room; it is theirs (taken for the others) until they leave it or
-	// enter another. Back in the room list, they are sent into it again (the reservation).
+	// The user who entered the room; it is theirs until they leave it or enter another.
 	public User Holder;
+	// Kept for the holder after a reserved exit: their next room list sends them into it.
+	public bool Reserved;
 	// Wins recorded in the room, newest first: "date time|money".
 	public readonly List<string> Wins = new List<string>();
 }
@@ -61,13 +62,19 @@ public partial class GameServer
 		FindRoom(roomId).Wins.Insert(0, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "|" + money);
 	}
 
-	// The reservation record (user^reserved^roomID^room number, then the extra fields), then
-	// roomID^room number^status for each room, each ending in '#'; status 1 is a room taken.
-	string RoomList(string userId, IEnumerable<Room> rooms, Func<Room, bool> ofList, string extra)
+	// The user's reserved room of the kind, if any.
+	Room ReservedFor(string userId, int kind)
 	{
-		Room held = Rooms.FirstOrDefault(x => x.Holder != null && x.Holder.Id == userId && ofList(x));
+		return Rooms.FirstOrDefault(x => x.Reserved && x.Kind == kind && x.Holder != null && x.Holder.Id == userId);
+	}
+
+	// The reservation record (user^reserved^roomID^room number, then the extra fields), then
+	// roomID^room number^status for each room, each ending in '#'; status 0 is a free room, 1 one
+	// taken, 2 one reserved.
+	string RoomList(string userId, Room held, IEnumerable<Room> rooms, string extra)
+	{
 		string text = string.Join("^", userId, held != null ? 1 : 0, held != null ? held.Id : 0, held != null ? held.Num : 0) + extra + "#";
-		foreach (Room x in rooms) text += x.Id + "^" + x.Num + "^" + (x.Holder != null ? 1 : 0) + "#";
+		foreach (Room x in rooms) text += x.Id + "^" + x.Num + "^" + (x.Holder == null ? 0 : x.Reserved ? 2 : 1) + "#";
 		return text;
 	}
 
@@ -76,7 +83,7 @@ public partial class GameServer
 	string RoomInfo(HttpRequest r)
 	{
 		int kind = r["vip"] == "1" ? Room.Vip : Room.Cherry;
-		return RoomList(r["user_id"], Rooms.Where(x => x.Kind == kind), x => x.Kind == kind, string.Empty);
+		return RoomList(r["user_id"], ReservedFor(r["user_id"], kind), Rooms.Where(x => x.Kind == kind), string.Empty);
 	}
 
 	// 37room_info.php?user_id=ID&room_div=N: the reservation record also carries the five stakes,
@@ -88,11 +95,11 @@ public partial class GameServer
 		int div;
 		int.TryParse(r["room_div"], out div);
 		List<Room> rooms37 = Rooms.Where(x => x.Kind == Room.Game37).ToList();
-		Room held = rooms37.FirstOrDefault(x => x.Holder != null && x.Holder.Id == r["user_id"]);
+		Room held = ReservedFor(r["user_id"], Room.Game37);
 		string extra = "^" + string.Join("^", RoomDivCoin) + "^"
 			+ string.Join("^", RoomDivCoin.Select((c, d) => (Pages(rooms37.Where(x => x.Div == d)) + 1) * 32))
 			+ "^" + (held != null ? RoomDivCoin[held.Div].ToString() : "0");
-		return RoomList(r["user_id"], rooms37.Where(x => x.Div == div), x => x.Kind == Room.Game37, extra);
+		return RoomList(r["user_id"], held, rooms37.Where(x => x.Div == div), extra);
 	}
 
 	// room_oneinfo.php?room_id=N: the room's wins, roomID|date time|money each ending in '#'.
@@ -120,6 +127,7 @@ public partial class GameServer
 		if (room.Holder != null && room.Holder != c.User) return null;
 		foreach (Room x in Rooms) if (x.Holder == c.User) x.Holder = null;
 		room.Holder = c.User;
+		room.Reserved = false;
 		return room;
 	}
 

@@ -1,0 +1,153 @@
+using System;
+using System.Linq;
+using Xunit;
+
+// The room lists (cherry, VIP, 37) from the login to the room-in answer; paging, taken rooms,
+// reservations.
+public class RoomTests
+{
+	static void Run(Action<GameServer> setup, Action<GameServer, PlayerRun> body)
+	{
+		GameServer server = Play.Server();
+		setup?.Invoke(server);
+		try
+		{
+			using (PlayerRun player = new PlayerRun(server))
+			{
+				player.Login();
+				body(server, player);
+			}
+		}
+		finally { server.Stop(); }
+	}
+
+	// Sends the command until TEXT shows (a press or click during a list read is dropped).
+	static void Until(PlayerRun player, string command, string text)
+	{
+		for (int i = 0; i < 3; i++)
+		{
+			player.Send(command);
+			if (player.WaitFor(text, 10)) return;
+		}
+		Assert.Fail(player.Output);
+	}
+
+	static void OpenRoom(PlayerRun player, int n)
+	{
+		Until(player, "click Canvas/Main/Room(Clone)[" + n + "]/Button", "Canvas/LotteryDlg/ButtonGame");
+	}
+
+	static void Got(GameServer server, uint protocol, PlayerRun player)
+	{
+		Assert.True(server.WaitReceived(protocol, 1, TimeSpan.FromSeconds(20)), player.Output);
+	}
+
+	[Fact]
+	public void CherryRoomShowsItsWinsAndEntersTheGame()
+	{
+		Run(s => s.RecordWin(5, 1234), (server, player) =>
+		{
+			player.Send("press LobbyMain.PressGameRoom");
+			Assert.True(player.WaitFor("[Text] \"30\""), player.Output);
+			Assert.True(player.WaitFor("Canvas/Main/Pager2/Button2"), player.Output);
+			OpenRoom(player, 4);
+			Assert.True(player.WaitFor("[Text] \"1234\""), player.Output);
+			player.Send("press LobbyRoomLotteryDlg.PressGame");
+			Got(server, 301, player);
+			Got(server, 1602, player);
+			Assert.True(player.WaitOutput("Scene 'CherryGame' couldn't be loaded"), player.Output);
+			Assert.Contains("Room In:4", player.Output);
+			Assert.Equal(server.Users["user01"], server.FindRoom(5).Holder);
+			Assert.Contains(server.Requests.ToArray(), r => r.Contains("room_info.php?user_id=user01&vip=0"));
+		});
+	}
+
+	[Fact]
+	public void VipRoomEntersTheGame()
+	{
+		Run(s => s.Users["user01"].Vip = 1, (server, player) =>
+		{
+			player.Send("press LobbyMain.PressGameRoomVIP");
+			Assert.True(player.WaitFor("scene: LobbyRoomVIP"), player.Output);
+			Assert.True(player.WaitFor("Canvas/Main/Pager1/Button1"), player.Output);
+			OpenRoom(player, 2);
+			player.Send("press LobbyRoomLotteryDlg.PressGame");
+			Got(server, 1602, player);
+			Assert.True(player.WaitOutput("Scene 'CherryGame' couldn't be loaded"), player.Output);
+			Room room = server.Rooms.Single(r => r.Holder != null);
+			Assert.Equal(Room.Vip, room.Kind);
+			Assert.Equal(3, room.Num);
+			Assert.Contains(server.Requests.ToArray(), r => r.Contains("vip=1"));
+		});
+	}
+
+	[Fact]
+	public void Room37OfTheChosenStakeEntersTheGame()
+	{
+		Run(null, (server, player) =>
+		{
+			player.Send("press LobbyMain.Press37GameRoom");
+			Assert.True(player.WaitFor("[Text] \"500 coin\""), player.Output);
+			player.Send("click Canvas/Main/Toggle3");
+			// The next read asks for the category, and the one-page category shows the first strip.
+			player.Send("wait 5");
+			Assert.True(player.WaitFor("Canvas/Main/Pager1/Button1"), player.Output);
+			OpenRoom(player, 0);
+			player.Send("press LobbyRoomLotteryDlg.PressGame");
+			Got(server, 401, player);
+			Got(server, 1602, player);
+			Assert.True(player.WaitOutput("Scene 'Game37' couldn't be loaded"), player.Output);
+			Room room = server.Rooms.Single(r => r.Holder != null);
+			Assert.Equal(Room.Game37, room.Kind);
+			Assert.Equal(2, room.Div);
+			Assert.Equal(1, room.Num);
+		});
+	}
+
+	[Fact]
+	public void PagesStepFromTheCurrentOneAndAReservationEntersAtOnce()
+	{
+		Run(null, (server, player) =>
+		{
+			player.Send("press LobbyMain.PressGameRoom");
+			Assert.True(player.WaitFor("[Text] \"30\""), player.Output);
+			Until(player, "press LobbyRoom.PageNext", "[Text] \"60\"");
+			Until(player, "press LobbyRoom.PagePrev", "[Text] \"30\"");
+			Assert.DoesNotContain("Exception", player.Output);
+
+			Room room = server.FindRoom(7);
+			room.Holder = server.Users["user01"];
+			room.Reserved = true;
+			Got(server, 301, player);
+			Assert.True(player.WaitOutput("Scene 'CherryGame' couldn't be loaded"), player.Output);
+			Assert.Contains("Room In:6", player.Output);
+			Assert.False(room.Reserved);
+		});
+	}
+
+	[Fact]
+	public void TakenRoomsAreOffAndAFreeMemberSeesNoWins()
+	{
+		Run(s =>
+		{
+			User other = s.AddUser("user02", "pass02", "Other");
+			s.FindRoom(2).Holder = other;
+			s.Users["user01"].UserType = 0;
+		}, (server, player) =>
+		{
+			player.Send("press LobbyMain.PressGameRoom");
+			Assert.True(player.WaitFor("[Text] \"30\""), player.Output);
+			player.Send("click Canvas/Main/Room(Clone)[1]/Button");
+			Assert.True(player.WaitOutput("button Canvas/Main/Room(Clone)/Button is off"), player.Output);
+			OpenRoom(player, 4);
+			Assert.True(player.WaitFor("Canvas/LotteryDlg/NotSupport"), player.Output);
+			// Taken by another after the list was read: the answer refuses, and the client
+			// ends in NetError.
+			server.FindRoom(5).Holder = server.Users["user02"];
+			player.Send("press LobbyRoomLotteryDlg.PressGame");
+			Got(server, 301, player);
+			Assert.True(player.WaitFor("scene: NetError"), player.Output);
+			Assert.Equal("user02", server.FindRoom(5).Holder.Id);
+		});
+	}
+}
