@@ -163,4 +163,11 @@ public partial class GameServer
 		}
 		c.Send(WritePackets.WRITE_MSG_ROOMIN_37ST_ANS(ans));
 	}
+
+	// 1602 MSG_PT_ROOM_IN_USER: who went into which room (number from 0) of which game (flag 10
+	// cherry, 11 the 37 game), as the client tells it; kept, not answered.
+	public readonly List<S_MSG_PT_ROOM_IN_USER> RoomInNotices = new List<S_MSG_PT_ROOM_IN_USER>();
+
+	[Tcp(1602)]
+	void RoomInUser(Client c, byte[] body) { RoomInNotices.Add(new ReadPackets().READ_MSG_PT_ROOM_IN_USER(body)); }
 }

@@ -56,7 +56,8 @@ public class RoomTests
 			Got(server, 301, player);
 			Got(server, 1602, player);
 			Assert.True(player.WaitOutput("Scene 'CherryGame' couldn't be loaded"), player.Output);
-			Assert.Contains("Room In:4", player.Output);
+			S_MSG_PT_ROOM_IN_USER note = server.RoomInNotices.Single();
+			Assert.Equal(("user01", "Tester", 4, 10), (note.userid, note.usernick, (int)note.roomnum, (int)note.flag));
 			Assert.Equal(server.Users["user01"], server.FindRoom(5).Holder);
 			Assert.Contains(server.Requests.ToArray(), r => r.Contains("room_info.php?user_id=user01&vip=0"));
 		});
@@ -101,6 +102,7 @@ public class RoomTests
 			Assert.Equal(Room.Game37, room.Kind);
 			Assert.Equal(2, room.Div);
 			Assert.Equal(1, room.Num);
+			Assert.Equal(11, server.RoomInNotices.Single().flag);
 		});
 	}
 
