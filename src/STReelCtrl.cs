@@ -252,7 +252,7 @@ public class STReelCtrl : TCPPacket {
 
 				OffLine();
 				if(play){
-					NStream ns = WritePackets.WRITE_TURNSTART_37ST_REQ(MyInfo.Instance.roomNum.ToString());
+					NStream ns = WritePackets.WRITE_TURNSTART_37ST_REQ(GameInfo.Instance.roomNum.ToString());
 					ClientSession.Instance.WritePacket((uint)404, ns.Packets, ns.PacketSize);
 					Debug.Log("37ST_REQ");
 				}
@@ -313,7 +313,7 @@ public class STReelCtrl : TCPPacket {
 			if(!action){
 				spinButtonText.text = "Stop";
 				play = true;
-				NStream ns = WritePackets.WRITE_TURNSTART_37ST_REQ(MyInfo.Instance.roomNum.ToString());
+				NStream ns = WritePackets.WRITE_TURNSTART_37ST_REQ(GameInfo.Instance.roomNum.ToString());
 				ClientSession.Instance.WritePacket((uint)404, ns.Packets, ns.PacketSize);
 				spinButtonImg.sprite = buttonSpr[1];
 			}
