@@ -472,10 +472,10 @@ public class WritePackets
 		position.WriteInt32(cls.gift);
 		position.WriteInt32(cls.coin);
 		position.WriteInt32(cls.money);
-		position.WriteString(cls.item, 4);
+		position.WriteString(cls.item, 10);
 		position.WriteInt16(cls.gameMode);
 		position.WriteInt32(cls.score);
-		position.WriteInt16(cls.gameMode);
+		position.WriteInt16(cls.baedang);
 		position.WriteInt16(cls.fev);
 		return position;
 	}
