@@ -7,6 +7,127 @@ using Xunit;
 // The 37 game (Game37): spin and win, money to coin and the menus, from entering a 37 room.
 public class Game37Tests
 {
+	// From the launch into the first 37 room of the first category (stake 100).
+	static PlayerRun Enter(GameServer server)
+	{
+		PlayerRun player = new PlayerRun(server);
+		player.Login();
+		player.Send("press LobbyMain.Press37GameRoom");
+		Assert.True(player.WaitFor("[Text] \"100 coin\""), player.Output);
+		// A click during a list read is dropped: click until the room's dialog shows.
+		for (int i = 0; i < 3; i++)
+		{
+			player.Send("click Canvas/Main/Room(Clone)[0]/Button");
+			if (player.WaitFor("Canvas/LotteryDlg/ButtonGame", 10)) break;
+		}
+		player.Send("press LobbyRoomLotteryDlg.PressGame");
+		Assert.True(player.WaitFor("scene: Game37"), player.Output);
+		Assert.True(player.WaitFor("Canvas/UI/Buttons/SpinButton/Text [Text] \"Start\""), player.Output);
+		return player;
+	}
+
+	static int Count(GameServer server, uint protocol)
+	{
+		lock (server.Received) return server.Received.Count(r => r.StartsWith(protocol + " "));
+	}
+
+	[Fact]
+	public void SpinShowsTheWinAndStopEndsThePlay()
+	{
+		GameServer server = Play.Server();
+		server.Command("next37 010:4:2 -");
+		try
+		{
+			using (PlayerRun player = Enter(server))
+			{
+				player.Send("press STReelCtrl.PressSpinButton");
+				Assert.True(player.WaitFor("\"Stop\""), player.Output);
+				Assert.True(player.WaitOutput("GameItem: 010:4:2"), player.Output);
+				// The middle line blinks, the win of 100 x 2 counts into the gift: 300 + 200.
+				Assert.True(player.WaitFor("Canvas/UI/ResultLine1 [Text] \"Line 2\""), player.Output);
+				Assert.True(player.WaitFor("Coins/Multi [Text] \"2\""), player.Output);
+				Assert.True(player.WaitFor("Coins/Gift [Text] \"500\""), player.Output);
+				// Play goes on by itself: the next turn is the loss.
+				Assert.True(server.WaitReceived(404, 2, TimeSpan.FromSeconds(30)), player.Output);
+				Assert.True(player.WaitFor("Coins/Coin [Text] \"4,800\""), player.Output);
+				player.Send("press STReelCtrl.PressSpinButton");
+				Assert.True(player.WaitFor("\"Start\""), player.Output);
+				Thread.Sleep(2000);
+				int turns = Count(server, 404);
+				Thread.Sleep(6000);
+				Assert.Equal(turns, Count(server, 404));
+				Assert.Equal(5000 - 100 * turns, server.Users["user01"].Coin);
+				Assert.EndsWith("|200", server.Rooms.Single(r => r.Holder != null).Wins.Last());
+			}
+		}
+		finally { server.Stop(); }
+	}
+
+	[Fact]
+	public void MoneyToCoinMovesWhatTheUserHas()
+	{
+		GameServer server = Play.Server();
+		try
+		{
+			using (PlayerRun player = Enter(server))
+			{
+				player.Send("press STReelCtrl.PressMoneyToCoin100");
+				Assert.True(player.WaitFor("Coins/Coin [Text] \"5,100\""), player.Output);
+				player.Send("press STReelCtrl.PressMoneyToCoin1000");
+				Assert.True(player.WaitFor("Coins/Money [Text] \"18,900\""), player.Output);
+				player.Send("press STReelCtrl.PressMoneyToCoinAllin");
+				Assert.True(player.WaitFor("Coins/Coin [Text] \"25,000\""), player.Output);
+				Assert.True(player.WaitFor("Coins/Money [Text] \"0\""), player.Output);
+				// With no money left the buttons send nothing.
+				player.Send("press STReelCtrl.PressMoneyToCoin100");
+				player.Send("press STReelCtrl.PressMoneyToCoinAllin");
+				player.Send("wait 2");
+				Assert.True(player.WaitFor("Coins/Coin [Text] \"25,000\""), player.Output);
+				Assert.Equal(3, Count(server, 72));
+				Assert.Equal(25000, server.Users["user01"].Coin);
+			}
+		}
+		finally { server.Stop(); }
+	}
+
+	[Fact]
+	public void SubMenuTogglesAndMainMenuOpensTheExitPanel()
+	{
+		GameServer server = Play.Server();
+		try
+		{
+			using (PlayerRun player = Enter(server))
+			{
+				player.Send("press STReelCtrl.PressSubMenu");
+				Assert.True(player.WaitFor("SubMenu/MainMenuButton"), player.Output);
+				player.Send("press STReelCtrl.PressSubMenu");
+				Assert.False(player.WaitFor("SubMenu/MainMenuButton", 2), player.Output);
+				player.Send("press STReelCtrl.PressSubMenu");
+				player.Send("press STReelCtrl.PressMainMenu");
+				Assert.True(player.WaitFor("Leave the room?"), player.Output);
+			}
+		}
+		finally { server.Stop(); }
+	}
+
+	[Fact]
+	public void NoCoinOpensTheCoinExchangeWhenThereIsABonus()
+	{
+		GameServer server = Play.Server();
+		server.Users["user01"].Coin = 50;
+		try
+		{
+			using (PlayerRun player = Enter(server))
+			{
+				player.Send("press STReelCtrl.PressSpinButton");
+				Assert.True(player.WaitFor("CoinChange/Panel/Gift [Text] \"300\""), player.Output);
+				Assert.True(player.WaitFor("CoinChange/Panel/Coin [Text] \"50\""), player.Output);
+				Assert.Equal(50, server.Users["user01"].Coin);
+			}
+		}
+		finally { server.Stop(); }
+	}
+
 	[Fact]
 	public void ResultCodeGivesTheItemsRowsAndMultiplier()
 	{

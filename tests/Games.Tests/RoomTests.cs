@@ -97,7 +97,7 @@ public class RoomTests
 			player.Send("press LobbyRoomLotteryDlg.PressGame");
 			Got(server, 401, player);
 			Got(server, 1602, player);
-			Assert.True(player.WaitOutput("Scene 'Game37' couldn't be loaded"), player.Output);
+			Assert.True(player.WaitFor("scene: Game37"), player.Output);
 			Room room = server.Rooms.Single(r => r.Holder != null);
 			Assert.Equal(Room.Game37, room.Kind);
 			Assert.Equal(2, room.Div);
