@@ -243,8 +243,9 @@ public class Host
 		if (!t.gameObject.activeInHierarchy) return;
 		Text text = t.GetComponent<Text>();
 		if (text != null && text.enabled) sb.AppendLine("  " + PathOf(t) + " [Text] \"" + text.text + "\"");
-		// A size the scene or the code set (Unity's default is 100x100), such as a progress bar's.
-		if (t is RectTransform r && r.sizeDelta != new Vector2(100, 100)) sb.AppendLine("  " + PathOf(t) + " [RectTransform] " + r.sizeDelta.x + "x" + r.sizeDelta.y);
+		// A size the scene or the code set (Unity's default is 100x100), such as a progress bar's,
+		// and where it stands when it is moved (a sliding panel).
+		if (t is RectTransform r && r.sizeDelta != new Vector2(100, 100)) sb.AppendLine("  " + PathOf(t) + " [RectTransform] " + r.sizeDelta.x + "x" + r.sizeDelta.y + (r.anchoredPosition != Vector2.zero ? " at " + r.anchoredPosition.x + "," + r.anchoredPosition.y : string.Empty));
 		InputField input = t.GetComponent<InputField>();
 		if (input != null) sb.AppendLine("  " + PathOf(t) + " [InputField] \"" + input.text + "\"");
 		Button b = t.GetComponent<Button>();

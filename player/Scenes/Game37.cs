@@ -79,6 +79,10 @@ public static partial class Scenes
 
 		YUIChatBox chat = Add<YUIChatBox>(canvas, "Chat");
 		chat.chatOpenButSpr = Sprites("chatOpen", 2);
+		// The chat window, shut (PressChatOpen slides it to 456,-80).
+		chat.rectWindow = Add<Image>(chat.transform, "Window");
+		chat.rectWindow.rectTransform.sizeDelta = new Vector2(280, 216);
+		chat.rectWindow.rectTransform.anchoredPosition = new Vector2(746, -80);
 		Button(chat.transform, "ChatOpenButton", chat.PressChatOpen);
 		Add<DisConnectUI>(null, "DisConnectUI");
 	}

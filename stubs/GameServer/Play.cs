@@ -42,13 +42,17 @@ public partial class GameServer
 		c.Send(WritePackets.WRITE_MSG_GIFT2COIN_ANS(result));
 	}
 
-	// 603 MSG_PT_GAME_CHAT_USER: the line goes, as sent, to every logged-in user seated in the
-	// sender's room (a room seats one player, its holder, so it comes back to the sender); a user
-	// whose chat is off or who sits in no room is not relayed.
+	// The chat lines users sent, in order.
+	public readonly List<S_MSG_PT_GAME_CHAT_USER> ChatLines = new List<S_MSG_PT_GAME_CHAT_USER>();
+
+	// 603 MSG_PT_GAME_CHAT_USER: the line is kept and goes, as sent, to every logged-in user seated
+	// in the sender's room (a room seats one player, its holder, so it comes back to the sender); a
+	// user whose chat is off or who sits in no room is not relayed.
 	[Tcp(603)]
 	void ChatUser(Client c, byte[] body)
 	{
 		S_MSG_PT_GAME_CHAT_USER chat = new ReadPackets().READ_MSG_PT_GAME_CHAT_USER(body);
+		ChatLines.Add(chat);
 		Room room = Rooms.FirstOrDefault(x => x.Holder != null && x.Holder == c.User && !x.Reserved);
 		if (room == null || ChatOff.Contains(c.User.Id)) return;
 		foreach (User u in Online().Where(u => u == room.Holder))
