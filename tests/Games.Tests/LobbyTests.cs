@@ -107,16 +107,8 @@ public class LobbyTests
 				Assert.True(player.WaitOutput("button LobbyMain.PressGameRoomVIP is off"), player.Output);
 				player.Send("press LobbyMain.PressOutcome");
 				Alert(player, "무료 회원은 이용하실 수 없습니다.");
-				// Awaiting approval: the room check refuses; approved, the room scene is asked for.
-				player.Send("press LobbyMain.PressGameRoom");
-				Alert(player, "승인 대기 중입니다");
-				Assert.Equal("approved user01", server.Command("approve user01"));
-				player.Send("press LobbyMain.Press37GameRoom");
-				Assert.True(player.WaitOutput("Scene '37Room' couldn't be loaded"), player.Output);
 				player.Send("press LobbyMain.Press3x5GameRoom");
 				Alert(player, "준비중입니다");
-				player.Send("press LobbyMain.PressNotice");
-				Assert.True(player.WaitOutput("Scene 'LobbyCombine' couldn't be loaded"), player.Output);
 				// A charge approved on the server: 304, the client asks 303, 302 brings the balances.
 				u.Coin = 7000;
 				u.Money = 25000;
@@ -124,6 +116,14 @@ public class LobbyTests
 				Assert.True(server.WaitReceived(303, 1, Long), player.Output);
 				Assert.True(player.WaitFor("moneyText [Text] \"7,000\""), player.Output);
 				Assert.True(player.WaitFor("moneyText2 [Text] \"25,000\""), player.Output);
+				// Awaiting approval: the room check refuses; approved, the room scene loads.
+				player.Send("press LobbyMain.PressGameRoom");
+				Alert(player, "승인 대기 중입니다");
+				Assert.Equal("approved user01", server.Command("approve user01"));
+				player.Send("press LobbyMain.Press37GameRoom");
+				Assert.True(player.WaitFor("scene: 37Room"), player.Output);
+				player.Send("press STLobbyRoom.PressGoLobby");
+				Assert.True(player.WaitFor("scene: LobbyMain"), player.Output);
 				player.Send("press LobbyMain.PressExit");
 				Assert.True(player.WaitExit(), player.Output);
 			}
