@@ -25,7 +25,7 @@ public class Host
   key NAME                   press a key (Return, Escape, A, S, D, ...)
   wait SECONDS               let the game run
   waitfor TEXT [SECONDS]     run until TEXT is on the screen (10 s at most)
-  show                       print the scene and every text, input field, button and IMGUI item
+  show                       print the scene and every text, input field, button, sprite, sound and IMGUI item
   quit                       close the program, as the user closing the window
   help                       this list";
 
@@ -225,8 +225,8 @@ public class Host
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	// The screen as text: the scene, then every active text, input field and button, and what
-	// each OnGUI drew.
+	// The screen as text: the scene, then every active text, input field, button, image sprite
+	// and audio source (the clips it played), and what each OnGUI drew.
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -245,6 +245,10 @@ public class Host
 		if (text != null && text.enabled) sb.AppendLine("  " + PathOf(t) + " [Text] \"" + text.text + "\"");
 		InputField input = t.GetComponent<InputField>();
 		if (input != null) sb.AppendLine("  " + PathOf(t) + " [InputField] \"" + input.text + "\"");
+		Image image = t.GetComponent<Image>();
+		if (image != null && image.sprite != null) sb.AppendLine("  " + PathOf(t) + " [Image] \"" + image.sprite.name + "\"");
+		AudioSource audio = t.GetComponent<AudioSource>();
+		if (audio != null && audio.played.Count > 0) sb.AppendLine("  " + PathOf(t) + " [AudioSource] played " + audio.played.Count + ", last \"" + audio.played[audio.played.Count - 1] + "\"");
 		Button b = t.GetComponent<Button>();
 		if (b != null)
 		{
