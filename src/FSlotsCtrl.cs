@@ -1002,7 +1002,7 @@ public class FSlotsCtrl : TCPPacket
 			// The coin per reel is taken from the current selectRPM, so the selection cannot
 			// change while reels turn (see PressReelPerCoinLeft/Right).
 			reqData.coin = (short)GameInfo.Instance.GetReelPerMoney();
-			reqData.roomNo = MyInfo.Instance.roomNum.ToString();
+			reqData.roomNo = GameInfo.Instance.roomNum.ToString();
 			NStream reqRunStart = WritePackets.WRITE_MSG_TURNSTART_REQ(reqData);
 			ClientSession.Instance.WritePacket(59u, reqRunStart.Packets, reqRunStart.PacketSize);
 			this.pressRunReq = true;
