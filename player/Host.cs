@@ -225,8 +225,8 @@ public class Host
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	// The screen as text: the scene, then every active text, input field and button, and what
-	// each OnGUI drew.
+	// The screen as text: the scene, then every active text, audio source (its volume and the clips
+	// it played), input field and button, and what each OnGUI drew.
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -245,6 +245,8 @@ public class Host
 		if (text != null && text.enabled) sb.AppendLine("  " + PathOf(t) + " [Text] \"" + text.text + "\"");
 		// A size the scene or the code set (Unity's default is 100x100), such as a progress bar's.
 		if (t is RectTransform r && r.sizeDelta != new Vector2(100, 100)) sb.AppendLine("  " + PathOf(t) + " [RectTransform] " + r.sizeDelta.x + "x" + r.sizeDelta.y);
+		AudioSource audio = t.GetComponent<AudioSource>();
+		if (audio != null) sb.AppendLine("  " + PathOf(t) + " [AudioSource volume " + audio.volume.ToString(CultureInfo.InvariantCulture) + "] \"" + string.Join(",", audio.played.Distinct()) + "\"");
 		InputField input = t.GetComponent<InputField>();
 		if (input != null) sb.AppendLine("  " + PathOf(t) + " [InputField] \"" + input.text + "\"");
 		Button b = t.GetComponent<Button>();

@@ -1282,9 +1282,10 @@ public class FSlotsCtrl : TCPPacket
 		
 		this.eatPicPanel.gameObject.SetActive(false);
 
-		// The shown bonus is overwritten with the server's saved bonus plus the score. The final
-		// figure therefore does not depend on how far the count got or whether it was broken off.
-		MyInfo.Instance.SetBonus(this.saveBonus + score);
+		// The shown bonus is overwritten with the server's saved bonus plus the score in coins per
+		// reel. The final figure therefore does not depend on how far the count got or whether it
+		// was broken off.
+		MyInfo.Instance.SetBonus(this.saveBonus + score * GameInfo.Instance.GetReelPerMoney());
 		this.bonusText.text = MyInfo.Instance.WriteBonus();
 		this.textWin.text = string.Empty;
 

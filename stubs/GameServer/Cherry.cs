@@ -1,19 +1,18 @@
 // Stand-in for the game server's part of the fruit slot game (CherryGame): turns (59 -> 60), taking
-// a win into the bonus (65), the double-up (66 -> 67, 68) and the pool (69). Boards are drawn at
-// random (or from draws queued at the console) and scored by the client's own rule,
+// a win into the bonus (65), the double-up (66 -> 67, 68) and the pool (69), in the room the user
+// entered (its pool and its cherry2 and bell counters; its wins for room_oneinfo.php). Boards are
+// drawn at random (or from draws queued at the console) and scored by the client's own rule,
 // FSlotsResultCheck.Score; the event counters follow SpinCodePack's counts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
-// One user's fruit game: the board, the event counters and mode, and what waits to be paid.
+// One user's fruit game: the board, the event turns and mode, and what waits to be paid.
 public class CherryPlay
 {
 	public int[] Board = new int[9];
-	public int[] Abandon = (int[])CherryCounts.eventAbandonMaxCount.Clone();
 	public int[] EventCount = new int[5];
 	public SpinIndex Mode = SpinIndex.Spin_Normal;
-	public int Pool;
 	// The coin per reel of the last turn; wins and the pool are paid in it.
 	public int Rpm = 1;
 	// The last turn's win, until it is taken (65) or staked on the double-up (66).
@@ -43,7 +42,7 @@ public partial class GameServer
 
 	// 59 MSG_TURNSTART_REQ: a normal turn costs bet x coin per reel; an event turn is free. Held
 	// columns (one flag each) keep their cells, the others are drawn, the board is scored and the
-	// event counters move; answered with 60 (result 0: no bet or not enough coin).
+	// event counters move; answered with 60 (result 0: not in a room, no bet or not enough coin).
 	[Tcp(59)]
 	void CherryTurn(Client c, byte[] body)
 	{
@@ -51,10 +50,11 @@ public partial class GameServer
 		S_MSG_TURNSTART_REQ req = new ReadPackets().READ_MSG_TURNSTART_REQ(body);
 		User u = c.User;
 		CherryPlay p = Cherry(u);
+		Room room = Rooms.FirstOrDefault(x => x.Holder == u && x.Kind != Room.Game37);
 		S_MSG_TURNSTART_ANS ans = new S_MSG_TURNSTART_ANS();
 		bool eventTurn = p.Mode != SpinIndex.Spin_Normal;
 		int cost = req.bet * req.coin;
-		if (!eventTurn && (req.bet <= 0 || req.coin <= 0 || u.Coin < cost))
+		if (room == null || !eventTurn && (req.bet <= 0 || req.coin <= 0 || u.Coin < cost))
 		{
 			c.Send(WritePackets.WRITE_MSG_TURNSTART_ANS(ans));
 			return;
@@ -74,7 +74,8 @@ public partial class GameServer
 		int[] bets = req.linebet.Select(b => (int)b).ToArray();
 		FSlotsResultCheck.Result r = FSlotsResultCheck.Score(p.Board, bets, eventTurn);
 		p.Win = r.score;
-		p.Pool += r.pool;
+		room.Pool += r.pool;
+		if (r.score > 0) RecordWin(room.Id, r.score * req.coin);
 
 		// SpinCodePack.OutputEventData: counted on normal turns with a bet of 16 or more; cherry2
 		// and bell count down their abandon counters, cherry3 and bar start at once.
@@ -82,9 +83,9 @@ public partial class GameServer
 		else if (req.bet >= 16)
 		{
 			int[] max = CherryPlay.CherryCounts.eventMaxCount;
-			p.EventCount[1] = max[1] * CherryCountDown(p, 1, r.events[0], ans.eventOn, 0);
+			p.EventCount[1] = max[1] * CherryCountDown(ref room.Cherry2, 1, r.events[0], ans.eventOn, 0);
 			p.EventCount[2] = max[2] * r.events[1];
-			p.EventCount[3] = max[3] * CherryCountDown(p, 3, r.events[2], ans.eventOn, 1);
+			p.EventCount[3] = max[3] * CherryCountDown(ref room.Bell, 3, r.events[2], ans.eventOn, 1);
 			p.EventCount[4] = max[4] * r.events[3];
 		}
 		// SpinCodePack.CheckEventSeq: the first mode with turns left.
@@ -97,25 +98,26 @@ public partial class GameServer
 		ans.gift = u.Gift;
 		ans.coin = u.Coin;
 		ans.money = u.Money;
-		ans.pool = p.Pool;
+		ans.pool = room.Pool;
 		ans.thisPool = r.pool;
 		ans.eventmode = (short)p.Mode;
 		ans.score = r.score;
-		ans.cherry2EventAbandon = (short)p.Abandon[1];
-		ans.bellEventAbandon = (short)p.Abandon[3];
+		ans.cherry2EventAbandon = room.Cherry2;
+		ans.bellEventAbandon = room.Bell;
 		for (int m = 0; m < 4; m++) ans.eventCount[m] = (byte)p.EventCount[m + 1];
 		c.Send(WritePackets.WRITE_MSG_TURNSTART_ANS(ans));
 	}
 
-	// Counts hits down the abandon counter of the event; the hits that reach 0 start it.
-	static int CherryCountDown(CherryPlay p, int index, int hits, byte[] on, int onIndex)
+	// Counts hits down the room's abandon counter of the event; the hits that reach 0 start it.
+	static int CherryCountDown(ref byte counter, int index, int hits, byte[] on, int onIndex)
 	{
 		int started = 0;
 		for (int j = 0; j < hits; j++)
 		{
-			p.Abandon[index]--;
-			if (p.Abandon[index] < 0) p.Abandon[index] = CherryPlay.CherryCounts.eventAbandonMaxCount[index] - 1;
-			if (p.Abandon[index] == 0)
+			int left = counter - 1;
+			if (left < 0) left = CherryPlay.CherryCounts.eventAbandonMaxCount[index] - 1;
+			counter = (byte)left;
+			if (left == 0)
 			{
 				started++;
 				on[onIndex] = 1;
@@ -162,14 +164,14 @@ public partial class GameServer
 		p.Stake = 0;
 	}
 
-	// 69 MSG_EATPOOL_NTF: the pool goes into the bonus, in coins per reel.
+	// 69 MSG_EATPOOL_NTF: the room's pool goes into the bonus, in coins per reel.
 	[Tcp(69)]
 	void CherryEatPool(Client c, byte[] body)
 	{
-		if (c.User == null) return;
-		CherryPlay p = Cherry(c.User);
-		c.User.Gift += p.Pool * p.Rpm;
-		p.Pool = 0;
+		Room room = Rooms.FirstOrDefault(x => x.Holder == c.User && x.Kind != Room.Game37);
+		if (c.User == null || room == null) return;
+		c.User.Gift += room.Pool * Cherry(c.User).Rpm;
+		room.Pool = 0;
 	}
 
 	// cherrydraw ID c0,...,c8: the user's next turn draws these cells (FruitsAttr numbers).
