@@ -55,7 +55,7 @@ public class RoomTests
 			player.Send("press LobbyRoomLotteryDlg.PressGame");
 			Got(server, 301, player);
 			Got(server, 1602, player);
-			Assert.True(player.WaitOutput("Scene 'CherryGame' couldn't be loaded"), player.Output);
+			Assert.True(player.WaitFor("scene: CherryGame"), player.Output);
 			S_MSG_PT_ROOM_IN_USER note = server.RoomInNotices.Single();
 			Assert.Equal(("user01", "Tester", 4, 10), (note.userid, note.usernick, (int)note.roomnum, (int)note.flag));
 			Assert.Equal(server.Users["user01"], server.FindRoom(5).Holder);
@@ -74,7 +74,7 @@ public class RoomTests
 			OpenRoom(player, 2);
 			player.Send("press LobbyRoomLotteryDlg.PressGame");
 			Got(server, 1602, player);
-			Assert.True(player.WaitOutput("Scene 'CherryGame' couldn't be loaded"), player.Output);
+			Assert.True(player.WaitFor("scene: CherryGame"), player.Output);
 			Room room = server.Rooms.Single(r => r.Holder != null);
 			Assert.Equal(Room.Vip, room.Kind);
 			Assert.Equal(3, room.Num);
@@ -121,7 +121,7 @@ public class RoomTests
 			room.Holder = server.Users["user01"];
 			room.Reserved = true;
 			Got(server, 301, player);
-			Assert.True(player.WaitOutput("Scene 'CherryGame' couldn't be loaded"), player.Output);
+			Assert.True(player.WaitFor("scene: CherryGame"), player.Output);
 			Assert.Contains("Room In:6", player.Output);
 			Assert.False(room.Reserved);
 		});
