@@ -139,7 +139,7 @@ public class MonstersTests
 		Play(player =>
 		{
 			player.Send("click Canvas/UI/ButtonFreeCharge");
-			Assert.True(player.WaitFor("SoundClipPack [AudioSource] played 1, last \"buttonClick\""), player.Output);
+			Assert.True(player.WaitFor("SoundClipPack [AudioSource volume 1] \"buttonClick\""), player.Output);
 		});
 	}
 
