@@ -106,10 +106,19 @@ public static partial class Scenes
 
 		YUIChatBox chat = Add<YUIChatBox>(canvas, "ChatBox");
 		slots.chatBox = chat;
+		chat.chatOpenButSpr = Sprites("chatOpen", 2);
+		Button(chat.transform, "ChatOpenButton", chat.PressChatOpen);
+		// The chat window, shut (PressChatOpen slides it to 495,-80).
+		chat.rectWindow = Add<Image>(chat.transform, "Window");
+		chat.rectWindow.rectTransform.sizeDelta = new Vector2(280, 216);
+		chat.rectWindow.rectTransform.anchoredPosition = new Vector2(777, -80);
 		UIChatBox chat2 = Add<UIChatBox>(canvas, "UIChatBox");
 		chat2.chatBox = chat;
 		chat2.fruitsImgPack = fruits;
 		chat2.popupPanel = Child(chat2.transform, "Popup").gameObject;
+		chat2.popupText = new[] { Label(chat2.popupPanel.transform, "Text0"), Label(chat2.popupPanel.transform, "Text1") };
+		chat2.popupImg = Add<Image>(chat2.popupPanel.transform, "Image");
+		chat2.gameTypeImg = new Texture[2];
 		chat2.popupPanel.SetActive(false);
 
 		CrDoubleUp dbl = Child(canvas, "DoubleUp", typeof(AudioSource), typeof(CrDoubleUp)).GetComponent<CrDoubleUp>();

@@ -76,6 +76,7 @@ public partial class GameServer
 		p.Win = r.score;
 		room.Pool += r.pool;
 		if (r.score > 0) RecordWin(room.Id, r.score * req.coin);
+		if (r.score > 0) WinTicker(room, u, r.score * req.coin, p.Board[r.winCells.Count > 0 ? r.winCells[0] : FSlotsResultCheck.lines[r.winLines[0], 0]]);
 
 		// SpinCodePack.OutputEventData: counted on normal turns with a bet of 16 or more; cherry2
 		// and bell count down their abandon counters, cherry3 and bar start at once.
