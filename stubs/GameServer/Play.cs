@@ -2,7 +2,7 @@
 // to the users in the sender's room; 602 and 501 from the operator; 604 sets a chat id), leaving
 // a room (28 -> 29, 402 -> 403, room_out.php, 37room_out.php), logout.php, the win ticker (75) and
 // the status notices (400). Events with no request behind them come from a console command or
-// from WinTicker, the rule the games' turn handlers call on a win.
+// from WinTicker, the rule the fruit game's turn (59, Cherry.cs) calls on a win.
 using System;
 using System.Collections.Generic;
 using System.Linq;
