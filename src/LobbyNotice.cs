@@ -146,8 +146,7 @@ using UnityEngine.EventSystems;
 			
 		    LobbyNotice2.content = va[0];
 			
-			if(va.Length >= 2)
-				LobbyNotice2.imgURL = va[1];
+			LobbyNotice2.imgURL = va.Length >= 2 ? va[1] : string.Empty;
 			
 		}LobbyCombine.combineAttr = CombineAttr.NoticeCont;
 				

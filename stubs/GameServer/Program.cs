@@ -2,6 +2,7 @@
 // [--web PORT] [--tcp PORT] [--user ID:PASSWORD[:NICK[:COIN[:MONEY]]]]...` (also GAME_WEB_PORT and
 // GAME_TCP_PORT; 0 takes a free port). It prints the ports it took, runs the commands typed at its
 // console (see the README) and runs until it is stopped.
+// `--notice TITLE|TEXT[|IMAGE]` adds a notice, as the console's `notice` does.
 using System;
 using System.Threading;
 
@@ -14,6 +15,7 @@ public static class Program
 		GameServer server = new GameServer();
 		for (int i = 0; i + 1 < args.Length; i++)
 		{
+			if (args[i] == "--notice") server.Command("notice " + args[i + 1]);
 			if (args[i] != "--user") continue;
 			string[] u = args[i + 1].Split(':');
 			User user = server.AddUser(u[0], u[1], u.Length > 2 ? u[2] : u[0]);
