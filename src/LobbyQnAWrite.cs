@@ -16,7 +16,7 @@ public class LobbyQnAWrite : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-	
+		UUIRootWindow.Instance.InitRootUICanvas("Canvas");
 	}
 
 	public void SetTitleStr(string s)
