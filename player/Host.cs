@@ -25,7 +25,7 @@ public class Host
   key NAME                   press a key (Return, Escape, A, S, D, ...)
   wait SECONDS               let the game run
   waitfor TEXT [SECONDS]     run until TEXT is on the screen (10 s at most)
-  show                       print the scene and every text, input field, button and IMGUI item
+  show                       print the scene and every text, input field, button, sprite, sound and IMGUI item
   quit                       close the program, as the user closing the window
   help                       this list";
 
@@ -158,7 +158,7 @@ public class Host
 			return;
 		}
 		MonoBehaviour target = Find(cls);
-		MethodInfo m = target.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (a.Length > 1 ? 1 : 0));
+		MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (a.Length > 1 ? 1 : 0));
 		if (m == null) throw new Exception("no method " + a[0]);
 		object[] args = a.Length > 1 ? new[] { Convert.ChangeType(a[1], m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null;
 		object r = m.Invoke(target, args);
@@ -225,8 +225,8 @@ public class Host
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	// The screen as text: the scene, then every active text, input field and button, and what
-	// each OnGUI drew.
+	// The screen as text: the scene, then every active text, audio source (its volume and the clips
+	// it played), input field, image sprite and button, and what each OnGUI drew.
 	public static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
@@ -243,13 +243,25 @@ public class Host
 		if (!t.gameObject.activeInHierarchy) return;
 		Text text = t.GetComponent<Text>();
 		if (text != null && text.enabled) sb.AppendLine("  " + PathOf(t) + " [Text] \"" + text.text + "\"");
+		// A size the scene or the code set (Unity's default is 100x100), such as a progress bar's.
+		if (t is RectTransform r && r.sizeDelta != new Vector2(100, 100)) sb.AppendLine("  " + PathOf(t) + " [RectTransform] " + r.sizeDelta.x + "x" + r.sizeDelta.y);
+		AudioSource audio = t.GetComponent<AudioSource>();
+		if (audio != null) sb.AppendLine("  " + PathOf(t) + " [AudioSource volume " + audio.volume.ToString(CultureInfo.InvariantCulture) + "] \"" + string.Join(",", audio.played.Distinct()) + "\"");
 		InputField input = t.GetComponent<InputField>();
 		if (input != null) sb.AppendLine("  " + PathOf(t) + " [InputField] \"" + input.text + "\"");
+		Image image = t.GetComponent<Image>();
+		if (image != null && image.sprite != null) sb.AppendLine("  " + PathOf(t) + " [Image] \"" + image.sprite.name + "\"");
 		Button b = t.GetComponent<Button>();
 		if (b != null)
 		{
 			string handlers = string.Join(",", b.onClick.Listeners.Where(l => !l.Method.Name.Contains("<")).Select(l => l.Target.GetType().Name + "." + l.Method.Name));
 			sb.AppendLine("  " + PathOf(t) + " [Button" + (handlers.Length > 0 ? " " + handlers : string.Empty) + "]" + (b.enabled && b.interactable ? string.Empty : " (off)"));
+		}
+		WebcamTex cam = t.GetComponent<WebcamTex>();
+		if (cam != null && cam.enabled && cam.tex != null)
+		{
+			Color[] px = cam.tex.GetPixels();
+			sb.AppendLine("  " + PathOf(t) + " [WebcamTex] frames " + cam.tex.applyCount + " mean " + string.Join(",", new Func<Color, float>[] { c => c.r, c => c.g, c => c.b }.Select(f => (int)(px.Average(f) * 255))));
 		}
 		foreach (Transform c in t) Describe(c, sb);
 	}
