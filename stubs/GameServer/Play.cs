@@ -1,8 +1,9 @@
 // Stand-in for the game server's parts around play in a room: gift to coin (70 -> 71), chat (603
 // to the users in the sender's room; 602 and 501 from the operator; 604 sets a chat id), leaving
-// a room (28 -> 29, 402 -> 403, room_out.php, 37room_out.php), logout.php, the win ticker (75) and
-// the status notices (400). Events with no request behind them come from a console command or
-// from WinTicker, the rule the fruit game's turn (59, Cherry.cs) calls on a win.
+// a room (28 -> 29, 402 -> 403, room_out.php, 37room_out.php), logout.php, the win ticker (75),
+// the status notices (400) and a charge approved in play (304). Events with no request behind
+// them come from a console command or from WinTicker, the rule the fruit game's turn (59,
+// Cherry.cs) calls on a win.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,12 +60,13 @@ public partial class GameServer
 			u.Connection.Send(WritePackets.WRITE_MSG_PT_GAME_CHAT_USER(chat));
 	}
 
-	// say TEXT: the operator's line (602) to every logged-in user; notice TEXT: the same as a notice.
+	// say TEXT: the operator's line (602) to every logged-in user; chatnotice TEXT: the same as a
+	// notice.
 	[Command("say")]
 	string Say(string text) { return ChatAll(text, 0); }
 
-	[Command("notice")]
-	string Notice(string text) { return ChatAll(text, 1); }
+	[Command("chatnotice")]
+	string ChatNotice(string text) { return ChatAll(text, 1); }
 
 	string ChatAll(string text, short notice)
 	{
@@ -196,6 +198,19 @@ public partial class GameServer
 		if (u.Connection == null) return u.Id + " is not logged in";
 		u.Connection.Send(WritePackets.WRITE_MSG_STATUS_NTF(st));
 		return "sent";
+	}
+
+	// charge ID MONEY: a charge approved by the operator: the money grows, and 304 tells the user.
+	[Command("charge")]
+	string Charge(string rest)
+	{
+		string[] a = rest.Trim().Split(' ');
+		User u = Named(a[0]);
+		int money;
+		if (u == null || a.Length < 2 || !int.TryParse(a[1], out money)) return "usage: charge ID MONEY";
+		u.Money += money;
+		NotifyCharge(u);
+		return u.Id + " money " + u.Money;
 	}
 
 	// kick ID: the forced exit, a status notice with is_out 1.

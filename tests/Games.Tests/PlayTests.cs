@@ -158,7 +158,7 @@ public class PlayTests
 			EnterCherry(player);
 			player.Send("press YUIChatBox.PressChatOpen");
 			See(player, "Canvas/ChatBox/Window [RectTransform] 280x216 at 495,-80");
-			server.Command("notice big event");
+			server.Command("chatnotice big event");
 			See(player, "[GUI Label] \"운영자 : big event\"");
 			player.Send("gui YUIChatBox 0 fruit room");
 			player.Send("guiclick YUIChatBox 0");
@@ -219,8 +219,7 @@ public class PlayTests
 			server.Command("status user01 memo=line one$$line two");
 			See(player, "NoticeMsg/Text [Text] \"line one");
 			Assert.Contains("NoticeMsg/Text [Text] \"line one\nline two\"", Screen(player));
-			u.Money += 1000;
-			server.NotifyCharge(u);
+			server.Command("charge user01 1000");
 			See(player, "Coins/Money [Text] \"21,000\"");
 			player.Send("press STReelCtrl.PressSubMenu");
 			player.Send("press STReelCtrl.PressMainMenu");
