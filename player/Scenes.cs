@@ -58,7 +58,7 @@ public static partial class Scenes
 		{
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+				if (!f.IsPublic) continue;
 				if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || f.IsLiteral) continue;
 				object v = f.GetValue(c);
 				Type ft = f.FieldType;

@@ -28,8 +28,6 @@ namespace UnityEngine
 
 		public static void Log(object message) { Write(message); }
 
-		public static void LogWarning(object message) { Write(message); }
-
 		public static void LogError(object message) { Write(message); }
 
 		public static void LogException(Exception e) { Write(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
@@ -42,8 +40,6 @@ namespace UnityEngine
 
 	public enum RuntimePlatform
 	{
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
 		IPhonePlayer = 8,
 		Android = 11,
 		LinuxPlayer = 13
@@ -67,7 +63,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
@@ -86,10 +81,8 @@ namespace UnityEngine
 	public enum KeyCode
 	{
 		None = 0,
-		Backspace = 8,
 		Return = 13,
 		Escape = 27,
-		Space = 32,
 		A = 97,
 		B = 98,
 		D = 100,
@@ -197,17 +190,10 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene
-	{
-		public string name { get; internal set; }
-	}
-
 	public static class SceneManager
 	{
 		public static AsyncOperation LoadSceneAsync(string name) { return PlayerLoop.LoadScene(name); }
 
 		public static void LoadScene(string name) { PlayerLoop.LoadScene(name); }
-
-		public static Scene GetActiveScene() { return new Scene { name = PlayerLoop.ActiveScene }; }
 	}
 }

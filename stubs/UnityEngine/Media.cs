@@ -36,8 +36,6 @@ namespace UnityEngine
 		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
 
 		public void Apply(bool updateMipmaps) { applyCount++; }
-
-		public void Apply() { Apply(true); }
 	}
 
 	public class Sprite : Object
@@ -53,7 +51,6 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length { get; set; }
 	}
 
 	public class AudioSource : Behaviour
@@ -61,7 +58,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1;
-		public bool mute;
 		public bool isPlaying { get; private set; }
 
 		// Every clip this source started, in order (no sound is made).
@@ -78,8 +74,6 @@ namespace UnityEngine
 		{
 			played.Add(c != null ? c.name : string.Empty);
 		}
-
-		public void PlayOneShot(AudioClip c, float volumeScale) { PlayOneShot(c); }
 
 		public void Stop() { isPlaying = false; }
 	}
@@ -111,10 +105,6 @@ namespace UnityEngine
 	public class AnimationCurve
 	{
 		readonly List<Keyframe> keyList = new List<Keyframe>();
-
-		public Keyframe[] keys { get { return keyList.ToArray(); } }
-
-		public int length { get { return keyList.Count; } }
 
 		public int AddKey(float time, float value)
 		{

@@ -16,8 +16,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return objectName; } set { objectName = value ?? string.Empty; } }
 
-		public HideFlags hideFlags { get; set; }
-
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -35,8 +33,6 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 
 		public override int GetHashCode() { return base.GetHashCode(); }
-
-		public int GetInstanceID() { return base.GetHashCode(); }
 
 		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
 
@@ -85,8 +81,6 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return (T[])FindObjectsOfType(typeof(T)); }
 	}
 
-	public enum HideFlags { None = 0 }
-
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
@@ -125,8 +119,6 @@ namespace UnityEngine
 		{
 			get { return !destroyed && activeSelfValue && (transformValue.parent == null || transformValue.parent.gameObject.activeInHierarchy); }
 		}
-
-		public string tag { get; set; } = "Untagged";
 
 		public void SetActive(bool value)
 		{
@@ -170,27 +162,9 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-				if (c.GetType().Name == type && !c.destroyed) return c;
-			return null;
-		}
-
 		public T[] GetComponents<T>() { return components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray(); }
 
 		public T GetComponentInChildren<T>() { return transformValue.GetComponentInChildren<T>(); }
-
-		public T[] GetComponentsInChildren<T>() { return transformValue.GetComponentsInChildren<T>(); }
-
-		public void SendMessage(string methodName, object value)
-		{
-			foreach (Component c in components.ToArray())
-			{
-				MethodInfo m = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				if (m != null) m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
-			}
-		}
 
 		// Finds an active object by name, or by path from a root ("Canvas/UI/Coins/Coin").
 		public static GameObject Find(string name)
@@ -217,8 +191,6 @@ namespace UnityEngine
 
 		public override string name { get { return gameObjectValue.name; } set { gameObjectValue.name = value; } }
 
-		public string tag { get { return gameObjectValue.tag; } set { gameObjectValue.tag = value; } }
-
 		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
 
 		public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
@@ -238,15 +210,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>()
-		{
-			List<T> list = new List<T>(gameObject.GetComponents<T>());
-			foreach (Transform c in transform.children)
-				if (c.gameObject.activeInHierarchy) list.AddRange(c.GetComponentsInChildren<T>());
-			return list.ToArray();
-		}
-
-		public void SendMessage(string methodName, object value) { gameObjectValue.SendMessage(methodName, value); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -256,13 +219,11 @@ namespace UnityEngine
 
 		public Vector3 localPosition { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public Quaternion localRotation { get; set; } = Quaternion.identity;
 
 		internal virtual void CopyFrom(Transform other)
 		{
 			localPosition = other.localPosition;
 			localScale = other.localScale;
-			localRotation = other.localRotation;
 			parentValue = other.parentValue;
 			children.AddRange(other.children);
 			foreach (Transform c in children) c.parentValue = this;
@@ -292,22 +253,6 @@ namespace UnityEngine
 
 		public Transform GetChild(int index) { return children[index]; }
 
-		public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
-
-		public void SetAsLastSibling()
-		{
-			if (parentValue == null) return;
-			parentValue.children.Remove(this);
-			parentValue.children.Add(this);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			if (parentValue == null) return;
-			parentValue.children.Remove(this);
-			parentValue.children.Insert(0, this);
-		}
-
 		// A child by name, or a path of names ("Coins/Coin"), active or not.
 		public Transform Find(string path)
 		{
@@ -335,12 +280,6 @@ namespace UnityEngine
 			get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); }
 		}
 
-		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-
-		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-
 		public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
 
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -350,11 +289,6 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
 		}
 
-		public void Translate(Vector3 v) { localPosition += v; }
-
-		public void Rotate(Vector3 euler) { localRotation = Quaternion.Euler(localRotation.eulerAngles + euler); }
-
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 	}
 
 	public class Behaviour : Component
@@ -383,71 +317,17 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return PlayerLoop.StartCoroutine(this, routine); }
 
-		public Coroutine StartCoroutine(string methodName)
-		{
-			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			return StartCoroutine((IEnumerator)m.Invoke(this, null));
-		}
-
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines)
-				if (c.Runs(routine)) c.stopped = true;
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine c in coroutines)
-				if (c.method == methodName) c.stopped = true;
-		}
 
 		public void StopAllCoroutines()
 		{
 			foreach (Coroutine c in coroutines) c.stopped = true;
 		}
-
-		public void Invoke(string methodName, float time) { PlayerLoop.Invoke(this, methodName, time, -1); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { PlayerLoop.Invoke(this, methodName, time, repeatRate); }
-
-		public void CancelInvoke() { PlayerLoop.CancelInvoke(this, null); }
-
-		public void CancelInvoke(string methodName) { PlayerLoop.CancelInvoke(this, methodName); }
-
-		public bool IsInvoking(string methodName) { return PlayerLoop.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class RangeAttribute : Attribute
-	{
-		public RangeAttribute(float min, float max) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class HeaderAttribute : Attribute
-	{
-		public HeaderAttribute(string header) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public class RequireComponent : Attribute
-	{
-		public RequireComponent(Type type) { }
 	}
 
 	// Instantiate: a deep copy of the object, its children and components. Serialized fields
-	// (public, or [SerializeField], not [NonSerialized]) are copied, and references that point
-	// inside the original point into the copy.
+	// (public, not [NonSerialized]) are copied, and references that point inside the original
+	// point into the copy.
 	static class Cloner
 	{
 		public static Object Clone(Object original, Transform parent)
@@ -472,10 +352,8 @@ namespace UnityEngine
 			map[src.transform] = go.transform;
 			go.transform.localPosition = src.transform.localPosition;
 			go.transform.localScale = src.transform.localScale;
-			go.transform.localRotation = src.transform.localRotation;
 			if (src.transform is RectTransform rs) ((RectTransform)go.transform).CopyRect(rs);
 			go.SetActive(src.activeSelf);
-			go.tag = src.tag;
 			foreach (Component c in src.components)
 				if (!(c is Transform)) map[c] = go.AddComponent(c.GetType());
 			foreach (Transform child in src.transform.children)
@@ -491,7 +369,7 @@ namespace UnityEngine
 				{
 					if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
 					bool engine = t.Assembly == typeof(Object).Assembly;
-					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (!engine && !f.IsPublic) continue;
 					if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					f.SetValue(to, Remap(f.GetValue(from), map));
 				}

@@ -39,8 +39,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 
-	public delegate void UnityAction<T0>(T0 arg0);
-
 	public abstract class UnityEventBase
 	{
 		internal abstract UnityEventBase CloneEmpty();
@@ -52,11 +50,7 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 
-		public void RemoveListener(UnityAction call) { listeners.Remove(call); }
-
 		public void RemoveAllListeners() { listeners.Clear(); }
-
-		public int GetListenerCount() { return listeners.Count; }
 
 		// The listeners, for the host to find the one a scene wired to a handler.
 		public IEnumerable<UnityAction> Listeners { get { return listeners.ToArray(); } }
@@ -68,45 +62,20 @@ namespace UnityEngine.Events
 
 		internal override UnityEventBase CloneEmpty() { return (UnityEventBase)Activator.CreateInstance(GetType()); }
 	}
-
-	public class UnityEvent<T0> : UnityEventBase
-	{
-		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-
-		public void RemoveAllListeners() { listeners.Clear(); }
-
-		public void Invoke(T0 arg)
-		{
-			foreach (UnityAction<T0> a in listeners.ToArray()) a(arg);
-		}
-
-		internal override UnityEventBase CloneEmpty() { return (UnityEventBase)Activator.CreateInstance(GetType()); }
-	}
 }
 
 namespace UnityEngine.EventSystems
 {
-	public class BaseEventData
+	public class PointerEventData
 	{
 	}
 
-	public class PointerEventData : BaseEventData
-	{
-		public Vector2 position;
-	}
-
-	public interface IEventSystemHandler
-	{
-	}
-
-	public interface IPointerDownHandler : IEventSystemHandler
+	public interface IPointerDownHandler
 	{
 		void OnPointerDown(PointerEventData eventData);
 	}
 
-	public interface IPointerUpHandler : IEventSystemHandler
+	public interface IPointerUpHandler
 	{
 		void OnPointerUp(PointerEventData eventData);
 	}
@@ -172,11 +141,8 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.Assertions
 {
+	// The scripts import this namespace but call nothing in it.
 	public static class Assert
 	{
-		public static void IsTrue(bool condition)
-		{
-			if (!condition) Debug.LogError("Assertion failed. Value was False");
-		}
 	}
 }

@@ -136,7 +136,5 @@ namespace UnityEngine
 		{
 			return new Object[] { new TextAsset { name = name, text = Encoding.UTF8.GetString(data) } };
 		}
-
-		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 }
