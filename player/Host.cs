@@ -17,7 +17,8 @@ public class Host
 {
 	public const string Help =
 @"commands:
-  press Class.Method [arg]   press the button wired to that handler (or call it, if none is)
+  press Class.Method [args]  press the button wired to that handler (or call it, if none is; it prints what it gives)
+  press Class.field [value]  set the field to the value (if given) and print it
   click PATH                 click the object at PATH (""Canvas/Main/ButtonLogin"", ""Grid/Room(Clone)[3]/Button"")
   type PATH TEXT             type TEXT into the InputField at PATH
   gui Class N TEXT           type TEXT into the N-th IMGUI text field (from 0) that Class draws
@@ -157,12 +158,52 @@ public class Host
 			else Click(on.gameObject);
 			return;
 		}
-		MonoBehaviour target = Find(cls);
-		MethodInfo m = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (a.Length > 1 ? 1 : 0));
-		if (m == null) throw new Exception("no method " + a[0]);
-		object[] args = a.Length > 1 ? new[] { Convert.ChangeType(a[1], m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) } : null;
-		object r = m.Invoke(target, args);
-		if (r is System.Collections.IEnumerator e) target.StartCoroutine(e);
+		// A class that is no component of the scene: its static member, its Instance, a new one,
+		// or (Class.Class) its constructor.
+		Type type = AppDomain.CurrentDomain.GetAssemblies().Select(x => x.GetType(cls)).FirstOrDefault(x => x != null) ?? Find(cls).GetType();
+		// Several arguments are split at the spaces; a single one takes the whole rest.
+		string[] words = a.Length > 1 ? a[1].Split(' ') : new string[0];
+		const BindingFlags all = BindingFlags.Static | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		List<MethodBase> ms = (method == type.Name ? type.GetConstructors(all).Cast<MethodBase>() : type.GetMethods(all).Where(x => x.Name == method)).ToList();
+		MethodBase m = ms.FirstOrDefault(x => x.GetParameters().Length == words.Length) ?? ms.FirstOrDefault(x => x.GetParameters().Length == 1 && words.Length > 1);
+		FieldInfo field = type.GetField(method, all);
+		if (m == null && field == null) throw new Exception("no method " + a[0]);
+		object target = null;
+		if (m != null ? !m.IsStatic && m is MethodInfo : !field.IsStatic)
+			target = typeof(MonoBehaviour).IsAssignableFrom(type) ? Find(cls)
+				: type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public)?.GetValue(null) ?? Activator.CreateInstance(type, true);
+		// press Class.field [value] sets the field, then prints its value.
+		if (m == null)
+		{
+			if (a.Length > 1) field.SetValue(target, Arg(a[1], field.FieldType));
+			Console.WriteLine("=> " + Show(field.GetValue(target)));
+			return;
+		}
+		ParameterInfo[] ps = m.GetParameters();
+		if (ps.Length == 1) words = new[] { a[1] };
+		object[] args = ps.Select((p, i) => Arg(words[i], p.ParameterType.IsByRef ? p.ParameterType.GetElementType() : p.ParameterType)).ToArray();
+		object r = m is ConstructorInfo c ? c.Invoke(args) : m.Invoke(target, args);
+		if (r is System.Collections.IEnumerator e) ((MonoBehaviour)target).StartCoroutine(e);
+		else if (r != null || m is MethodInfo mi && mi.ReturnType != typeof(void))
+			Console.WriteLine("=> " + Show(r) + string.Concat(ps.Where(p => p.ParameterType.IsByRef).Select(p => " " + p.Name + "=" + Show(args[p.Position]))));
+		// A new object the call worked on is printed as it is left.
+		else if (target != null && !(target is MonoBehaviour) && type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public) == null)
+			Console.WriteLine("=> " + Show(target));
+	}
+
+	static object Arg(string word, Type t)
+	{
+		return t.IsEnum ? Enum.Parse(t, word) : Convert.ChangeType(word, t, CultureInfo.InvariantCulture);
+	}
+
+	// A value printed: plain values as they are, lists in brackets, other objects by their fields.
+	static string Show(object v)
+	{
+		if (v == null) return "null";
+		if (v is string || v is Enum || v.GetType().IsPrimitive) return Convert.ToString(v, CultureInfo.InvariantCulture);
+		if (v is UnityEngine.Object o) return o.name + (o is Behaviour b && !b.enabled ? " (off)" : string.Empty);
+		if (v is System.Collections.IEnumerable list) return "[" + string.Join(",", list.Cast<object>().Select(Show)) + "]";
+		return v.GetType().Name + " {" + string.Join(", ", v.GetType().GetFields().Select(f => f.Name + "=" + Show(f.GetValue(v)))) + "}";
 	}
 
 	static bool Is(object target, string cls)
@@ -244,7 +285,7 @@ public class Host
 		Text text = t.GetComponent<Text>();
 		if (text != null && text.enabled) sb.AppendLine("  " + PathOf(t) + " [Text] \"" + text.text + "\"");
 		// A size the scene or the code set (Unity's default is 100x100), such as a progress bar's.
-		if (t is RectTransform r && r.sizeDelta != new Vector2(100, 100)) sb.AppendLine("  " + PathOf(t) + " [RectTransform] " + r.sizeDelta.x + "x" + r.sizeDelta.y);
+		if (t is RectTransform r && r.sizeDelta != new Vector2(100, 100)) sb.AppendLine("  " + PathOf(t) + " [RectTransform] " + r.sizeDelta.x + "x" + r.sizeDelta.y + (r.anchoredPosition != Vector2.zero ? " at " + r.anchoredPosition.x + "," + r.anchoredPosition.y : string.Empty));
 		InputField input = t.GetComponent<InputField>();
 		if (input != null) sb.AppendLine("  " + PathOf(t) + " [InputField] \"" + input.text + "\"");
 		Button b = t.GetComponent<Button>();

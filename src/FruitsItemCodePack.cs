@@ -241,7 +241,7 @@ public class FruitsItemCodePack : MonoBehaviour
 		// Returns the code at the current position and advances the position.
 		int a = testCount;
 		testCount ++;
-		if(testCount >= codes.Count)
+		if(a >= codes.Count)
 		{
 			return null;
 		}
