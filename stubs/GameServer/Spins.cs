@@ -16,15 +16,13 @@ public class SpinWin
 }
 
 // A room's spins: the five tables (normal, cherry2, cherry3, bell, bar), the spin the normal table
-// goes on from (0: its start), the event state (null, or the cherry2 and bell counters and the
-// spins of the four event tables) and the pool.
+// goes on from (0: its start) and the event state (null, or the cherry2 and bell counters and the
+// spins of the four event tables). The pool is the room's (Rooms.cs).
 public class SpinRoom
 {
 	public readonly List<SpinWin>[] Tables = Enumerable.Range(0, 5).Select(i => new List<SpinWin>()).ToArray();
 	public int StartSpin;
 	public int[] Events;
-	public int Pool;
-	public string Player;
 }
 
 // What status_server.php tells a user.
@@ -67,29 +65,29 @@ public partial class GameServer
 		return s;
 	}
 
-	// room_in_new.php?room_id=N&user_id=ID: the user sits in the room (leaving any other); "3" for
-	// no such room or user, "5" while another user plays in it.
+	// room_in_new.php?room_id=N&user_id=ID: the tables, start spin, event state, pool and the
+	// user's savings; "3" for no such room or user, "5" while the room is another user's.
 	[Http("room_in_new.php")]
 	string RoomInNew(HttpRequest r)
 	{
-		int room;
-		if (!int.TryParse(r["room_id"], out room) || room <= 0 || !Users.ContainsKey(r["user_id"])) return "3";
-		SpinRoom s = Spins(room);
-		if (s.Player != null && s.Player != r["user_id"]) return "5";
-		foreach (SpinRoom x in SpinRooms.Values) if (x.Player == r["user_id"]) x.Player = null;
-		s.Player = r["user_id"];
-		PigMoney.TryGetValue(s.Player, out int pig);
+		int id;
+		int.TryParse(r["room_id"], out id);
+		Room room = FindRoom(id);
+		if (room == null || !Users.ContainsKey(r["user_id"])) return "3";
+		if (room.Holder != null && room.Holder.Id != r["user_id"]) return "5";
+		SpinRoom s = Spins(id);
+		PigMoney.TryGetValue(r["user_id"], out int pig);
 		return SpinText(s) + "|" + (s.StartSpin != 0 ? (s.StartSpin ^ Rot).ToString() : "0")
-			+ "|" + (s.Events != null ? string.Join("_", s.Events) : "0") + "|" + s.Pool + "|" + pig;
+			+ "|" + (s.Events != null ? string.Join("_", s.Events) : "0") + "|" + room.Pool + "|" + pig;
 	}
 
 	// lottery_spin_new.php?room_id=N&free=T: the room's tables again.
 	[Http("lottery_spin_new.php")]
 	string LotterySpin(HttpRequest r)
 	{
-		int room;
-		if (!int.TryParse(r["room_id"], out room) || room <= 0) return "3";
-		return SpinText(Spins(room));
+		int id;
+		int.TryParse(r["room_id"], out id);
+		return FindRoom(id) == null ? "3" : SpinText(Spins(id));
 	}
 
 	// The five tables split by '|', each win "spin step,score[,events]" split by '^' with the spin
@@ -140,16 +138,17 @@ public partial class GameServer
 		return SpinText(s);
 	}
 
-	// spinroom ROOM START POOL [C2_BELL_S1_S2_S3_S4]: where the room goes on from, its pool and event state.
+	// spinroom ROOM START POOL [C2_BELL_S1_S2_S3_S4]: where the room goes on from, its pool and
+	// event state.
 	[Command("spinroom")]
 	string SpinRoomCommand(string rest)
 	{
 		string[] a = rest.Split(' ');
 		SpinRoom s = Spins(int.Parse(a[0]));
 		s.StartSpin = int.Parse(a[1]);
-		s.Pool = int.Parse(a[2]);
+		FindRoom(int.Parse(a[0])).Pool = int.Parse(a[2]);
 		s.Events = a.Length > 3 ? a[3].Split('_').Select(int.Parse).ToArray() : null;
-		return "room " + a[0] + ": start " + s.StartSpin + ", pool " + s.Pool;
+		return "room " + a[0] + ": start " + s.StartSpin + ", pool " + a[2];
 	}
 
 	// pig USER MONEY: the user's savings (may be negative).
@@ -161,7 +160,8 @@ public partial class GameServer
 		return a[0] + " pig " + a[1];
 	}
 
-	// status USER exit|chat|error 0|1, status USER notice TEXT, status down|up (the page fails or answers).
+	// status USER exit|chat|error 0|1, status USER notice TEXT; status down|up: the page fails (404)
+	// or answers again.
 	[Command("status")]
 	string StatusCommand(string rest)
 	{
