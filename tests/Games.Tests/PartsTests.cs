@@ -1,0 +1,297 @@
+using System;
+using System.IO;
+using System.Threading;
+using Xunit;
+
+// The parts no scene of the game calls: the board tables and item codes, the spin codes, the pay
+// table, the small screens and the helpers, run in the Parts and TextChat entry scenes.
+public class PartsTests
+{
+	static void Run(string scene, Action<GameServer> setup, Action<GameServer, PlayerRun> body)
+	{
+		GameServer server = Play.Server();
+		setup?.Invoke(server);
+		try
+		{
+			using (PlayerRun player = new PlayerRun(server, scene)) body(server, player);
+		}
+		finally { server.Stop(); }
+	}
+
+	// press COMMAND and what it printed after "=> ".
+	static string Press(PlayerRun player, string command)
+	{
+		int from = player.Output.Length;
+		player.Send("press " + command);
+		DateTime end = DateTime.Now.AddSeconds(30);
+		while (DateTime.Now < end)
+		{
+			string o = player.Output.Substring(from);
+			int i = o.IndexOf("=> "), n = i < 0 ? -1 : o.IndexOf('\n', i);
+			if (n > 0) return o.Substring(i + 3, n - i - 3).TrimEnd('\r');
+			Thread.Sleep(20);
+		}
+		Assert.Fail(player.Output);
+		return null;
+	}
+
+	// Presses until the answer holds TEXT (the web reads take a moment).
+	static string Until(PlayerRun player, string command, string text)
+	{
+		for (int i = 0; i < 40; i++)
+		{
+			string r = Press(player, command);
+			if (r.Contains(text)) return r;
+			Thread.Sleep(250);
+		}
+		Assert.Fail(player.Output);
+		return null;
+	}
+
+	// FruitsItemCodePack: LogPark1..3 by score, line and counts; item_list.php's codes.
+	[Fact]
+	public void BoardPatternsAndItemCodes()
+	{
+		Run("Parts", null, (server, player) =>
+		{
+			player.Send("press FruitsItemCodePack.LoadResource");
+			Until(player, "FruitsItemCodePack.returnCode", "1");
+			// 14 draws the gaji line until the rate's draw (2nd to 4th) takes the row without it.
+			Assert.Contains("line=8}", Press(player, "FruitsItemCodePack.GetReelData 노말 14 0 0 0 0"));
+			string draws = string.Empty;
+			for (int i = 0; i < 3; i++) draws += Press(player, "FruitsItemCodePack.GetReelData 노말 14 0 0 0 0");
+			Assert.Contains("number=[2,2,-1,9,10,11,4,5,6]", draws);
+			// Counts given: the row with exactly those counts; none: null.
+			Assert.Contains("bell=1, bar=0, line=4}", Press(player, "FruitsItemCodePack.GetReelData 노말 0 0 0 1 0"));
+			Assert.Equal("null", Press(player, "FruitsItemCodePack.GetReelData 노말 0 2 0 0 0"));
+			Assert.Equal("null", Press(player, "FruitsItemCodePack.GetReelData 노말 33 0 0 0 0"));
+			Assert.Contains("Not Found ReelData:노말,33", player.Output);
+			Assert.Matches("line=1[67]}", Press(player, "FruitsItemCodePack.GetReelData 노말 120 0 0 0 0"));
+			Assert.EndsWith("line=9} jumsoo=14", Press(player, "FruitsItemCodePack.GetReelDataFromLine 노말 9 0"));
+			// The offset is clamped to the score's last row.
+			Assert.Contains("number=[0,-1,0,-1,0,-1,-1,-1,-1]", Press(player, "FruitsItemCodePack.GetReelDataFromScoreNum 이벤트 30 5"));
+			Assert.Contains("line=2}", Press(player, "FruitsItemCodePack.GetReelDataFromScoreNum 바이벤트 20 0"));
+			Assert.Contains("line=9}", Press(player, "FruitsItemCodePack.CopyReelDataFromCurrent"));
+
+			player.Send("press FruitsItemCodePack.ReadCode");
+			Until(player, "FruitsItemCodePack.FindCode 1", "itemId=1, item1=orange, item2=, located1=[1,2,3]");
+			Assert.Contains("itemId=3, item1=cherry, item2=bell, located1=[1,2], located2=[7,8,9], except=[3,4,5,6], jumsoo=0, gubun=1, eventCt=2, eventGubun=1",
+				Press(player, "FruitsItemCodePack.FindCode 3"));
+			Assert.Equal("null", Press(player, "FruitsItemCodePack.FindCode 9"));
+			foreach (string id in new[] { "1", "2", "3" })
+				Assert.Contains("itemId=" + id + ",", Press(player, "FruitsItemCodePack.GetCodeAuto"));
+			Assert.Equal("null", Press(player, "FruitsItemCodePack.GetCodeAuto"));
+		});
+	}
+
+	// SpinCodePack: room_in_new.php fills the tables, the start spin, the event state, the pool and
+	// the savings; the spins and event modes step through them; lottery_spin_new.php starts over.
+	[Fact]
+	public void RoomInFillsTheSpinTablesWhichTheEventsStepThrough()
+	{
+		Run("Parts", s =>
+		{
+			s.Command("spin 1 0 3 10");
+			s.Command("spin 1 0 7 20 1000");
+			s.Command("spin 1 2 2 30");
+			s.Command("spinroom 1 7 250 2_1_3_1_1_1");
+			s.Command("pig user01 -40");
+		}, (server, player) =>
+		{
+			Press(player, "MyInfo.userID user01");
+			player.Send("press SpinCodePack.ReadReelSpinDataCode 1 false");
+			Until(player, "MyInfo.GetPool", "250");
+			Assert.Equal("[7,3,1,1,1]", Press(player, "SpinCodePack.currentSpin"));
+			Assert.Equal("[0,2,1,1,1]", Press(player, "SpinCodePack.abandonEvent"));
+			Assert.Equal("-40", Press(player, "MyInfo.GetPigMoney"));
+			Assert.Contains("[ReelSpinData {spin=3, score=10, eventCount=[0,0,0,0]},ReelSpinData {spin=7, score=20, eventCount=[1,0,0,0]}]", Press(player, "SpinCodePack.reelSpinData"));
+			Assert.Equal("ReelSpinData {spin=7, score=20, eventCount=[1,0,0,0]}", Press(player, "SpinCodePack.GetCurrentReelData"));
+			player.Send("press SpinCodePack.AddSpin");
+			Assert.Equal("null", Press(player, "SpinCodePack.GetCurrentReelData"));
+
+			// Events count only with a bet of 16 or more: cherry3 and bar at once, the bell on
+			// its counter's last step, cherry2 not yet.
+			player.Send("press SpinCodePack.OutputEventData 1 1 1 1");
+			Assert.Equal("[0,0,0,0,0]", Press(player, "SpinCodePack.eventCount"));
+			player.Send("press BetSlotsCtrl.PressBet");
+			player.Send("press BetSlotsCtrl.PressBet");
+			Assert.True(player.WaitFor("Canvas/Bet/Text [Text] \"16\""), player.Output);
+			player.Send("press SpinCodePack.OutputEventData 1 1 1 1");
+			Assert.Equal("[0,0,1,2,7]", Press(player, "SpinCodePack.eventCount"));
+			Assert.Equal("Spin_Cherry3", Press(player, "SpinCodePack.CheckEventSeq"));
+			Assert.Equal("체리", Press(player, "SpinCodePack.ConvertEventMode"));
+			player.Send("press SpinCodePack.AddSpin");
+			Assert.Equal("ReelSpinData {spin=2, score=30, eventCount=[0,0,0,0]}", Press(player, "SpinCodePack.GetCurrentReelData"));
+			player.Send("press SpinCodePack.SubEventCount");
+			Assert.Equal("Spin_Bell", Press(player, "SpinCodePack.CheckEventSeq"));
+			Assert.Equal("벨", Press(player, "SpinCodePack.ConvertEventMode"));
+
+			player.Send("press SpinCodePack.ReadReelSpinDataCode 1 true");
+			Until(player, "SpinCodePack.currentSpin", "[1,1,1,1,1]");
+			Assert.Contains("/lottery_spin_new.php?room_id=1&free=0", string.Join("\n", server.Requests));
+		});
+	}
+
+	// "3" (no such user or room) gives error 1, "5" (the room is another user's) error 5.
+	[Fact]
+	public void RoomInRefusalsSetTheError()
+	{
+		Run("Parts", s => s.FindRoom(2).Holder = s.AddUser("user02", "pass02", "Other"), (server, player) =>
+		{
+			Press(player, "MyInfo.userID nobody");
+			player.Send("press SpinCodePack.ReadReelSpinDataCode 1 false");
+			Until(player, "SpinCodePack.error", "1");
+			Press(player, "MyInfo.userID user01");
+			player.Send("press SpinCodePack.ReadReelSpinDataCode 2 false");
+			Until(player, "SpinCodePack.error", "5");
+		});
+	}
+
+	// Status: the flags status_server.php gives; ten failed reads set the session's error, each
+	// reported to error_log.php.
+	[Fact]
+	public void StatusSetsTheFlagsAndTenFailuresTheSessionError()
+	{
+		Run("Parts", s =>
+		{
+			s.Command("status user01 exit 1");
+			s.Command("status user01 chat 0");
+			s.Command("status user01 notice Check at noon");
+		}, (server, player) =>
+		{
+			Press(player, "MyInfo.userID user01");
+			Press(player, "GameInfo.roomID 1");
+			player.Send("press SpinCodePack.Status");
+			Until(player, "MyInfo.noticeMsg", "Check at noon");
+			Assert.Equal("True", Press(player, "MyInfo.forceUserExit"));
+			Assert.Equal("False", Press(player, "MyInfo.chatEnable"));
+			Assert.Equal("True", Press(player, "MyInfo.giftChageEnable"));
+			Assert.Equal("0", Press(player, "ClientSession.GetErrorCode"));
+
+			server.Command("status down");
+			for (int i = 1; i <= 10; i++)
+			{
+				player.Send("press SpinCodePack.Status");
+				Until(player, "SpinCodePack.statusError", i.ToString());
+				if (i < 10) Assert.Equal("0", Press(player, "ClientSession.GetErrorCode"));
+			}
+			Assert.Equal("1", Press(player, "ClientSession.GetErrorCode"));
+			Assert.True(SpinWait.SpinUntil(() => server.ErrorLog.Count == 10, 20000), player.Output);
+			Assert.Equal("Status: 404 Not Found", server.ErrorLog[0]);
+		});
+	}
+
+	// ReelInfo.GetScore: the pay of a symbol and a count.
+	[Fact]
+	public void PayTableGivesTheScoreOfASymbolAndCount()
+	{
+		Run("Parts", null, (server, player) =>
+		{
+			Assert.Equal("50", Press(player, "ReelInfo.GetScore Reel_Bar 4"));
+			Assert.Equal("4", Press(player, "ReelInfo.GetScore Reel_SingleCherry 2"));
+			Assert.Equal("1000", Press(player, "ReelInfo.GetScore Reel_Dragon 5"));
+			Assert.Equal("0", Press(player, "ReelInfo.GetScore Reel_Lucky 2"));
+			Assert.Equal("0", Press(player, "ReelInfo.GetScore Reel_Twins 2"));
+		});
+	}
+
+	// TextChat: A and S add the two test rows, D removes the first; the field with the send
+	// button or Return adds "테스터:" lines.
+	[Fact]
+	public void TextChatAddsAndRemovesRows()
+	{
+		Run("TextChat", null, (server, player) =>
+		{
+			Assert.True(player.WaitFor("TextChat [GUI Button 0] \"보냄\""), player.Output);
+			player.Send("key A");
+			Assert.True(player.WaitFor("[Text] \"테스터A :"), player.Output);
+			player.Send("key S");
+			Assert.True(player.WaitFor("[Text] \"테스터B :"), player.Output);
+			player.Send("key D");
+			Assert.False(player.WaitFor("[Text] \"테스터A :", 2), player.Output);
+			player.Send("gui TextChat 0 hello there");
+			player.Send("guiclick TextChat 0");
+			Assert.True(player.WaitFor("Canvas/Content/ChatLine(Clone) [Text] \"테스터:hello there\""), player.Output);
+			player.Send("gui TextChat 0 second");
+			player.Send("wait 0.5");
+			player.Send("key Return");
+			Assert.True(player.WaitFor("[Text] \"테스터:second\""), player.Output);
+			Assert.True(player.WaitFor("TextChat [GUI TextField 0] \"\""), player.Output);
+		});
+	}
+
+	// The small screens of the Parts scene and the device's receivers.
+	[Fact]
+	public void SmallScreensOpenCloseAndMark()
+	{
+		Run("Parts", null, (server, player) =>
+		{
+			Assert.True(player.WaitFor("Canvas/InputFieldID/InputFieldID Input Caret [RectTransform] 2x30 at 0,-30"), player.Output);
+			Assert.True(player.WaitOutput("CheckProcess"), player.Output);
+			Assert.Equal("False", Press(player, "CheckProcess.CheckDuplicateProcess"));
+			player.Send("press LobbyMyPage.WindowOpen");
+			Assert.True(player.WaitFor("Canvas/MyPage/Page/Title [Text] \"My page\""), player.Output);
+			player.Send("press LobbyMyPage.PressClose");
+			Assert.False(player.WaitFor("Canvas/MyPage/Page/Title", 2), player.Output);
+			player.Send("press SelectedLineCtrl.SetActive 2 true");
+			player.Send("press SelectedLineCtrl.SetActive 5 true");
+			Assert.Equal("[Line1 (off),Line2 (off),Line3,Line4 (off),Line5 (off),Line6,Line7 (off),Line8 (off)]", Press(player, "SelectedLineCtrl.lineImg"));
+			player.Send("press SelectedLineCtrl.GameReset");
+			Assert.Equal(8, Press(player, "SelectedLineCtrl.lineImg").Split(" (off)").Length - 1);
+			player.Send("press DialogObjectReceiver.OnFunctionNo later please");
+			player.Send("press ProgressObjectReceiver.OnCancelDialogFunction 42");
+			Assert.True(player.WaitOutput("OnFunctionNo: later please"), player.Output);
+			Assert.True(player.WaitOutput("OnCancelDialogFunction: 42"), player.Output);
+		});
+	}
+
+	// The helpers: compressing and back, the channel room number, the build name and icon lists,
+	// the sign-up scripts.
+	[Fact]
+	public void HelpersGiveTheirResults()
+	{
+		Run("Parts", null, (server, player) =>
+		{
+			string packed = Press(player, "UIRunMsg.CompressString 체리 세 개, three cherries");
+			Assert.Equal("체리 세 개, three cherries", Press(player, "UIRunMsg.DecompressString " + packed));
+			Assert.Equal("105", Press(player, "WWWLocated.MakeChanelRoomNum 4"));
+			Press(player, "MyInfo.roomNum 9");
+			Assert.Equal("115", Press(player, "WWWLocated.MakeChanelRoomNum 14"));
+			player.Send("press BurnProject.GetNameList");
+			Assert.Equal("Cherry", Press(player, "BurnProject.productName"));
+			player.Send("press BurnProject.GetNameList");
+			player.Send("press BurnProject.GetNameList");
+			Assert.Equal("Fruits", Press(player, "BurnProject.productName"));
+			Assert.Equal("IconFruits", Press(player, "BurnProject.icon"));
+			Assert.Contains("iconname:IconLucky", player.Output);
+			player.Send("press BurnWindowData.ReadScriptFile");
+			Assert.StartsWith("[Sign-up terms", Press(player, "BurnWindowData.regScriptText"));
+			Assert.Contains(",Privacy", player.Output);
+		});
+	}
+
+	// WWWLocated.Log and Log2: the day's files, as the code names them from the working directory.
+	[Fact]
+	public void LogWritesTheDaysFiles()
+	{
+		string day = DateTime.Today.ToString("yyyyMMdd");
+		string dir = Directory.GetCurrentDirectory() + "\\Logs";
+		string log = dir + "\\Log" + day + ".log", log2 = dir + "\\Log2_" + day + ".log";
+		try
+		{
+			WWWLocated.Instance.Log("one");
+			WWWLocated.Instance.Log("two");
+			WWWLocated.Instance.Log2("other");
+			string[] lines = File.ReadAllLines(log);
+			Assert.EndsWith("] : one", lines[lines.Length - 2]);
+			Assert.EndsWith("] : two", lines[lines.Length - 1]);
+			Assert.EndsWith("] : other", File.ReadAllText(log2).TrimEnd());
+		}
+		finally
+		{
+			File.Delete(log);
+			File.Delete(log2);
+			if (Directory.Exists(dir)) Directory.Delete(dir);
+		}
+	}
+}
