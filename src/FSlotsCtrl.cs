@@ -1002,7 +1002,7 @@ public class FSlotsCtrl : TCPPacket
 			// The coin per reel is taken from the current selectRPM, so the selection cannot
 			// change while reels turn (see PressReelPerCoinLeft/Right).
 			reqData.coin = (short)GameInfo.Instance.GetReelPerMoney();
-			reqData.roomNo = MyInfo.Instance.roomNum.ToString();
+			reqData.roomNo = GameInfo.Instance.roomNum.ToString();
 			NStream reqRunStart = WritePackets.WRITE_MSG_TURNSTART_REQ(reqData);
 			ClientSession.Instance.WritePacket(59u, reqRunStart.Packets, reqRunStart.PacketSize);
 			this.pressRunReq = true;
@@ -1282,9 +1282,10 @@ public class FSlotsCtrl : TCPPacket
 		
 		this.eatPicPanel.gameObject.SetActive(false);
 
-		// The shown bonus is overwritten with the server's saved bonus plus the score. The final
-		// figure therefore does not depend on how far the count got or whether it was broken off.
-		MyInfo.Instance.SetBonus(this.saveBonus + score);
+		// The shown bonus is overwritten with the server's saved bonus plus the score in coins per
+		// reel. The final figure therefore does not depend on how far the count got or whether it
+		// was broken off.
+		MyInfo.Instance.SetBonus(this.saveBonus + score * GameInfo.Instance.GetReelPerMoney());
 		this.bonusText.text = MyInfo.Instance.WriteBonus();
 		this.textWin.text = string.Empty;
 
