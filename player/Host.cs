@@ -168,10 +168,12 @@ public class Host
 		MethodBase m = ms.FirstOrDefault(x => x.GetParameters().Length == words.Length) ?? ms.FirstOrDefault(x => x.GetParameters().Length == 1 && words.Length > 1);
 		FieldInfo field = type.GetField(method, all);
 		if (m == null && field == null) throw new Exception("no method " + a[0]);
+		// A component not in the scene yet is made by its Instance, as the code's first use makes it.
 		object target = null;
+		PropertyInfo instance = type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public);
 		if (m != null ? !m.IsStatic && m is MethodInfo : !field.IsStatic)
-			target = typeof(MonoBehaviour).IsAssignableFrom(type) ? Find(cls)
-				: type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public)?.GetValue(null) ?? Activator.CreateInstance(type, true);
+			target = typeof(MonoBehaviour).IsAssignableFrom(type) ? AllComponents<MonoBehaviour>(false).FirstOrDefault(x => Is(x, cls)) ?? instance?.GetValue(null) ?? Find(cls)
+				: instance?.GetValue(null) ?? Activator.CreateInstance(type, true);
 		// press Class.field [value] sets the field, then prints its value.
 		if (m == null)
 		{
@@ -187,7 +189,7 @@ public class Host
 		else if (r != null || m is MethodInfo mi && mi.ReturnType != typeof(void))
 			Console.WriteLine("=> " + Show(r) + string.Concat(ps.Where(p => p.ParameterType.IsByRef).Select(p => " " + p.Name + "=" + Show(args[p.Position]))));
 		// A new object the call worked on is printed as it is left.
-		else if (target != null && !(target is MonoBehaviour) && type.GetProperty("Instance", BindingFlags.Static | BindingFlags.Public) == null)
+		else if (target != null && !(target is MonoBehaviour) && instance == null)
 			Console.WriteLine("=> " + Show(target));
 	}
 

@@ -23,6 +23,8 @@ public static partial class Scenes
 		slots.alertDlg = alert;
 		slots.soundClipPack = sounds;
 		slots.slotCtrls = new FSlotOneCtrl[9];
+		// The board builder beside the board's rule, on the same nine cells.
+		game.gameObject.AddComponent<FSlotsRegisterCode2>().slotCtrl = slots.slotCtrls;
 		Transform board = Child(game, "Slots");
 		for (int i = 0; i < 9; i++)
 		{

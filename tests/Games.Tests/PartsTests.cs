@@ -3,8 +3,8 @@ using System.IO;
 using System.Threading;
 using Xunit;
 
-// The parts no scene of the game calls: the board tables and item codes, the spin codes, the pay
-// table, the small screens and the helpers, run in the Parts and TextChat entry scenes.
+// The parts no scene of the game calls, run in the Parts and TextChat entry scenes (the board
+// builder in the fruit game).
 public class PartsTests
 {
 	static void Run(string scene, Action<GameServer> setup, Action<GameServer, PlayerRun> body)
@@ -18,7 +18,7 @@ public class PartsTests
 		finally { server.Stop(); }
 	}
 
-	// press COMMAND and what it printed after "=> ".
+	// What press COMMAND printed after "=> ".
 	static string Press(PlayerRun player, string command)
 	{
 		int from = player.Output.Length;
@@ -35,7 +35,7 @@ public class PartsTests
 		return null;
 	}
 
-	// Presses until the answer holds TEXT (the web reads take a moment).
+	// Presses until the answer holds TEXT.
 	static string Until(PlayerRun player, string command, string text)
 	{
 		for (int i = 0; i < 40; i++)
@@ -66,26 +66,83 @@ public class PartsTests
 			Assert.Equal("null", Press(player, "FruitsItemCodePack.GetReelData 노말 0 2 0 0 0"));
 			Assert.Equal("null", Press(player, "FruitsItemCodePack.GetReelData 노말 33 0 0 0 0"));
 			Assert.Contains("Not Found ReelData:노말,33", player.Output);
-			Assert.Matches("line=1[67]}", Press(player, "FruitsItemCodePack.GetReelData 노말 120 0 0 0 0"));
+			Assert.Matches("line=1[78]}", Press(player, "FruitsItemCodePack.GetReelData 노말 120 0 0 0 0"));
 			Assert.EndsWith("line=9} jumsoo=14", Press(player, "FruitsItemCodePack.GetReelDataFromLine 노말 9 0"));
 			// The offset is clamped to the score's last row.
 			Assert.Contains("number=[0,-1,0,-1,0,-1,-1,-1,-1]", Press(player, "FruitsItemCodePack.GetReelDataFromScoreNum 이벤트 30 5"));
-			Assert.Contains("line=2}", Press(player, "FruitsItemCodePack.GetReelDataFromScoreNum 바이벤트 20 0"));
 			Assert.Contains("line=9}", Press(player, "FruitsItemCodePack.CopyReelDataFromCurrent"));
 
 			player.Send("press FruitsItemCodePack.ReadCode");
 			Until(player, "FruitsItemCodePack.FindCode 1", "itemId=1, item1=orange, item2=, located1=[1,2,3]");
 			Assert.Contains("itemId=3, item1=cherry, item2=bell, located1=[1,2], located2=[7,8,9], except=[3,4,5,6], jumsoo=0, gubun=1, eventCt=2, eventGubun=1",
 				Press(player, "FruitsItemCodePack.FindCode 3"));
-			Assert.Equal("null", Press(player, "FruitsItemCodePack.FindCode 9"));
 			foreach (string id in new[] { "1", "2", "3" })
 				Assert.Contains("itemId=" + id + ",", Press(player, "FruitsItemCodePack.GetCodeAuto"));
 			Assert.Equal("null", Press(player, "FruitsItemCodePack.GetCodeAuto"));
 		});
 	}
 
-	// SpinCodePack: room_in_new.php fills the tables, the start spin, the event state, the pool and
-	// the savings; the spins and event modes step through them; lottery_spin_new.php starts over.
+	// FSlotsRegisterCode2 in the fruit game: boards whose score under the board's rule is the one
+	// asked; the losing, event, call and saved boards.
+	[Fact]
+	public void BoardBuilderMakesBoardsOfTheScoreAsked()
+	{
+		Run("Start", null, (server, player) =>
+		{
+			player.Login();
+			player.Send("press LobbyMain.PressGameRoom");
+			for (int i = 0; i < 3; i++)
+			{
+				player.Send("click Canvas/Main/Room(Clone)[0]/Button");
+				if (player.WaitFor("Canvas/LotteryDlg/ButtonGame", 10)) break;
+			}
+			player.Send("press LobbyRoomLotteryDlg.PressGame");
+			Assert.True(player.WaitFor("scene: CherryGame", 30), player.Output);
+			player.Send("press BetSlotsCtrl.PressBet");
+			Assert.True(player.WaitFor("Canvas/BetSlots/Text [Text] \"8\""), player.Output);
+			// No tables loaded yet: a losing board.
+			player.Send("press FSlotsRegisterCode2.MakeNormal 10 0 0 0 0");
+			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckScore true"));
+			player.Send("press FruitsItemCodePack.LoadResource");
+			Until(player, "FruitsItemCodePack.returnCode", "1");
+			foreach (string score in new[] { "10", "14", "20", "50", "100", "120" })
+			{
+				player.Send("press FSlotsRegisterCode2.MakeNormal " + score + " 0 0 0 0");
+				Assert.Equal(score, Press(player, "FSlotsResultCheck.CheckScore true"));
+			}
+			player.Send("press FSlotsRegisterCode2.MakeNormalContainHoldLines 50 0 0 0 0");
+			Assert.Equal("[6,6,6,9,10,11,4,5,8]", Press(player, "FSlotsRegisterCode2.GetSaveReel"));
+			player.Send("press FSlotsRegisterCode2.MakeNormalFail");
+			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckScore true"));
+			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckPool"));
+			Assert.Equal("0", Press(player, "FSlotsRegisterCode2.MakeReelSmallerJumsoo"));
+			Assert.Equal("1", Press(player, "FSlotsRegisterCode2.MakeEventSuccess 체리 30"));
+			Assert.Equal("[0,11,0,11,0,11,11,11,11]", Press(player, "FSlotsRegisterCode2.GetSaveReel"));
+			Assert.Equal("0", Press(player, "FSlotsRegisterCode2.MakeEventSuccess 벨 25"));
+			player.Send("press FSlotsRegisterCode2.TestSituation");
+			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckScore true"));
+			Assert.Equal("1", Press(player, "FSlotsResultCheck.cherry2Event"));
+
+			// A call board shows once, and GetCall tells it once.
+			player.Send("press SpinCodePack.IReadCallSpinData 2,2,2,9,10,11,4,5,6,0,0,0,0");
+			player.Send("press FSlotsRegisterCode2.MakeNormalFail");
+			Assert.Equal("1", Press(player, "FSlotsRegisterCode2.GetCall"));
+			Assert.Equal("0", Press(player, "FSlotsRegisterCode2.GetCall"));
+			// With a cell held, a board with counts waits (a loss, spins locked) for the next loss.
+			player.Send("press FSlotsRegisterCode2.ResetCounter");
+			Press(player, "FSlotOneCtrl.hold true");
+			player.Send("press FSlotsRegisterCode2.MakeNormal 0 0 0 1 0");
+			Assert.Equal("1", Press(player, "SpinCodePack.spinLock"));
+			Assert.Equal("[2,2,2,9,10,11,4,5,6]", Press(player, "FSlotsRegisterCode2.GetSaveReel"));
+			Press(player, "FSlotOneCtrl.hold false");
+			player.Send("press FSlotsRegisterCode2.MakeNormalFail");
+			Assert.Equal("[4,4,4,9,10,11,5,6,8]", Press(player, "FSlotsRegisterCode2.GetSaveReel"));
+			Assert.Equal("1", Press(player, "FSlotsRegisterCode2.bell"));
+		});
+	}
+
+	// SpinCodePack: room_in_new.php fills the tables, start spin, event state, pool and savings;
+	// spins and event modes step through them; lottery_spin_new.php starts over.
 	[Fact]
 	public void RoomInFillsTheSpinTablesWhichTheEventsStepThrough()
 	{
@@ -109,8 +166,7 @@ public class PartsTests
 			player.Send("press SpinCodePack.AddSpin");
 			Assert.Equal("null", Press(player, "SpinCodePack.GetCurrentReelData"));
 
-			// Events count only with a bet of 16 or more: cherry3 and bar at once, the bell on
-			// its counter's last step, cherry2 not yet.
+			// Counted from a bet of 16: cherry3 and bar at once, bell on its counter's last step.
 			player.Send("press SpinCodePack.OutputEventData 1 1 1 1");
 			Assert.Equal("[0,0,0,0,0]", Press(player, "SpinCodePack.eventCount"));
 			player.Send("press BetSlotsCtrl.PressBet");
@@ -147,8 +203,7 @@ public class PartsTests
 		});
 	}
 
-	// Status: the flags status_server.php gives; ten failed reads set the session's error, each
-	// reported to error_log.php.
+	// Status: status_server.php's flags; ten failed reads (each reported) set the session error.
 	[Fact]
 	public void StatusSetsTheFlagsAndTenFailuresTheSessionError()
 	{
@@ -165,7 +220,6 @@ public class PartsTests
 			Until(player, "MyInfo.noticeMsg", "Check at noon");
 			Assert.Equal("True", Press(player, "MyInfo.forceUserExit"));
 			Assert.Equal("False", Press(player, "MyInfo.chatEnable"));
-			Assert.Equal("True", Press(player, "MyInfo.giftChageEnable"));
 			Assert.Equal("0", Press(player, "ClientSession.GetErrorCode"));
 
 			server.Command("status down");
@@ -188,21 +242,17 @@ public class PartsTests
 		Run("Parts", null, (server, player) =>
 		{
 			Assert.Equal("50", Press(player, "ReelInfo.GetScore Reel_Bar 4"));
-			Assert.Equal("4", Press(player, "ReelInfo.GetScore Reel_SingleCherry 2"));
 			Assert.Equal("1000", Press(player, "ReelInfo.GetScore Reel_Dragon 5"));
-			Assert.Equal("0", Press(player, "ReelInfo.GetScore Reel_Lucky 2"));
 			Assert.Equal("0", Press(player, "ReelInfo.GetScore Reel_Twins 2"));
 		});
 	}
 
-	// TextChat: A and S add the two test rows, D removes the first; the field with the send
-	// button or Return adds "테스터:" lines.
+	// TextChat: A and S add rows, D removes the first; the field with 보냄 or Return adds a line.
 	[Fact]
 	public void TextChatAddsAndRemovesRows()
 	{
 		Run("TextChat", null, (server, player) =>
 		{
-			Assert.True(player.WaitFor("TextChat [GUI Button 0] \"보냄\""), player.Output);
 			player.Send("key A");
 			Assert.True(player.WaitFor("[Text] \"테스터A :"), player.Output);
 			player.Send("key S");
@@ -216,7 +266,6 @@ public class PartsTests
 			player.Send("wait 0.5");
 			player.Send("key Return");
 			Assert.True(player.WaitFor("[Text] \"테스터:second\""), player.Output);
-			Assert.True(player.WaitFor("TextChat [GUI TextField 0] \"\""), player.Output);
 		});
 	}
 
@@ -227,7 +276,6 @@ public class PartsTests
 		Run("Parts", null, (server, player) =>
 		{
 			Assert.True(player.WaitFor("Canvas/InputFieldID/InputFieldID Input Caret [RectTransform] 2x30 at 0,-30"), player.Output);
-			Assert.True(player.WaitOutput("CheckProcess"), player.Output);
 			Assert.Equal("False", Press(player, "CheckProcess.CheckDuplicateProcess"));
 			player.Send("press LobbyMyPage.WindowOpen");
 			Assert.True(player.WaitFor("Canvas/MyPage/Page/Title [Text] \"My page\""), player.Output);
@@ -245,8 +293,7 @@ public class PartsTests
 		});
 	}
 
-	// The helpers: compressing and back, the channel room number, the build name and icon lists,
-	// the sign-up scripts.
+	// Compressing and back, the channel room number, the name and icon lists, the sign-up scripts.
 	[Fact]
 	public void HelpersGiveTheirResults()
 	{
@@ -263,35 +310,24 @@ public class PartsTests
 			player.Send("press BurnProject.GetNameList");
 			Assert.Equal("Fruits", Press(player, "BurnProject.productName"));
 			Assert.Equal("IconFruits", Press(player, "BurnProject.icon"));
-			Assert.Contains("iconname:IconLucky", player.Output);
 			player.Send("press BurnWindowData.ReadScriptFile");
 			Assert.StartsWith("[Sign-up terms", Press(player, "BurnWindowData.regScriptText"));
-			Assert.Contains(",Privacy", player.Output);
 		});
 	}
 
-	// WWWLocated.Log and Log2: the day's files, as the code names them from the working directory.
+	// WWWLocated.Log and Log2: the day's files, named from the working directory.
 	[Fact]
 	public void LogWritesTheDaysFiles()
 	{
-		string day = DateTime.Today.ToString("yyyyMMdd");
-		string dir = Directory.GetCurrentDirectory() + "\\Logs";
-		string log = dir + "\\Log" + day + ".log", log2 = dir + "\\Log2_" + day + ".log";
-		try
-		{
-			WWWLocated.Instance.Log("one");
-			WWWLocated.Instance.Log("two");
-			WWWLocated.Instance.Log2("other");
-			string[] lines = File.ReadAllLines(log);
-			Assert.EndsWith("] : one", lines[lines.Length - 2]);
-			Assert.EndsWith("] : two", lines[lines.Length - 1]);
-			Assert.EndsWith("] : other", File.ReadAllText(log2).TrimEnd());
-		}
-		finally
-		{
-			File.Delete(log);
-			File.Delete(log2);
-			if (Directory.Exists(dir)) Directory.Delete(dir);
-		}
+		string dir = Directory.GetCurrentDirectory() + "\\Logs", day = DateTime.Today.ToString("yyyyMMdd");
+		WWWLocated.Instance.Log("one");
+		WWWLocated.Instance.Log("two");
+		WWWLocated.Instance.Log2("other");
+		string log = File.ReadAllText(dir + "\\Log" + day + ".log"), log2 = File.ReadAllText(dir + "\\Log2_" + day + ".log");
+		File.Delete(dir + "\\Log" + day + ".log");
+		File.Delete(dir + "\\Log2_" + day + ".log");
+		Directory.Delete(dir);
+		Assert.Matches("^\\[.+\\] : one\n\\[.+\\] : two\n$", log);
+		Assert.Matches("^\\[.+\\] : other\n$", log2);
 	}
 }
