@@ -1,7 +1,7 @@
 // Stand-in for the web server's spin pages of the fruit game (read by src/SpinCodePack.cs) and its
 // item codes (src/FruitsItemCodePack.cs): room_in_new.php and lottery_spin_new.php give a room's
-// five spin tables, status_server.php the user's play status, error_log.php takes the client's
-// error reports and item_list.php gives the code table. Console: spin, spinroom, pig, status.
+// five spin tables, status_server.php the user's play status (its failures go to error_log.php,
+// Board.cs) and item_list.php gives the code table. Console: spin, spinroom, pig, status.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -42,8 +42,6 @@ public partial class GameServer
 	public readonly Dictionary<int, SpinRoom> SpinRooms = new Dictionary<int, SpinRoom>();
 	public readonly Dictionary<string, int> PigMoney = new Dictionary<string, int>();
 	public readonly Dictionary<string, PlayStatus> Statuses = new Dictionary<string, PlayStatus>();
-	// The reports error_log.php got: "func: str".
-	public readonly List<string> ErrorLog = new List<string>();
 
 	// item_list.php's codes: id^item1^cells1^item2^cells2^cells kept free^score^kind^event count^event kind.
 	public readonly List<string> ItemCodes = new List<string>
@@ -115,13 +113,6 @@ public partial class GameServer
 		PlayStatus s = StatusOf(r["user_id"]);
 		return string.Join("^", s.ForceExit ? 1 : 0, s.Chat ? 1 : 0, u != null && u.GiftExchange ? 1 : 0,
 			s.Notice.Length > 0 ? s.Notice : "0", s.Error || u == null ? 1 : 0);
-	}
-
-	[Http("error_log.php")]
-	string ErrorLogPage(HttpRequest r)
-	{
-		ErrorLog.Add(r["func"] + ": " + r["str"]);
-		return "1";
 	}
 
 	[Http("item_list.php")]
