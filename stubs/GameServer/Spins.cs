@@ -1,7 +1,7 @@
 // Stand-in for the web server's spin pages of the fruit game (read by src/SpinCodePack.cs) and its
 // item codes (src/FruitsItemCodePack.cs): room_in_new.php and lottery_spin_new.php give a room's
 // five spin tables, status_server.php the user's play status (its failures go to error_log.php,
-// Board.cs) and item_list.php gives the code table. Console: spin, spinroom, pig, status.
+// Board.cs) and item_list.php gives the code table. Console: spin, spinroom, pig, statuspage.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,11 +25,10 @@ public class SpinRoom
 	public int[] Events;
 }
 
-// What status_server.php tells a user.
+// What status_server.php tells a user, beside the chat and gift settings (Play.cs's status).
 public class PlayStatus
 {
 	public bool ForceExit;
-	public bool Chat = true;
 	public string Notice = string.Empty;
 	public bool Error;
 }
@@ -111,7 +110,7 @@ public partial class GameServer
 	{
 		Users.TryGetValue(r["user_id"], out User u);
 		PlayStatus s = StatusOf(r["user_id"]);
-		return string.Join("^", s.ForceExit ? 1 : 0, s.Chat ? 1 : 0, u != null && u.GiftExchange ? 1 : 0,
+		return string.Join("^", s.ForceExit ? 1 : 0, ChatOff.Contains(r["user_id"]) ? 0 : 1, u != null && u.GiftExchange ? 1 : 0,
 			s.Notice.Length > 0 ? s.Notice : "0", s.Error || u == null ? 1 : 0);
 	}
 
@@ -151,9 +150,9 @@ public partial class GameServer
 		return a[0] + " pig " + a[1];
 	}
 
-	// status USER exit|chat|error 0|1, status USER notice TEXT; status down|up: the page fails (404)
-	// or answers again.
-	[Command("status")]
+	// statuspage USER exit|error 0|1, statuspage USER notice TEXT; statuspage down|up: the page
+	// fails (404) or answers again.
+	[Command("statuspage")]
 	string StatusCommand(string rest)
 	{
 		string[] a = rest.Split(new[] { ' ' }, 3);
@@ -163,10 +162,9 @@ public partial class GameServer
 		{
 			PlayStatus s = StatusOf(a[0]);
 			if (a[1] == "exit") s.ForceExit = a[2] == "1";
-			if (a[1] == "chat") s.Chat = a[2] == "1";
 			if (a[1] == "error") s.Error = a[2] == "1";
 			if (a[1] == "notice") s.Notice = a[2];
 		}
-		return "status " + rest;
+		return "statuspage " + rest;
 	}
 }

@@ -209,9 +209,9 @@ public class PartsTests
 	{
 		Run("Parts", s =>
 		{
-			s.Command("status user01 exit 1");
-			s.Command("status user01 chat 0");
-			s.Command("status user01 notice Check at noon");
+			s.Command("statuspage user01 exit 1");
+			s.Command("status user01 is_say=0");
+			s.Command("statuspage user01 notice Check at noon");
 		}, (server, player) =>
 		{
 			Press(player, "MyInfo.userID user01");
@@ -222,7 +222,7 @@ public class PartsTests
 			Assert.Equal("False", Press(player, "MyInfo.chatEnable"));
 			Assert.Equal("0", Press(player, "ClientSession.GetErrorCode"));
 
-			server.Command("status down");
+			server.Command("statuspage down");
 			for (int i = 1; i <= 10; i++)
 			{
 				player.Send("press SpinCodePack.Status");
