@@ -109,8 +109,8 @@ public class WWWLocated
 		
 		// One file per day, named with today's date as yyyyMMdd, in a Logs folder under the
 		// working directory.
-		string file = Directory.GetCurrentDirectory() + "\\Logs\\Log" + System.DateTime.Today.ToString("yyyyMMdd") + ".log";
-		string direc = Directory.GetCurrentDirectory() + "\\Logs";
+		string file = Directory.GetCurrentDirectory() + "/Logs/Log" + System.DateTime.Today.ToString("yyyyMMdd") + ".log";
+		string direc = Directory.GetCurrentDirectory() + "/Logs";
 		
 		DirectoryInfo df = new DirectoryInfo(direc);
 		FileInfo ff = new FileInfo(file);
@@ -152,8 +152,8 @@ public class WWWLocated
 			return;
 
 		// Same as Log, but written to a separate Log2_ file.
-		string file = Directory.GetCurrentDirectory() + "\\Logs\\Log2_" + System.DateTime.Today.ToString("yyyyMMdd") + ".log";
-		string direc = Directory.GetCurrentDirectory() + "\\Logs";
+		string file = Directory.GetCurrentDirectory() + "/Logs/Log2_" + System.DateTime.Today.ToString("yyyyMMdd") + ".log";
+		string direc = Directory.GetCurrentDirectory() + "/Logs";
 		
 		DirectoryInfo df = new DirectoryInfo(direc);
 		FileInfo ff = new FileInfo(file);

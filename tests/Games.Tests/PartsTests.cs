@@ -319,13 +319,13 @@ public class PartsTests
 	[Fact]
 	public void LogWritesTheDaysFiles()
 	{
-		string dir = Directory.GetCurrentDirectory() + "\\Logs", day = DateTime.Today.ToString("yyyyMMdd");
+		string dir = Path.Combine(Directory.GetCurrentDirectory(), "Logs"), day = DateTime.Today.ToString("yyyyMMdd");
 		WWWLocated.Instance.Log("one");
 		WWWLocated.Instance.Log("two");
 		WWWLocated.Instance.Log2("other");
-		string log = File.ReadAllText(dir + "\\Log" + day + ".log"), log2 = File.ReadAllText(dir + "\\Log2_" + day + ".log");
-		File.Delete(dir + "\\Log" + day + ".log");
-		File.Delete(dir + "\\Log2_" + day + ".log");
+		string log = File.ReadAllText(Path.Combine(dir, "Log" + day + ".log")), log2 = File.ReadAllText(Path.Combine(dir, "Log2_" + day + ".log"));
+		File.Delete(Path.Combine(dir, "Log" + day + ".log"));
+		File.Delete(Path.Combine(dir, "Log2_" + day + ".log"));
 		Directory.Delete(dir);
 		Assert.Matches("^\\[.+\\] : one\n\\[.+\\] : two\n$", log);
 		Assert.Matches("^\\[.+\\] : other\n$", log2);
