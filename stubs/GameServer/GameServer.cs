@@ -229,14 +229,9 @@ public partial class GameServer
 			object r = m.Invoke(this, new object[] { req });
 			return r as byte[] ?? Encoding.UTF8.GetBytes((string)r);
 		}
-		byte[] file = File(req.Path);
-		if (file != null) return file;
 		status = 404;
 		return Encoding.UTF8.GetBytes("Not Found");
 	}
-
-	// Other paths: files the stand-in serves (none unless a part of it adds them).
-	protected virtual byte[] File(string path) { return null; }
 
 	void ServeGame(TcpClient tcp)
 	{
@@ -289,7 +284,7 @@ public partial class GameServer
 	[Http("getChatPort2.php")]
 	string ChatPort(HttpRequest r)
 	{
-		string key = System.IO.File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "ServerKey.txt"))[0].Trim();
+		string key = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "ServerKey.txt"))[0].Trim();
 		using (System.Security.Cryptography.Aes aes = System.Security.Cryptography.Aes.Create())
 		{
 			aes.Key = Encoding.UTF8.GetBytes(key);

@@ -13,25 +13,18 @@ public class CherryTests
 
 	static void Run(Action<GameServer> setup, Action<GameServer, PlayerRun> body)
 	{
-		GameServer server = Play.Server();
-		setup?.Invoke(server);
-		try
+		Play.LoggedIn(setup, (server, player) =>
 		{
-			using (PlayerRun player = new PlayerRun(server))
+			player.Send(server.Users["user01"].Vip == 1 ? "press LobbyMain.PressGameRoomVIP" : "press LobbyMain.PressGameRoom");
+			for (int i = 0; i < 3; i++)
 			{
-				player.Login();
-				player.Send(server.Users["user01"].Vip == 1 ? "press LobbyMain.PressGameRoomVIP" : "press LobbyMain.PressGameRoom");
-				for (int i = 0; i < 3; i++)
-				{
-					player.Send("click Canvas/Main/Room(Clone)[0]/Button");
-					if (player.WaitFor("Canvas/LotteryDlg/ButtonGame", 10)) break;
-				}
-				player.Send("press LobbyRoomLotteryDlg.PressGame");
-				Assert.True(player.WaitFor("scene: CherryGame", 30), player.Output);
-				body(server, player);
+				player.Send("click Canvas/Main/Room(Clone)[0]/Button");
+				if (player.WaitFor("Canvas/LotteryDlg/ButtonGame", 10)) break;
 			}
-		}
-		finally { server.Stop(); }
+			player.Send("press LobbyRoomLotteryDlg.PressGame");
+			Assert.True(player.WaitFor("scene: CherryGame", 30), player.Output);
+			body(server, player);
+		});
 	}
 
 	static void Draw(GameServer server, params string[] boards)

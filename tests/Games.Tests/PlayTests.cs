@@ -5,20 +5,7 @@ using Xunit;
 // In both games: coin exchange, chat and notices, leaving the room, quitting.
 public class PlayTests
 {
-	static void Run(Action<GameServer> setup, Action<GameServer, PlayerRun> body)
-	{
-		GameServer server = Play.Server();
-		setup?.Invoke(server);
-		try
-		{
-			using (PlayerRun player = new PlayerRun(server))
-			{
-				player.Login();
-				body(server, player);
-			}
-		}
-		finally { server.Stop(); }
-	}
+	static void Run(Action<GameServer> setup, Action<GameServer, PlayerRun> body) { Play.LoggedIn(setup, body); }
 
 	static void See(PlayerRun player, string text, double seconds = 20) { Assert.True(player.WaitFor(text, seconds), player.Output); }
 

@@ -103,6 +103,22 @@ public static class Play
 		return server;
 	}
 
+	// A server set up by the test, the player logged in, then the test's steps.
+	public static void LoggedIn(Action<GameServer> setup, Action<GameServer, PlayerRun> body)
+	{
+		GameServer server = Server();
+		setup?.Invoke(server);
+		try
+		{
+			using (PlayerRun player = new PlayerRun(server))
+			{
+				player.Login();
+				body(server, player);
+			}
+		}
+		finally { server.Stop(); }
+	}
+
 	// From the launch to the main lobby, as the user types it.
 	public static void Login(this PlayerRun player, string id = "user01", string password = "pass01")
 	{

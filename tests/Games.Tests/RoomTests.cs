@@ -6,20 +6,7 @@ using Xunit;
 // reservations.
 public class RoomTests
 {
-	static void Run(Action<GameServer> setup, Action<GameServer, PlayerRun> body)
-	{
-		GameServer server = Play.Server();
-		setup?.Invoke(server);
-		try
-		{
-			using (PlayerRun player = new PlayerRun(server))
-			{
-				player.Login();
-				body(server, player);
-			}
-		}
-		finally { server.Stop(); }
-	}
+	static void Run(Action<GameServer> setup, Action<GameServer, PlayerRun> body) { Play.LoggedIn(setup, body); }
 
 	// Sends the command until TEXT shows (a press or click during a list read is dropped).
 	static void Until(PlayerRun player, string command, string text)
