@@ -1,4 +1,4 @@
-// The stand-in's users, their balances and settings, and logging in over TCP (4 -> 6).
+// Stand-in for the game servers' users: their balances and settings, and logging in over TCP (4 -> 6).
 using System;
 using System.Collections.Generic;
 
