@@ -15,14 +15,7 @@ public class CherryTests
 	{
 		Play.LoggedIn(setup, (server, player) =>
 		{
-			player.Send(server.Users["user01"].Vip == 1 ? "press LobbyMain.PressGameRoomVIP" : "press LobbyMain.PressGameRoom");
-			for (int i = 0; i < 3; i++)
-			{
-				player.Send("click Canvas/Main/Room(Clone)[0]/Button");
-				if (player.WaitFor("Canvas/LotteryDlg/ButtonGame", 10)) break;
-			}
-			player.Send("press LobbyRoomLotteryDlg.PressGame");
-			Assert.True(player.WaitFor("scene: CherryGame", 30), player.Output);
+			player.EnterRoom(server.Users["user01"].Vip == 1 ? "PressGameRoomVIP" : "PressGameRoom", null, "CherryGame", 30);
 			body(server, player);
 		});
 	}

@@ -12,16 +12,7 @@ public class Game37Tests
 	{
 		PlayerRun player = new PlayerRun(server);
 		player.Login();
-		player.Send("press LobbyMain.Press37GameRoom");
-		Assert.True(player.WaitFor("[Text] \"100 coin\""), player.Output);
-		// A click during a list read is dropped: click until the room's dialog shows.
-		for (int i = 0; i < 3; i++)
-		{
-			player.Send("click Canvas/Main/Room(Clone)[0]/Button");
-			if (player.WaitFor("Canvas/LotteryDlg/ButtonGame", 10)) break;
-		}
-		player.Send("press LobbyRoomLotteryDlg.PressGame");
-		Assert.True(player.WaitFor("scene: Game37"), player.Output);
+		player.EnterRoom("Press37GameRoom", "[Text] \"100 coin\"", "Game37");
 		Assert.True(player.WaitFor("Canvas/UI/Buttons/SpinButton/Text [Text] \"Start\""), player.Output);
 		return player;
 	}

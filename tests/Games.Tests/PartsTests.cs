@@ -90,14 +90,7 @@ public class PartsTests
 		Run("Start", null, (server, player) =>
 		{
 			player.Login();
-			player.Send("press LobbyMain.PressGameRoom");
-			for (int i = 0; i < 3; i++)
-			{
-				player.Send("click Canvas/Main/Room(Clone)[0]/Button");
-				if (player.WaitFor("Canvas/LotteryDlg/ButtonGame", 10)) break;
-			}
-			player.Send("press LobbyRoomLotteryDlg.PressGame");
-			Assert.True(player.WaitFor("scene: CherryGame", 30), player.Output);
+			player.EnterRoom("PressGameRoom", null, "CherryGame", 30);
 			player.Send("press BetSlotsCtrl.PressBet");
 			Assert.True(player.WaitFor("Canvas/BetSlots/Text [Text] \"8\""), player.Output);
 			// No tables loaded yet: a losing board.

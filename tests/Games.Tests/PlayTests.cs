@@ -11,29 +11,15 @@ public class PlayTests
 
 	static bool Asked(GameServer server, string page) { return server.Requests.ToArray().Any(r => r.Contains(page)); }
 
-	// From the lobby into the first room of the list (a click during a list read is dropped).
-	static void Enter(PlayerRun player, string list, string listed, string scene)
-	{
-		player.Send("press LobbyMain." + list);
-		See(player, listed);
-		for (int i = 0; i < 3; i++)
-		{
-			player.Send("click Canvas/Main/Room(Clone)[0]/Button");
-			if (player.WaitFor("Canvas/LotteryDlg/ButtonGame", 10)) break;
-		}
-		player.Send("press LobbyRoomLotteryDlg.PressGame");
-		See(player, "scene: " + scene);
-	}
-
 	static void Enter37(PlayerRun player)
 	{
-		Enter(player, "Press37GameRoom", "[Text] \"100 coin\"", "Game37");
+		player.EnterRoom("Press37GameRoom", "[Text] \"100 coin\"", "Game37");
 		See(player, "SpinButton/Text [Text] \"Start\"");
 	}
 
 	static void EnterCherry(PlayerRun player)
 	{
-		Enter(player, "PressGameRoom", "[Text] \"30\"", "CherryGame");
+		player.EnterRoom("PressGameRoom", "[Text] \"30\"", "CherryGame");
 		See(player, "Canvas/Game/Win [Text] \"PUSH BET\"");
 	}
 

@@ -119,6 +119,21 @@ public static class Play
 		finally { server.Stop(); }
 	}
 
+	// From the lobby into the first room of a list (LISTED, if given, shows once the list is there;
+	// a click during a list read is dropped, so it is clicked until the room's dialog shows).
+	public static void EnterRoom(this PlayerRun player, string list, string listed, string scene, double seconds = 20)
+	{
+		player.Send("press LobbyMain." + list);
+		if (listed != null) Xunit.Assert.True(player.WaitFor(listed), player.Output);
+		for (int i = 0; i < 3; i++)
+		{
+			player.Send("click Canvas/Main/Room(Clone)[0]/Button");
+			if (player.WaitFor("Canvas/LotteryDlg/ButtonGame", 10)) break;
+		}
+		player.Send("press LobbyRoomLotteryDlg.PressGame");
+		Xunit.Assert.True(player.WaitFor("scene: " + scene, seconds), player.Output);
+	}
+
 	// From the launch to the main lobby, as the user types it.
 	public static void Login(this PlayerRun player, string id = "user01", string password = "pass01")
 	{
