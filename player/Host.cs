@@ -75,6 +75,8 @@ public class Host
 
 	void Commands()
 	{
+		// Commands wait for a scene the code (or the start) asked for to be built.
+		if (PlayerLoop.SceneQueued) return;
 		if (waitUntil >= 0)
 		{
 			if (waitText != null && Screen().Contains(waitText))
@@ -87,11 +89,14 @@ public class Host
 			waitUntil = -1;
 			waitText = null;
 		}
-		while (waitUntil < 0 && commands.TryDequeue(out string line))
+		while (waitUntil < 0 && !PlayerLoop.SceneQueued && commands.TryDequeue(out string line))
 		{
 			if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
 			try { Do(line.Trim()); }
+			catch (TargetInvocationException e) { Console.WriteLine("error: " + e.InnerException); }
 			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
+			// What gui and guiclick hand in lands in this frame's OnGUI, before the next command.
+			if (line.TrimStart().StartsWith("gui")) break;
 		}
 	}
 

@@ -31,16 +31,24 @@ namespace MonstersReel
 			playing = false;
 		}
 
-		// One spin: the bet (none inside a scatter round), the scheduled result, its board, the win.
+		// One spin: the bet (none inside a scatter round), the scheduled result, its board, the win at the bet taken.
 		IEnumerator Spin()
 		{
 			MakeReel makeReel = MakeReel.Instance;
 			UICoinDisplay coinDisplay = uiMain.coinText.GetComponent<UICoinDisplay> ();
 			bool free = makeReel.IsEventMode ();
 			int coin = MyInfo.Instance.GetCoin ();
+			int bet = (int)GameInfo.Instance.GetTotalBet (), betPerLine = GameInfo.Instance.betPerLine;
+			if (!free && coin < bet) 
+			{
+				// A spin the coin can't pay is not played, and auto play stops.
+				GameInfo.Instance.autoPress = false;
+				uiMain.SetAutoButtonImg ();
+				yield break;
+			}
 			if (!free) 
 			{
-				MyInfo.Instance.AddCoin (-(int)GameInfo.Instance.GetTotalBet ());
+				MyInfo.Instance.AddCoin (-bet);
 				coinDisplay.SetMoneyAction (coin, MyInfo.Instance.GetCoin ());
 			}
 
@@ -66,7 +74,7 @@ namespace MonstersReel
 			if (ev >= 2 && ev <= 4)
 				makeReel.SetEventMode (type);
 
-			int win = score * GameInfo.Instance.betPerLine;
+			int win = score * betPerLine;
 			coin = MyInfo.Instance.GetCoin ();
 			MyInfo.Instance.AddCoin (win);
 			Debug.Log ("spin ev:" + ev + " score:" + score + " win:" + win + " coin:" + MyInfo.Instance.GetCoin () + " reel:" + string.Join (",", reel));

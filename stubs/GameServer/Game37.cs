@@ -46,6 +46,7 @@ public partial class GameServer
 				u.Gift += ans.score;
 				room.Fever = 0;
 				RecordWin(room.Id, ans.score);
+				WinTicker(room, u, ans.score);
 			}
 			ans.result = 1;
 			ans.item = item;

@@ -3,7 +3,7 @@
 // a room (28 -> 29, 402 -> 403, room_out.php, 37room_out.php), logout.php, the win ticker (75),
 // the status notices (400) and a charge approved in play (304). Events with no request behind
 // them come from a console command or from WinTicker, the rule the fruit game's turn (59,
-// Cherry.cs) calls on a win.
+// Cherry.cs) and the 37 turn (404, Game37.cs) call on a win.
 using System;
 using System.Collections.Generic;
 using System.Linq;

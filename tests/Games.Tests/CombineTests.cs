@@ -19,13 +19,8 @@ public class CombineTests
 		return p.Output.Substring(from);
 	}
 
-	// Types into an IMGUI field and waits until the field shows it.
-	static void Gui(PlayerRun p, string cls, int n, string text)
-	{
-		p.Send("gui " + cls + " " + n + " " + text);
-		string kind = cls == "LobbyQnAWrite" ? "TextArea" : "TextField";
-		Assert.True(p.WaitFor(cls + " [GUI " + kind + " " + n + "] \"" + text + "\""), p.Output);
-	}
+	// Types into an IMGUI field.
+	static void Gui(PlayerRun p, string cls, int n, string text) { p.Send("gui " + cls + " " + n + " " + text); }
 
 	static void Open(PlayerRun p, string lobbyButton, string shown)
 	{

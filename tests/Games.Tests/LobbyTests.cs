@@ -20,7 +20,6 @@ public class LobbyTests
 	static void Register(PlayerRun player, params string[] fields)
 	{
 		for (int i = 0; i + 1 < fields.Length; i += 2) player.Send("gui LobbyRegisterUser " + fields[i] + " " + fields[i + 1]);
-		player.Send("wait 0.2");
 		player.Send("press LobbyRegisterUser.PressRegister");
 	}
 

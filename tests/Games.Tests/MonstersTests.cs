@@ -92,6 +92,27 @@ public class MonstersTests
 	}
 
 	[Fact]
+	public void SpinPaysAtTheBetTakenAndNeedsTheCoin()
+	{
+		Play(player =>
+		{
+			// A winning normal spin of the schedule; the bet steps up while it turns.
+			for (int i = 0; i < 100; i++) player.Send("press MakeReel.SetSpin " + i + "\npress MakeReel.GetReelData 0");
+			Assert.True(player.WaitFor("Coin [Text]"), player.Output);
+			List<Match> boards = Regex.Matches(player.Output, @"=> (\d) score=(\d+)").ToList();
+			Assert.Equal(100, boards.Count);
+			int at = boards.FindIndex(m => m.Groups[1].Value == "1"), score = int.Parse(boards[at].Groups[2].Value);
+			player.Send("press MakeReel.SetSpin " + at + "\npress UIMain.PressAutoButton\npress UIMain.PressBPLPlus\npress UIMain.PressAutoButton");
+			Assert.True(player.WaitFor("Win [Text] \"" + GameInfo.GetMoneyString(score) + "\""), player.Output);
+			Assert.Contains("spin ev:1 score:" + score + " win:" + score + " coin:" + (5000 - 25 + score) + " ", player.Output);
+			// 30 coins can't pay 2 a line (50): no spin, and auto play stops.
+			player.Send("wait 2\npress MyInfo.SetCoin 30\npress UIMain.PressAutoButton\nwait 3");
+			Assert.True(player.WaitFor("ButtonAuto [Image] \"autoButtonImg0\""), player.Output);
+			Assert.Single(Regex.Matches(player.Output, "spin ev:"));
+		});
+	}
+
+	[Fact]
 	public void HelpPagesGoNextPreviousAndClose()
 	{
 		Play(player =>

@@ -256,7 +256,6 @@ public class PartsTests
 			player.Send("guiclick TextChat 0");
 			Assert.True(player.WaitFor("Canvas/Content/ChatLine(Clone) [Text] \"테스터:hello there\""), player.Output);
 			player.Send("gui TextChat 0 second");
-			player.Send("wait 0.5");
 			player.Send("key Return");
 			Assert.True(player.WaitFor("[Text] \"테스터:second\""), player.Output);
 		});

@@ -183,6 +183,23 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void A37WinReachesTheTickerWithItsIcon()
+	{
+		Run(s => { s.TickerScore = 100; s.AddUser("user02", "pass02", "Other").Coin = 1000; s.Command("next37 010:4:2"); }, (server, player) =>
+		{
+			EnterCherry(player);
+			using (PlayerRun other = new PlayerRun(server))
+			{
+				other.Login("user02", "pass02");
+				Enter37(other);
+				other.Send("press STReelCtrl.PressSpinButton");
+				Assert.True(player.WaitFor("UIChatBox [GUI Label] \"200점 당첨\""), player.Output + other.Output);
+				Assert.Contains("UIChatBox [GUI Texture] \"gameTypeImg1\"", Screen(player));
+			}
+		});
+	}
+
+	[Fact]
 	public void ServerNoticesInBothGames()
 	{
 		Run(null, (server, player) =>
