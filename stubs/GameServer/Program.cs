@@ -1,8 +1,8 @@
 // Stand-in for the game's servers, started on its own: `dotnet run --project stubs/GameServer --
-// [--web PORT] [--tcp PORT] [--stream PORT] [--user ID:PASSWORD[:NICK[:COIN[:MONEY]]]]...` (also
-// GAME_WEB_PORT, GAME_TCP_PORT and GAME_STREAM_PORT, the webcam stream server, 3000 unless set; 0
-// takes a free port) and the bundle settings of Bundles.cs. It prints the ports it took, runs the
-// commands typed at its console (see the README) and runs until it is stopped.
+// [--web PORT] [--tcp PORT] [--stream PORT] [--user ID:PASSWORD[:NICK[:COIN[:MONEY[:VIP[:TYPE]]]]]]...`
+// (also GAME_WEB_PORT, GAME_TCP_PORT and GAME_STREAM_PORT, the webcam stream server, 3000 unless
+// set; 0 takes a free port) and the bundle settings of Bundles.cs. It prints the ports it took,
+// runs the commands typed at its console (see the README) and runs until it is stopped.
 // `--notice TITLE|TEXT[|IMAGE]` adds a notice, as the console's `notice` does.
 using System;
 using System.Threading;
@@ -16,14 +16,8 @@ public static class Program
 		int stream = Setting(args, "--stream", "GAME_STREAM_PORT", 3000);
 		GameServer server = new GameServer();
 		for (int i = 0; i + 1 < args.Length; i++)
-		{
 			if (args[i] == "--notice") server.Command("notice " + args[i + 1]);
-			if (args[i] != "--user") continue;
-			string[] u = args[i + 1].Split(':');
-			User user = server.AddUser(u[0], u[1], u.Length > 2 ? u[2] : u[0]);
-			if (u.Length > 3) user.Coin = int.Parse(u[3]);
-			if (u.Length > 4) user.Money = int.Parse(u[4]);
-		}
+		server.UserSettings(args);
 		server.BundleSettings(args);
 		server.Start(web, tcp);
 		server.StartStream(stream);

@@ -42,6 +42,22 @@ public partial class GameServer
 		}
 	}
 
+	// --user ID:PASSWORD[:NICK[:COIN[:MONEY[:VIP[:TYPE]]]]]: an approved user; VIP 1 may enter the
+	// VIP rooms, TYPE 0 is a free member.
+	public void UserSettings(string[] args)
+	{
+		for (int i = 0; i + 1 < args.Length; i++)
+		{
+			if (args[i] != "--user") continue;
+			string[] u = args[i + 1].Split(':');
+			User user = AddUser(u[0], u[1], u.Length > 2 ? u[2] : u[0]);
+			if (u.Length > 3) user.Coin = int.Parse(u[3]);
+			if (u.Length > 4) user.Money = int.Parse(u[4]);
+			if (u.Length > 5) user.Vip = int.Parse(u[5]);
+			if (u.Length > 6) user.UserType = int.Parse(u[6]);
+		}
+	}
+
 	// 4 MSG_USERLOGIN_REQ: answered with 6, result 1 and "0" (no such id), "1" (wrong password),
 	// "2" (the user is connected already) or the user's record, fields split by '^'.
 	[Tcp(4)]

@@ -92,8 +92,8 @@ public class LobbyTests
 	public void LobbyShowsTheBalancesAndGoesThroughTheRoomCheck()
 	{
 		GameServer server = Play.Server();
+		server.UserSettings(new[] { "--user", "user01:pass01:Tester:5000:20000:0:0" });
 		User u = server.Users["user01"];
-		u.UserType = 0;
 		server.Pending.Add("user01");
 		try
 		{

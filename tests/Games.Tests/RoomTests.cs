@@ -53,7 +53,7 @@ public class RoomTests
 	[Fact]
 	public void VipRoomEntersTheGame()
 	{
-		Run(s => s.Users["user01"].Vip = 1, (server, player) =>
+		Run(s => s.UserSettings(new[] { "--user", "user01:pass01:Tester:5000:20000:1" }), (server, player) =>
 		{
 			player.Send("press LobbyMain.PressGameRoomVIP");
 			Assert.True(player.WaitFor("scene: LobbyRoomVIP"), player.Output);
