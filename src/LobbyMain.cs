@@ -46,6 +46,7 @@ public class LobbyMain : TCPPacket
 		if (MyInfo.Instance.VIP == 0) {
 			vipButton.gameObject.SetActive(false);
 		}
+		StartCoroutine(ReadChargeMoneyStatus());
 	}
 
 

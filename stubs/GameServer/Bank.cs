@@ -1,5 +1,6 @@
 // Stand-in for the web server's money pages: bank details, charge requests (approved at once),
-// gift to coin, withdrawal requests, their lists, and saving money and gift (getUstate.php).
+// the balances after a charge, gift to coin, withdrawal requests, their lists, and saving money
+// and gift (getUstate.php).
 // Rows of the lists are '|'-separated fields, each row ended by '#', newest first.
 using System;
 using System.Collections.Generic;
@@ -76,6 +77,16 @@ public partial class GameServer
 		u.Coin += point / 10;
 		NotifyCharge(u);
 		return "1";
+	}
+
+	// request_charge.php: the balances the lobby reads at its start,
+	// coin^userType^outcome^gift^money^bonus (outcome 1: withdrawals allowed; gift: gift to coin
+	// allowed; bonus: the gift).
+	[Http("request_charge.php")]
+	string ChargeStatus(HttpRequest r)
+	{
+		User u = UserOf(r) ?? new User();
+		return string.Join("^", u.Coin, u.UserType, 1, u.GiftExchange ? 1 : 0, u.Money, u.Gift);
 	}
 
 	// charge_list.php: date|money|status|name|number.

@@ -85,7 +85,8 @@ public class CombineTests
 			Assert.Equal(100, u.Gift);
 			Assert.Equal("60000 Hong", server.Charges.Select(c => c.Money + " " + c.Name).Single());
 			p.Send("press LobbyAlertDlg.PressOk");
-			Assert.True(p.WaitFor("scene: LobbyMain"), p.Output);
+			// The lobby reads the balances after the charge.
+			Assert.True(p.WaitFor("Canvas/Main/moneyText [Text] \"11,200\""), p.Output);
 		});
 	}
 
