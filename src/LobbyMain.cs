@@ -175,6 +175,7 @@ public class LobbyMain : TCPPacket
 	
 	public void PressMyPage()
 	{
+		myPage.WindowOpen();
 	}
 
 	IEnumerator NextLevel(string name)

@@ -21,6 +21,11 @@ public static partial class Scenes
 		Button(main, "ButtonQnA", lobby.PressQnA);
 		Button(main, "ButtonRealTimeOut", lobby.PressRealTimeOut);
 		Button(main, "ButtonMyPage", lobby.PressMyPage);
+		lobby.myPage = Add<LobbyMyPage>(canvas, "MyPage");
+		Transform page = Child(lobby.myPage.transform, "Page");
+		Label(page, "Title", "My page");
+		Button(page, "ButtonClose", lobby.myPage.PressClose);
+		page.gameObject.SetActive(false);
 		Button(main, "ButtonScore", lobby.PressScore);
 		Button(main, "ButtonSTScore", lobby.PressSTScore);
 		Button(main, "ButtonExit", lobby.PressExit);

@@ -1,5 +1,5 @@
 // Entry scenes for the parts that no scene of the game loads: "Parts" holds the small screens
-// (LobbyMyPage, LobbyFixCarot, SelectedLineCtrl), CheckProcess, the device's receivers, the tables
+// (LobbyFixCarot, SelectedLineCtrl), CheckProcess, the device's receivers, the tables
 // (SpinCodePack, FruitsItemCodePack with its alert, BetSlotsCtrl for the bet OutputEventData reads)
 // and the build helpers (BurnProject with its name and icon lists, BurnWindowData); "TextChat" is
 // the chat test screen. Their calls are reached with `press Class.Method args`.
@@ -16,12 +16,6 @@ public static partial class Scenes
 		WWWLocated.root = "http://game-open.example/ajax_jquery/";
 		Transform canvas = Child(null, "Canvas", typeof(Canvas));
 		UUIRootWindow.Instance.InitRootUICanvas("Canvas");
-
-		Transform myPage = Child(canvas, "MyPage", typeof(LobbyMyPage));
-		Transform page = Child(myPage, "Page");
-		Label(page, "Title", "My page");
-		Button(page, "ButtonClose", myPage.GetComponent<LobbyMyPage>().PressClose);
-		page.gameObject.SetActive(false);
 
 		// The caret the InputField makes beside its text; LobbyFixCarot moves it down.
 		Transform id = Child(canvas, "InputFieldID", typeof(InputField), typeof(LobbyFixCarot));

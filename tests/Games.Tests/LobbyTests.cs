@@ -103,6 +103,10 @@ public class LobbyTests
 				Assert.True(player.WaitFor("userNickText [Text] \"Tester\""), player.Output);
 				Assert.True(player.WaitFor("moneyText [Text] \"5,000\""), player.Output);
 				Assert.True(player.WaitFor("moneyText2 [Text] \"20,000\""), player.Output);
+				player.Send("press LobbyMain.PressMyPage");
+				Assert.True(player.WaitFor("Canvas/MyPage/Page/Title [Text] \"My page\""), player.Output);
+				player.Send("press LobbyMyPage.PressClose");
+				Assert.False(player.WaitFor("Canvas/MyPage/Page/Title", 2), player.Output);
 				player.Send("press LobbyMain.PressGameRoomVIP");
 				Assert.True(player.WaitOutput("button LobbyMain.PressGameRoomVIP is off"), player.Output);
 				player.Send("press LobbyMain.PressOutcome");

@@ -270,10 +270,6 @@ public class PartsTests
 		{
 			Assert.True(player.WaitFor("Canvas/InputFieldID/InputFieldID Input Caret [RectTransform] 2x30 at 0,-30"), player.Output);
 			Assert.Equal("False", Press(player, "CheckProcess.CheckDuplicateProcess"));
-			player.Send("press LobbyMyPage.WindowOpen");
-			Assert.True(player.WaitFor("Canvas/MyPage/Page/Title [Text] \"My page\""), player.Output);
-			player.Send("press LobbyMyPage.PressClose");
-			Assert.False(player.WaitFor("Canvas/MyPage/Page/Title", 2), player.Output);
 			player.Send("press SelectedLineCtrl.SetActive 2 true");
 			player.Send("press SelectedLineCtrl.SetActive 5 true");
 			Assert.Equal("[Line1 (off),Line2 (off),Line3,Line4 (off),Line5 (off),Line6,Line7 (off),Line8 (off)]", Press(player, "SelectedLineCtrl.lineImg"));
