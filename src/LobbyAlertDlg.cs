@@ -9,7 +9,7 @@ public class LobbyAlertDlg : BaseWinDialog
 
     public OkFunc callFunc = null;
 
-    void Start()
+    public override void WindowOpended()
     {
         if (buttonType == 0)
         {
@@ -33,6 +33,7 @@ public class LobbyAlertDlg : BaseWinDialog
             o = transform.FindChild("ButtonOK3");
             o.gameObject.SetActive(true);
         }
+        buttonType = 0;
     }
 
     public void PressOk()

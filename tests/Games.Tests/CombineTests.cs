@@ -250,7 +250,8 @@ public class CombineTests
 	}
 
 	// Charge list: the window stack turns the charge screen's buttons off under the list, and the
-	// list's under its alert; a row deleted is gone when the list is read again.
+	// list's under its alert; a row deleted is gone when the list is read again. The alert shows
+	// the buttons of each open: OK and Cancel to delete, after and before a plain alert's OK.
 	[Fact]
 	public void ListsStackOverTheScreenAndDeleteRows()
 	{
@@ -259,6 +260,9 @@ public class CombineTests
 			for (int i = 1; i <= 9; i++)
 				server.Charges.Add(new MoneyRequest { Number = i, User = u, Date = "d" + i, Money = i * 1000, Status = "완료", Name = "Hong" });
 			Open(p, "PressCharge", "Canvas/Charge/depositName [Text] \"Hong\"");
+			p.Send("press LobbyCharge.PressCharge");
+			Assert.True(p.WaitFor("금액을 입력해 주세요"), p.Output);
+			p.Send("press LobbyAlertDlg.PressOk");
 			p.Send("press LobbyCharge.OpenChargeList");
 			Assert.True(p.WaitFor("Canvas/ChargeList/List/9/Money [Text] \"9000\""), p.Output);
 			string s = Screen(p);
@@ -269,7 +273,9 @@ public class CombineTests
 			Assert.DoesNotContain("List/1/", s);
 			p.Send("click Canvas/ChargeList/List/5/ButtonDel");
 			Assert.True(p.WaitFor("충전 기록을 삭제할까요?"), p.Output);
-			Assert.Contains("Canvas/ChargeList/ButtonClose [Button UUIButtonLinkDlg.CloseButton] (off)", Screen(p));
+			s = Screen(p);
+			Assert.Contains("Canvas/ChargeList/ButtonClose [Button UUIButtonLinkDlg.CloseButton] (off)", s);
+			Assert.Contains("Canvas/AlertDlg/ButtonOK3 [Button LobbyAlertDlg.PressClose]", s);
 			p.Send("press LobbyAlertDlg.PressOk");
 			Assert.True(p.WaitFor("Canvas/ChargeList/List/1/Money [Text] \"1000\""), p.Output);
 			s = Screen(p);
@@ -281,6 +287,9 @@ public class CombineTests
 			s = Screen(p);
 			Assert.DoesNotContain("Canvas/ChargeList", s);
 			Assert.Contains("Canvas/Charge/ButtonCharge [Button LobbyCharge.PressCharge]" + Environment.NewLine, s);
+			p.Send("press LobbyCharge.PressCharge");
+			Assert.True(p.WaitFor("금액을 입력해 주세요"), p.Output);
+			Assert.DoesNotContain("ButtonOK3", Screen(p));
 		});
 	}
 
