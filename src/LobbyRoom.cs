@@ -139,14 +139,16 @@ public class LobbyRoom : TCPPacket {
 	public void PagePrev()
 	{
 		lock( g_critSec ) {
-			StartCoroutine(IReadRoomInfo(page - 1));
+			if (page > 0)
+				StartCoroutine(IReadRoomInfo(page - 1));
 		}
 	}
 
 	public void PageNext()
 	{
 		lock( g_critSec ) {
-			StartCoroutine(IReadRoomInfo(page + 1));
+			if (page < activePage)
+				StartCoroutine(IReadRoomInfo(page + 1));
 		}
 	}
 

@@ -157,7 +157,8 @@ public class STLobbyRoom : TCPPacket
 	{
 		lock (g_critSec)
 		{   
-			StartCoroutine(IReadRoomInfo(page - 1));
+			if(page > 0)
+				StartCoroutine(IReadRoomInfo(page - 1));
 		}
 	}
 
@@ -165,7 +166,8 @@ public class STLobbyRoom : TCPPacket
 	{
 		lock (g_critSec)
 		{
-			StartCoroutine(IReadRoomInfo(page + 1));
+			if(page < activePage)
+				StartCoroutine(IReadRoomInfo(page + 1));
 		}
 	}
  

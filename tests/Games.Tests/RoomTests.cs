@@ -100,7 +100,10 @@ public class RoomTests
 		{
 			player.Send("press LobbyMain.PressGameRoom");
 			Assert.True(player.WaitFor("[Text] \"30\""), player.Output);
+			// At the first and the last page, Prev and Next stay there.
+			player.Send("press LobbyRoom.PagePrev");
 			Until(player, "press LobbyRoom.PageNext", "[Text] \"60\"");
+			player.Send("press LobbyRoom.PageNext");
 			Until(player, "press LobbyRoom.PagePrev", "[Text] \"30\"");
 			Assert.DoesNotContain("Exception", player.Output);
 
@@ -117,26 +120,27 @@ public class RoomTests
 	[Fact]
 	public void TakenRoomsAreOffAndAFreeMemberSeesNoWins()
 	{
-		Run(s =>
-		{
-			User other = s.AddUser("user02", "pass02", "Other");
-			s.FindRoom(2).Holder = other;
-			s.Users["user01"].UserType = 0;
-		}, (server, player) =>
+		Run(s => s.UserSettings(new[] { "--user", "user01:pass01:Tester:5000:20000:0:0", "--user", "user02:pass02:Other" }), (server, player) =>
 		{
 			player.Send("press LobbyMain.PressGameRoom");
 			Assert.True(player.WaitFor("[Text] \"30\""), player.Output);
-			player.Send("click Canvas/Main/Room(Clone)[1]/Button");
-			Assert.True(player.WaitOutput("button Canvas/Main/Room(Clone)/Button is off"), player.Output);
 			OpenRoom(player, 4);
 			Assert.True(player.WaitFor("Canvas/LotteryDlg/NotSupport"), player.Output);
+			// Taken by another while the dialog is open: the list, read again once it is closed,
+			// shows the room taken.
+			server.FindRoom(5).Holder = server.Users["user02"];
+			player.Send("press LobbyRoomLotteryDlg.PressLobby");
+			Assert.True(player.WaitFor("Canvas/Main/Room(Clone)/Button [Button] (off)"), player.Output);
+			player.Send("click Canvas/Main/Room(Clone)[4]/Button");
+			Assert.True(player.WaitOutput("button Canvas/Main/Room(Clone)/Button is off"), player.Output);
 			// Taken by another after the list was read: the answer refuses, and the client
 			// ends in NetError.
-			server.FindRoom(5).Holder = server.Users["user02"];
+			OpenRoom(player, 5);
+			server.FindRoom(6).Holder = server.Users["user02"];
 			player.Send("press LobbyRoomLotteryDlg.PressGame");
 			Got(server, 301, player);
 			Assert.True(player.WaitFor("scene: NetError"), player.Output);
-			Assert.Equal("user02", server.FindRoom(5).Holder.Id);
+			Assert.Equal("user02", server.FindRoom(6).Holder.Id);
 		});
 	}
 }
