@@ -62,7 +62,8 @@ public class LobbyRoom : TCPPacket {
     void Update()
     {
 		timer += Time.deltaTime;
-		// Polls room status every 3 seconds until readEnable is cleared by entering a room.
+		// Polls room status every 3 seconds; PressRoomIN clears readEnable while the dialog is open.
+		if (!roomLotteryDlg.gameObject.activeSelf) readEnable = true;
 		if ( timer >= 3.0f && readEnable) {
 			StartCoroutine(IReadRoomInfo(page));
 			timer = 0;

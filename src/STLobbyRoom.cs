@@ -97,8 +97,8 @@ public class STLobbyRoom : TCPPacket
 	void Update()
 	{
 		timer += Time.deltaTime;	
-		// Polls every 3 seconds until readEnable is cleared by opening a room or by a reserved
-		// entry.
+		// Polls every 3 seconds; PressRoomIN clears readEnable while the room dialog is open.
+		if(!roomLotteryDlg.gameObject.activeSelf) readEnable = true;
 		if(timer >= 3f && readEnable)
 		{		
 			StartCoroutine(IReadRoomInfo(page));	

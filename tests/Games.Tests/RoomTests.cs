@@ -77,9 +77,11 @@ public class RoomTests
 			player.Send("press LobbyMain.Press37GameRoom");
 			Assert.True(player.WaitFor("[Text] \"500 coin\""), player.Output);
 			player.Send("click Canvas/Main/Toggle3");
-			// The next read asks for the category, and the one-page category shows the first strip.
+			// The next read asks for the category, and the one-page category shows the first strip;
+			// Next stays on its page.
 			player.Send("wait 5");
 			Assert.True(player.WaitFor("Canvas/Main/Pager1/Button1"), player.Output);
+			player.Send("press STLobbyRoom.PageNext");
 			OpenRoom(player, 0);
 			player.Send("press LobbyRoomLotteryDlg.PressGame");
 			Got(server, 401, player);
