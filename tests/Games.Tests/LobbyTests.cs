@@ -91,8 +91,8 @@ public class LobbyTests
 	public void LobbyShowsTheBalancesAndGoesThroughTheRoomCheck()
 	{
 		GameServer server = Play.Server();
+		server.UserSettings(new[] { "--user", "user01:pass01:Tester:5000:20000:0:0" });
 		User u = server.Users["user01"];
-		u.UserType = 0;
 		server.Pending.Add("user01");
 		try
 		{
@@ -102,6 +102,10 @@ public class LobbyTests
 				Assert.True(player.WaitFor("userNickText [Text] \"Tester\""), player.Output);
 				Assert.True(player.WaitFor("moneyText [Text] \"5,000\""), player.Output);
 				Assert.True(player.WaitFor("moneyText2 [Text] \"20,000\""), player.Output);
+				player.Send("press LobbyMain.PressMyPage");
+				Assert.True(player.WaitFor("Canvas/MyPage/Page/Title [Text] \"My page\""), player.Output);
+				player.Send("press LobbyMyPage.PressClose");
+				Assert.False(player.WaitFor("Canvas/MyPage/Page/Title", 2), player.Output);
 				player.Send("press LobbyMain.PressGameRoomVIP");
 				Assert.True(player.WaitOutput("button LobbyMain.PressGameRoomVIP is off"), player.Output);
 				player.Send("press LobbyMain.PressOutcome");
