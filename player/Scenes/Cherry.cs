@@ -14,9 +14,10 @@ public static partial class Scenes
 		SoundClipPack sounds = Add<SoundClipPack>(null, "SoundClipPack");
 		FruitsImgPack fruits = Add<FruitsImgPack>(null, "FruitsImgPack");
 		fruits.fruitsImgs = Sprites("fruit", 12);
-		// The cell strips' prefab, copied by each cell (not in the scene itself).
-		GameObject slotPref = new GameObject("SlotPref", typeof(RectTransform), typeof(Image));
-		slotPref.SetActive(false);
+		// The cell strips' prefab, copied by each cell (kept under an inactive holder, so only the copies
+		// show). Its size makes `show` print where each copy stands: the one at the row (y -90) is in view.
+		GameObject slotPref = Child(Prefabs(), "SlotPref", typeof(Image)).gameObject;
+		slotPref.GetComponent<RectTransform>().sizeDelta = new Vector2(100, 110);
 
 		Transform game = Child(canvas, "Game", typeof(AudioSource), typeof(FSlotsCtrl), typeof(FSlotsResultCheck));
 		FSlotsCtrl slots = game.GetComponent<FSlotsCtrl>();
@@ -35,7 +36,7 @@ public static partial class Scenes
 			Child(cell.transform, "parent");
 			cell.correntLine = Child(cell.transform, "correntLine").gameObject;
 			for (int k = 1; k <= 4; k++)
-				Child(cell.correntLine.transform, k.ToString(), typeof(Image));
+				Child(cell.correntLine.transform, k.ToString(), typeof(Image)).GetComponent<Image>().sprite = new Sprite { name = "line" + k };
 			slots.slotCtrls[i] = cell;
 		}
 		slots.coinText = Label(game, "Coin");
@@ -75,7 +76,10 @@ public static partial class Scenes
 		slots.eventIcons = new CrBaseOnOff[4];
 		string[] icons = { "IconCherry2", "IconCherry3", "IconBell", "IconBar" };
 		for (int i = 0; i < 4; i++)
+		{
 			slots.eventIcons[i] = Child(game, icons[i], typeof(Image), typeof(CrBaseOnOff)).GetComponent<CrBaseOnOff>();
+			slots.eventIcons[i].GetComponent<Image>().sprite = new Sprite { name = icons[i] };
+		}
 		slots.eatPicPanel = Add<Image>(game, "EatPic");
 		slots.eatPicPanel.gameObject.SetActive(false);
 		slots.eatPicSpr = Sprites("eatPic", 3);

@@ -51,6 +51,11 @@ public class CherryTests
 			Draw(server, Orange, Lose);
 			player.Send("click Canvas/Game/ButtonStart");
 			See(player, "YOU WIN 10");
+			// The board: each cell's symbol in view (the strip copy at the row) and the lit row's markers.
+			player.Send("show");
+			See(player, "Canvas/Game/Slots/Slot5/correntLine/1 [Image] \"line1\"");
+			for (int i = 0; i < 9; i++)
+				Assert.Matches("Slot" + i + "/parent/SlotPref\\(Clone\\) \\[RectTransform\\] 100x110 at 100,-\\d\\d\\S*\\s+\\S+ \\[Image\\] \"fruit" + Orange[2 * i] + "\"", player.Output);
 			See(player, "Canvas/Game/ButtonDoubleUp/Text [Text] \"D-UP\"");
 			See(player, "Canvas/Game/Coin [Text] \"4,992\"");
 
@@ -112,6 +117,7 @@ public class CherryTests
 			player.Send("click Canvas/Game/ButtonStart");
 			Got(server, 69, 1, player);
 			See(player, "Canvas/Game/EventCount [Text] \"2\"");
+			See(player, "Canvas/Game/IconBell [Image] \"IconBell\"");
 			See(player, "Canvas/Game/Bonus [Text] \"440\"");
 			Got(server, 59, 3, player);
 			See(player, "bellEvent");
