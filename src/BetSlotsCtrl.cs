@@ -16,7 +16,8 @@ public class BetSlotsCtrl : MonoBehaviour
 
 	public BetSlot[] betSlotCtrl = new BetSlot[8];
 
-	// Bet presses are taken only while true; FSlotsCtrl clears it while the reels turn.
+	// Bet presses are taken only while true; FSlotsCtrl clears it from the turn's request until the
+	// reels stop (or the turn is refused).
 	public bool active = true;
 
 	int betStep = 0;

@@ -243,11 +243,12 @@ public class FSlotsCtrl : TCPPacket
 					Debug.Log("ANS: " + rspRunStart.result);
 
 					// Result 0 means the turn was refused. The pending flag is cleared so a new
-					// request can be sent, and the coin exchange dialog opens if there is bonus to
-					// convert.
+					// request can be sent, the bet is free again, and the coin exchange dialog opens
+					// if there is bonus to convert.
 					if (rspRunStart.result == 0)
 					{
 						this.pressRunReq = false;
+						BetSlotsCtrl.Instance.active = true;
 						if (MyInfo.Instance.GetBonus() > 0)
 						{
 							this.PressChangeCoin();
@@ -1006,6 +1007,7 @@ public class FSlotsCtrl : TCPPacket
 			NStream reqRunStart = WritePackets.WRITE_MSG_TURNSTART_REQ(reqData);
 			ClientSession.Instance.WritePacket(59u, reqRunStart.Packets, reqRunStart.PacketSize);
 			this.pressRunReq = true;
+			BetSlotsCtrl.Instance.active = false;
 			this.pressRunTimer = 0.0f;
 		}
 

@@ -50,6 +50,7 @@ public class CherryTests
 			See(player, "Canvas/BetSlots/Text [Text] \"8\"");
 			Draw(server, Orange, Lose);
 			player.Send("click Canvas/Game/ButtonStart");
+			player.Send("press BetSlotsCtrl.PressBet");     // refused: the turn is asked for
 			See(player, "YOU WIN 10");
 			// The board: each cell's symbol in view (the strip copy at the row) and the lit row's markers.
 			player.Send("show");
@@ -58,6 +59,7 @@ public class CherryTests
 				Assert.Matches("Slot" + i + "/parent/SlotPref\\(Clone\\) \\[RectTransform\\] 100x110 at 100,-\\d\\d\\S*\\s+\\S+ \\[Image\\] \"fruit" + Orange[2 * i] + "\"", player.Output);
 			See(player, "Canvas/Game/ButtonDoubleUp/Text [Text] \"D-UP\"");
 			See(player, "Canvas/Game/Coin [Text] \"4,992\"");
+			See(player, "Canvas/BetSlots/Text [Text] \"8\"");
 
 			player.Send("press FSlotsCtrl.PressTake");
 			Got(server, 65, 1, player);
