@@ -152,14 +152,15 @@ public partial class GameServer
 	}
 
 	// 68 MSG_DOUBLEUP_RESULT: result 1 pays the stake doubled once a round won (five rounds add 50
-	// times the stake, as CrDoubleUp counts it); result 0 drops it.
+	// times the stake, as CrDoubleUp counts it); result 0 drops it. The rounds are those the client
+	// played (multi): its open card decides the round it reaches the result slot, past the degree too.
 	[Tcp(68)]
 	void CherryDoubleUpResult(Client c, byte[] body)
 	{
 		if (c.User == null) return;
 		S_MSG_DOUBLEUP_RESULT res = new ReadPackets().READ_MSG_DOUBLEUP_RESULT(body);
 		CherryPlay p = Cherry(c.User);
-		int rounds = Math.Min(res.multi, p.Degree);
+		int rounds = res.multi;
 		if (res.result == 1 && rounds > 0)
 			c.User.Gift += ((p.Stake << rounds) + (rounds >= 5 ? p.Stake * 50 : 0)) * p.Rpm;
 		p.Stake = 0;

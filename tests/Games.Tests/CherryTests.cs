@@ -142,12 +142,19 @@ public class CherryTests
 			See(player, "YOU WIN 10");
 			player.Send("press FSlotsCtrl.PressDoubleUp");
 			See(player, "Canvas/DoubleUp/Panel/StartCoin [Text] \"10\"");
+			// The open card, a small one, reaches the result slot in round 2 (past degree 1) and wins it.
+			player.Send("press CrDoubleUp.openState 0");
+			player.Send("press CrDoubleUp.openCardNum 0");
 			player.Send("press CrDoubleUp.PressSmall");
 			See(player, "Canvas/DoubleUp/Panel/Odds [Text] \"20\"");
+			player.Send("press CrDoubleUp.PressUpButton");
+			player.Send("wait 1");
+			player.Send("press CrDoubleUp.PressSmall");
+			See(player, "Canvas/DoubleUp/Panel/Odds [Text] \"40\"");
 			player.Send("press CrDoubleUp.PressTakeButton");
 			Got(server, 68, 1, player);
-			See(player, "Canvas/Game/Bonus [Text] \"320\"");
-			Assert.Equal(320, server.Users["user01"].Gift);
+			See(player, "Canvas/Game/Bonus [Text] \"340\"");
+			Assert.Equal(340, server.Users["user01"].Gift);
 
 			See(player, "PUSH START");
 			player.Send("click Canvas/Game/ButtonStart");
@@ -161,7 +168,7 @@ public class CherryTests
 			player.Send("press CrDoubleUp.PressBig");
 			Got(server, 68, 2, player);
 			See(player, "PUSH START");
-			Assert.Equal(320, server.Users["user01"].Gift);
+			Assert.Equal(340, server.Users["user01"].Gift);
 		});
 	}
 
