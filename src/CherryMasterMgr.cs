@@ -42,13 +42,13 @@ public class CherryMasterMgr : MonoBehaviour
 
 		if( SpinCodePack.Instance.eventOn[ (int)SpinIndex.Spin_Cherry2 ] == true)
 		{
-			cherryEventCountText.GetComponent<CrBaseOnOff>().SetAction(true);
+			cherryEventCountText.GetComponent<CrBaseOnOff2>().SetAction(true);
 			// The flag is reset once handled, so the effect starts only once per event.
 			SpinCodePack.Instance.eventOn[ (int)SpinIndex.Spin_Cherry2 ] = false;
 		}
 		if( SpinCodePack.Instance.eventOn[ (int)SpinIndex.Spin_Bell ] == true)
 		{
-			bellEventCountText.GetComponent<CrBaseOnOff>().SetAction(true);
+			bellEventCountText.GetComponent<CrBaseOnOff2>().SetAction(true);
 			SpinCodePack.Instance.eventOn[ (int)SpinIndex.Spin_Bell ] = false;
 		}
 

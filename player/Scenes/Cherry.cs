@@ -103,8 +103,8 @@ public static partial class Scenes
 
 		CherryMasterMgr mgr = Add<CherryMasterMgr>(canvas, "CherryMasterMgr");
 		mgr.exitPanel = exitPanel;
-		mgr.cherryEventCountText = Child(mgr.transform, "Cherry2Count", typeof(Text), typeof(CrBaseOnOff)).GetComponent<Text>();
-		mgr.bellEventCountText = Child(mgr.transform, "BellCount", typeof(Text), typeof(CrBaseOnOff)).GetComponent<Text>();
+		mgr.cherryEventCountText = Child(mgr.transform, "Cherry2Count", typeof(Text), typeof(CrBaseOnOff2)).GetComponent<Text>();
+		mgr.bellEventCountText = Child(mgr.transform, "BellCount", typeof(Text), typeof(CrBaseOnOff2)).GetComponent<Text>();
 		mgr.noticeMsgPanel = Child(mgr.transform, "NoticeMsg").gameObject;
 		mgr.noticeMsgText = Label(mgr.noticeMsgPanel.transform, "Text");
 		mgr.noticeMsgPanel.SetActive(false);

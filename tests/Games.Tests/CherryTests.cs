@@ -125,6 +125,11 @@ public class CherryTests
 			See(player, "bellEvent");
 			See(player, "pool7");
 			See(player, "PUSH START");
+			// The bell counter blinked as its event started; the blink ended by itself.
+			int from = player.Output.Length;
+			for (int i = 0; i < 5; i++) player.Send("show\nwait 0.2");
+			See(player, "scene: CherryGame");
+			Assert.Equal(5, System.Text.RegularExpressions.Regex.Count(player.Output.Substring(from), "BellCount \\[Text\\]"));
 			Assert.Equal(440, server.Users["user01"].Gift);
 			Assert.Equal(0, server.Rooms.Single(r => r.Holder != null).Pool);
 			Assert.Equal(SpinIndex.Spin_Normal, server.Cherry(server.Users["user01"]).Mode);
