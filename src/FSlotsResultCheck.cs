@@ -13,8 +13,11 @@ public class FSlotsResultCheck : MonoBehaviour
 	//   columns {0,3,6} {1,4,7} {2,5,8}; line i carries line bet i. A line with bet 0 pays nothing.
 	// - Normal mode: three equal symbols on a line pay linePay x the line bet (orange 10, gaji 14,
 	//   watermelon 20, 2-bar 50, 3-bar 100); three 7s (70) or 77s (140) go to the pool instead
-	//   (linePool, CheckPool). A board of fruits only (cherry, orange, gaji, watermelon) pays 120 x
-	//   the bet of line 0 in place of its lines.
+	//   (linePool, CheckPool). The small wins (FSlotsRegisterCode2's 2 to 12 and 18): a line of mixed
+	//   bars (1-, 2- and 3-bars, not three alike) pays 5 x the line bet, and a line with one cherry
+	//   1 x the line bet (a lone cherry pays 2 to 4, by its lines) unless the board counts a cherry
+	//   event. A board of fruits only (cherry, orange, gaji, watermelon) pays 120 x the bet of line 0
+	//   in place of its lines.
 	// - Event counts, whatever the bet: a line with exactly two cherries counts cherry2, three
 	//   cherries cherry3, three bells bell and three 1-bars bar.
 	// - Event mode: each cell showing an event symbol (cherry, bell, star bar) pays 10 x the bet of
@@ -83,6 +86,7 @@ public class FSlotsResultCheck : MonoBehaviour
 				fruits = false;
 		}
 
+		List<int> cherryLines = new List<int>();
 		for (int l = 0; l < 8; ++l)
 		{
 			int a = board[lines[l, 0]];
@@ -91,6 +95,14 @@ public class FSlotsResultCheck : MonoBehaviour
 			int cherries = (a == 0 ? 1 : 0) + (b == 0 ? 1 : 0) + (c == 0 ? 1 : 0);
 			if (cherries == 2)
 				r.events[0]++;
+			if (cherries == 1 && !fruits && lineBet[l] > 0)
+				cherryLines.Add(l);
+			bool bars = a >= 5 && a <= 7 && b >= 5 && b <= 7 && c >= 5 && c <= 7;
+			if (bars && (a != b || b != c) && lineBet[l] > 0)
+			{
+				r.score += 5 * lineBet[l];
+				r.winLines.Add(l);
+			}
 			if (a != b || b != c)
 				continue;
 
@@ -104,6 +116,12 @@ public class FSlotsResultCheck : MonoBehaviour
 			r.pool += linePool[a] * lineBet[l];
 			r.winLines.Add(l);
 		}
+		if (r.events[0] + r.events[1] == 0)
+			foreach (int l in cherryLines)
+			{
+				r.score += lineBet[l];
+				r.winLines.Add(l);
+			}
 
 		if (fruits && lineBet[0] > 0)
 		{

@@ -7,7 +7,7 @@ using Xunit;
 public class CherryTests
 {
 	// Boards (FruitsAttr numbers, row by row) queued at the stand-in for the next turns.
-	const string Orange = "2,3,4,1,1,1,5,6,7";      // the middle row of oranges: 10 x the line bet
+	const string Orange = "2,3,4,1,1,1,5,6,8";      // the middle row of oranges: 10 x the line bet
 	const string Lose = "1,1,2,3,4,5,6,7,8";        // nothing; cells 0 and 1 a near miss
 	const string Blank = "11,11,11,11,11,11,11,11,11";
 
@@ -240,6 +240,7 @@ public class CherryTests
 		FSlotsResultCheck.Result column = Score("4,3,9,1,3,5,6,3,8");           // watermelon, 1 4 7
 		Assert.Equal(new[] { 6 }, column.winLines);
 		Assert.Equal(20, column.score);
+		Assert.Equal(5 + 2, Score("5,6,7,0,10,11,4,1,2").score);                // mixed bars, a lone cherry
 		Assert.Equal(120 * 3, Score("0,1,2,3,0,1,2,3,3", 3).score);             // fruits only
 		Assert.Equal(9, Score("0,1,2,3,0,1,2,3,3").winCells.Count);
 		Assert.Equal(0, Score(Lose).score);

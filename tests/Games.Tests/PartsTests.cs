@@ -98,7 +98,7 @@ public class PartsTests
 			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckScore true"));
 			player.Send("press FruitsItemCodePack.LoadResource");
 			Until(player, "FruitsItemCodePack.returnCode", "1");
-			foreach (string score in new[] { "10", "14", "20", "50", "100", "120" })
+			foreach (string score in new[] { "10", "14", "18", "20", "50", "100", "120" })
 			{
 				player.Send("press FSlotsRegisterCode2.MakeNormal " + score + " 0 0 0 0");
 				Assert.Equal(score, Press(player, "FSlotsResultCheck.CheckScore true"));
@@ -108,7 +108,7 @@ public class PartsTests
 			player.Send("press FSlotsRegisterCode2.MakeNormalFail");
 			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckScore true"));
 			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckPool"));
-			Assert.Equal("0", Press(player, "FSlotsRegisterCode2.MakeReelSmallerJumsoo"));
+			Assert.Equal("2", Press(player, "FSlotsRegisterCode2.MakeReelSmallerJumsoo"));
 			Assert.Equal("1", Press(player, "FSlotsRegisterCode2.MakeEventSuccess 체리 30"));
 			Assert.Equal("[0,11,0,11,0,11,11,11,11]", Press(player, "FSlotsRegisterCode2.GetSaveReel"));
 			Assert.Equal("0", Press(player, "FSlotsRegisterCode2.MakeEventSuccess 벨 25"));

@@ -164,7 +164,7 @@ public class PlayTests
 			EnterCherry(player);
 			player.Send("press BetSlotsCtrl.PressBet");
 			See(player, "Canvas/BetSlots/Text [Text] \"8\"");
-			server.Command("cherrydraw user01 2,3,4,1,1,1,5,6,7");
+			server.Command("cherrydraw user01 2,3,4,1,1,1,5,6,8");
 			player.Send("click Canvas/Game/ButtonStart");
 			// The player's own win of 10 goes to the ticker, not popped up.
 			See(player, "UIChatBox [GUI Label] \"10점 당첨\"");
