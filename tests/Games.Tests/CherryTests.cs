@@ -7,7 +7,7 @@ using Xunit;
 public class CherryTests
 {
 	// Boards (FruitsAttr numbers, row by row) queued at the stand-in for the next turns.
-	const string Orange = "2,3,4,1,1,1,5,6,7";      // the middle row of oranges: 10 x the line bet
+	const string Orange = "2,3,4,1,1,1,5,6,8";      // the middle row of oranges: 10 x the line bet
 	const string Lose = "1,1,2,3,4,5,6,7,8";        // nothing; cells 0 and 1 a near miss
 	const string Blank = "11,11,11,11,11,11,11,11,11";
 
@@ -50,9 +50,16 @@ public class CherryTests
 			See(player, "Canvas/BetSlots/Text [Text] \"8\"");
 			Draw(server, Orange, Lose);
 			player.Send("click Canvas/Game/ButtonStart");
+			player.Send("press BetSlotsCtrl.PressBet");     // refused: the turn is asked for
 			See(player, "YOU WIN 10");
+			// The board: each cell's symbol in view (the strip copy at the row) and the lit row's markers.
+			player.Send("show");
+			See(player, "Canvas/Game/Slots/Slot5/correntLine/1 [Image] \"line1\"");
+			for (int i = 0; i < 9; i++)
+				Assert.Matches("Slot" + i + "/parent/SlotPref\\(Clone\\) \\[RectTransform\\] 100x110 at 100,-\\d\\d\\S*\\s+\\S+ \\[Image\\] \"fruit" + Orange[2 * i] + "\"", player.Output);
 			See(player, "Canvas/Game/ButtonDoubleUp/Text [Text] \"D-UP\"");
 			See(player, "Canvas/Game/Coin [Text] \"4,992\"");
+			See(player, "Canvas/BetSlots/Text [Text] \"8\"");
 
 			player.Send("press FSlotsCtrl.PressTake");
 			Got(server, 65, 1, player);
@@ -112,11 +119,17 @@ public class CherryTests
 			player.Send("click Canvas/Game/ButtonStart");
 			Got(server, 69, 1, player);
 			See(player, "Canvas/Game/EventCount [Text] \"2\"");
+			See(player, "Canvas/Game/IconBell [Image] \"IconBell\"");
 			See(player, "Canvas/Game/Bonus [Text] \"440\"");
 			Got(server, 59, 3, player);
 			See(player, "bellEvent");
 			See(player, "pool7");
 			See(player, "PUSH START");
+			// The bell counter blinked as its event started; the blink ended by itself.
+			int from = player.Output.Length;
+			for (int i = 0; i < 5; i++) player.Send("show\nwait 0.2");
+			See(player, "scene: CherryGame");
+			Assert.Equal(5, System.Text.RegularExpressions.Regex.Count(player.Output.Substring(from), "BellCount \\[Text\\]"));
 			Assert.Equal(440, server.Users["user01"].Gift);
 			Assert.Equal(0, server.Rooms.Single(r => r.Holder != null).Pool);
 			Assert.Equal(SpinIndex.Spin_Normal, server.Cherry(server.Users["user01"]).Mode);
@@ -134,12 +147,19 @@ public class CherryTests
 			See(player, "YOU WIN 10");
 			player.Send("press FSlotsCtrl.PressDoubleUp");
 			See(player, "Canvas/DoubleUp/Panel/StartCoin [Text] \"10\"");
+			// The open card, a small one, reaches the result slot in round 2 (past degree 1) and wins it.
+			player.Send("press CrDoubleUp.openState 0");
+			player.Send("press CrDoubleUp.openCardNum 0");
 			player.Send("press CrDoubleUp.PressSmall");
 			See(player, "Canvas/DoubleUp/Panel/Odds [Text] \"20\"");
+			player.Send("press CrDoubleUp.PressUpButton");
+			player.Send("wait 1");
+			player.Send("press CrDoubleUp.PressSmall");
+			See(player, "Canvas/DoubleUp/Panel/Odds [Text] \"40\"");
 			player.Send("press CrDoubleUp.PressTakeButton");
 			Got(server, 68, 1, player);
-			See(player, "Canvas/Game/Bonus [Text] \"320\"");
-			Assert.Equal(320, server.Users["user01"].Gift);
+			See(player, "Canvas/Game/Bonus [Text] \"340\"");
+			Assert.Equal(340, server.Users["user01"].Gift);
 
 			See(player, "PUSH START");
 			player.Send("click Canvas/Game/ButtonStart");
@@ -153,7 +173,7 @@ public class CherryTests
 			player.Send("press CrDoubleUp.PressBig");
 			Got(server, 68, 2, player);
 			See(player, "PUSH START");
-			Assert.Equal(320, server.Users["user01"].Gift);
+			Assert.Equal(340, server.Users["user01"].Gift);
 		});
 	}
 
@@ -220,6 +240,7 @@ public class CherryTests
 		FSlotsResultCheck.Result column = Score("4,3,9,1,3,5,6,3,8");           // watermelon, 1 4 7
 		Assert.Equal(new[] { 6 }, column.winLines);
 		Assert.Equal(20, column.score);
+		Assert.Equal(5 + 2, Score("5,6,7,0,10,11,4,1,2").score);                // mixed bars, a lone cherry
 		Assert.Equal(120 * 3, Score("0,1,2,3,0,1,2,3,3", 3).score);             // fruits only
 		Assert.Equal(9, Score("0,1,2,3,0,1,2,3,3").winCells.Count);
 		Assert.Equal(0, Score(Lose).score);
