@@ -75,8 +75,6 @@ public class Host
 
 	void Commands()
 	{
-		// Commands wait for a scene the code (or the start) asked for to be built.
-		if (PlayerLoop.SceneQueued) return;
 		if (waitUntil >= 0)
 		{
 			if (waitText != null && Screen().Contains(waitText))
@@ -89,6 +87,7 @@ public class Host
 			waitUntil = -1;
 			waitText = null;
 		}
+		// Commands wait for a scene the code (or the start) asked for to be built.
 		while (waitUntil < 0 && !PlayerLoop.SceneQueued && commands.TryDequeue(out string line))
 		{
 			if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
