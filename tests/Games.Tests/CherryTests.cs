@@ -43,7 +43,8 @@ public class CherryTests
 			See(player, "Canvas/Game/Win [Text] \"PUSH BET\"");
 			player.Send("press FSlotsCtrl.PressRunReq");
 			Got(server, 59, 1, player);
-			player.Send("wait 1");
+			// The refusal frees the bet.
+			player.Until("BetSlotsCtrl.active", "True");
 			See(player, "Canvas/Game/Coin [Text] \"5,000\"");
 
 			player.Send("press BetSlotsCtrl.PressBet");
@@ -190,9 +191,8 @@ public class CherryTests
 			See(player, "\"200 코인\"");
 			player.Send("press BetSlotsCtrl.PressBet");
 			Draw(server, Orange);
-			player.Send("click Canvas/Game/ButtonStart");
-			player.Send("wait 1");
-			player.Send("press FSlotsCtrl.PressReelPerCoinRight");
+			// Pressed as the reels start (the answer came).
+			player.Send("click Canvas/Game/ButtonStart\nwaitfor Canvas/Game/Win [Text] \"\" 20\npress FSlotsCtrl.PressReelPerCoinRight");
 			See(player, "릴 회전 중에는 설정할 수 없습니다.");
 			See(player, "YOU WIN 10");
 			Assert.Equal(5000 - 8 * 200, server.Users["user01"].Coin);

@@ -132,7 +132,8 @@ public class CombineTests
 			p.Send("press LobbyQnAWrite.PressWrite");
 			Assert.True(p.WaitFor("Canvas/QnAList/List/1_1/Rep [Text] \"대기중\""), p.Output);
 			Assert.Equal(1, Count(server, "iltoil_write.php"));
-			Assert.True(SpinWait.SpinUntil(() => Count(server, "iltoil_status.php") >= 2, 20000));
+			// The list's status read answers that a question waits.
+			p.Until("LobbyQnAList.writeEnable", "False");
 			p.Send("press LobbyQnAList.PressWrite");
 			Assert.True(p.WaitFor("미답변 글이 있습니다"), p.Output);
 			p.Send("press LobbyAlertDlg.PressOk");
@@ -143,12 +144,10 @@ public class CombineTests
 			p.Send("click Canvas/QnAList/List/1_1/Button");
 			Assert.True(p.WaitFor("Canvas/QnAView/repText [Text] \"It is done\""), p.Output);
 			Assert.Contains("contText [Text] \"Where is my charge?\"", Screen(p));
-			int reads = Count(server, "iltoil_status.php");
 			p.Send("press LobbyQnAView.PressGoPrev");
 			Assert.True(p.WaitFor("Canvas/QnAList/List/1_1/Rep [Text] \"완료\""), p.Output);
-			// The status read at the list's start allows writing again.
-			Assert.True(SpinWait.SpinUntil(() => Count(server, "iltoil_status.php") > reads, 20000));
-			p.Send("wait 1");
+			// No question waits: the list allows writing again.
+			Assert.Equal("True", p.Press("LobbyQnAList.writeEnable"));
 			p.Send("press LobbyQnAList.PressAccount");
 			Assert.True(p.WaitFor("Canvas/QnAList/List/1_2/Button/Text [Text] \"계좌문의합니다.\""), p.Output);
 			p.Send("click Canvas/QnAList/List/1_2/ButtonDel");
@@ -197,7 +196,8 @@ public class CombineTests
 			Open(p, "PressNotice", "Canvas/Notice/List/NoticeItem(Clone)/Button/Text [Text] \"Rules\"");
 			p.Send("click Canvas/Notice/List/NoticeItem(Clone)[1]/Button");
 			Assert.True(p.WaitFor("Canvas/NoticeCont/contStr [Text] \"Welcome all\""), p.Output);
-			Assert.True(SpinWait.SpinUntil(() => Count(server, "notice_image.php?name=banner") == 1, 20000));
+			Assert.True(p.WaitFor("Canvas/NoticeCont/Image [Image]"), p.Output);
+			Assert.Equal(1, Count(server, "notice_image.php?name=banner"));
 			p.Send("press LobbyNotice2.PressGoPrev");
 			Assert.True(p.WaitFor("Canvas/Notice/List/NoticeItem(Clone)/Button/Text [Text] \"Rules\""), p.Output);
 			p.Send("click Canvas/Notice/List/NoticeItem(Clone)[0]/Button");
@@ -319,8 +319,9 @@ public class CombineTests
 			p.Send("click Canvas/OutcomeList/List/1/ButtonDel");
 			Assert.True(p.WaitFor("출금 기록을 삭제할까요?"), p.Output);
 			p.Send("press LobbyAlertDlg.PressOk");
-			Assert.True(SpinWait.SpinUntil(() => server.Outcomes.Count == 0, 20000));
-			p.Send("wait 2");
+			// The list is read again after the delete.
+			Assert.True(p.WaitOutput("goL:0"), p.Output);
+			Assert.Empty(server.Outcomes);
 			Assert.DoesNotContain("OutcomeList/List/1", Screen(p));
 		});
 	}

@@ -18,36 +18,6 @@ public class PartsTests
 		finally { server.Stop(); }
 	}
 
-	// What press COMMAND printed after "=> ".
-	static string Press(PlayerRun player, string command)
-	{
-		int from = player.Output.Length;
-		player.Send("press " + command);
-		DateTime end = DateTime.Now.AddSeconds(30);
-		while (DateTime.Now < end)
-		{
-			string o = player.Output.Substring(from);
-			int i = o.IndexOf("=> "), n = i < 0 ? -1 : o.IndexOf('\n', i);
-			if (n > 0) return o.Substring(i + 3, n - i - 3).TrimEnd('\r');
-			Thread.Sleep(20);
-		}
-		Assert.Fail(player.Output);
-		return null;
-	}
-
-	// Presses until the answer holds TEXT.
-	static string Until(PlayerRun player, string command, string text)
-	{
-		for (int i = 0; i < 40; i++)
-		{
-			string r = Press(player, command);
-			if (r.Contains(text)) return r;
-			Thread.Sleep(250);
-		}
-		Assert.Fail(player.Output);
-		return null;
-	}
-
 	// FruitsItemCodePack: LogPark1..3 by score, line and counts; item_list.php's codes.
 	[Fact]
 	public void BoardPatternsAndItemCodes()
@@ -55,30 +25,30 @@ public class PartsTests
 		Run("Parts", null, (server, player) =>
 		{
 			player.Send("press FruitsItemCodePack.LoadResource");
-			Until(player, "FruitsItemCodePack.returnCode", "1");
+			player.Until("FruitsItemCodePack.returnCode", "1");
 			// 14 draws the gaji line until the rate's draw (2nd to 4th) takes the row without it.
-			Assert.Contains("line=8}", Press(player, "FruitsItemCodePack.GetReelData 노말 14 0 0 0 0"));
+			Assert.Contains("line=8}", player.Press("FruitsItemCodePack.GetReelData 노말 14 0 0 0 0"));
 			string draws = string.Empty;
-			for (int i = 0; i < 3; i++) draws += Press(player, "FruitsItemCodePack.GetReelData 노말 14 0 0 0 0");
+			for (int i = 0; i < 3; i++) draws += player.Press("FruitsItemCodePack.GetReelData 노말 14 0 0 0 0");
 			Assert.Contains("number=[2,2,-1,9,10,11,4,5,6]", draws);
 			// Counts given: the row with exactly those counts; none: null.
-			Assert.Contains("bell=1, bar=0, line=4}", Press(player, "FruitsItemCodePack.GetReelData 노말 0 0 0 1 0"));
-			Assert.Equal("null", Press(player, "FruitsItemCodePack.GetReelData 노말 0 2 0 0 0"));
-			Assert.Equal("null", Press(player, "FruitsItemCodePack.GetReelData 노말 33 0 0 0 0"));
+			Assert.Contains("bell=1, bar=0, line=4}", player.Press("FruitsItemCodePack.GetReelData 노말 0 0 0 1 0"));
+			Assert.Equal("null", player.Press("FruitsItemCodePack.GetReelData 노말 0 2 0 0 0"));
+			Assert.Equal("null", player.Press("FruitsItemCodePack.GetReelData 노말 33 0 0 0 0"));
 			Assert.Contains("Not Found ReelData:노말,33", player.Output);
-			Assert.Matches("line=1[78]}", Press(player, "FruitsItemCodePack.GetReelData 노말 120 0 0 0 0"));
-			Assert.EndsWith("line=9} jumsoo=14", Press(player, "FruitsItemCodePack.GetReelDataFromLine 노말 9 0"));
+			Assert.Matches("line=1[78]}", player.Press("FruitsItemCodePack.GetReelData 노말 120 0 0 0 0"));
+			Assert.EndsWith("line=9} jumsoo=14", player.Press("FruitsItemCodePack.GetReelDataFromLine 노말 9 0"));
 			// The offset is clamped to the score's last row.
-			Assert.Contains("number=[0,-1,0,-1,0,-1,-1,-1,-1]", Press(player, "FruitsItemCodePack.GetReelDataFromScoreNum 이벤트 30 5"));
-			Assert.Contains("line=9}", Press(player, "FruitsItemCodePack.CopyReelDataFromCurrent"));
+			Assert.Contains("number=[0,-1,0,-1,0,-1,-1,-1,-1]", player.Press("FruitsItemCodePack.GetReelDataFromScoreNum 이벤트 30 5"));
+			Assert.Contains("line=9}", player.Press("FruitsItemCodePack.CopyReelDataFromCurrent"));
 
 			player.Send("press FruitsItemCodePack.ReadCode");
-			Until(player, "FruitsItemCodePack.FindCode 1", "itemId=1, item1=orange, item2=, located1=[1,2,3]");
+			player.Until("FruitsItemCodePack.FindCode 1", "itemId=1, item1=orange, item2=, located1=[1,2,3]");
 			Assert.Contains("itemId=3, item1=cherry, item2=bell, located1=[1,2], located2=[7,8,9], except=[3,4,5,6], jumsoo=0, gubun=1, eventCt=2, eventGubun=1",
-				Press(player, "FruitsItemCodePack.FindCode 3"));
+				player.Press("FruitsItemCodePack.FindCode 3"));
 			foreach (string id in new[] { "1", "2", "3" })
-				Assert.Contains("itemId=" + id + ",", Press(player, "FruitsItemCodePack.GetCodeAuto"));
-			Assert.Equal("null", Press(player, "FruitsItemCodePack.GetCodeAuto"));
+				Assert.Contains("itemId=" + id + ",", player.Press("FruitsItemCodePack.GetCodeAuto"));
+			Assert.Equal("null", player.Press("FruitsItemCodePack.GetCodeAuto"));
 		});
 	}
 
@@ -95,42 +65,42 @@ public class PartsTests
 			Assert.True(player.WaitFor("Canvas/BetSlots/Text [Text] \"8\""), player.Output);
 			// No tables loaded yet: a losing board.
 			player.Send("press FSlotsRegisterCode2.MakeNormal 10 0 0 0 0");
-			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckScore true"));
+			Assert.Equal("0", player.Press("FSlotsResultCheck.CheckScore true"));
 			player.Send("press FruitsItemCodePack.LoadResource");
-			Until(player, "FruitsItemCodePack.returnCode", "1");
+			player.Until("FruitsItemCodePack.returnCode", "1");
 			foreach (string score in new[] { "10", "14", "18", "20", "50", "100", "120" })
 			{
 				player.Send("press FSlotsRegisterCode2.MakeNormal " + score + " 0 0 0 0");
-				Assert.Equal(score, Press(player, "FSlotsResultCheck.CheckScore true"));
+				Assert.Equal(score, player.Press("FSlotsResultCheck.CheckScore true"));
 			}
 			player.Send("press FSlotsRegisterCode2.MakeNormalContainHoldLines 50 0 0 0 0");
-			Assert.Equal("[6,6,6,9,10,11,4,5,8]", Press(player, "FSlotsRegisterCode2.GetSaveReel"));
+			Assert.Equal("[6,6,6,9,10,11,4,5,8]", player.Press("FSlotsRegisterCode2.GetSaveReel"));
 			player.Send("press FSlotsRegisterCode2.MakeNormalFail");
-			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckScore true"));
-			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckPool"));
-			Assert.Equal("2", Press(player, "FSlotsRegisterCode2.MakeReelSmallerJumsoo"));
-			Assert.Equal("1", Press(player, "FSlotsRegisterCode2.MakeEventSuccess 체리 30"));
-			Assert.Equal("[0,11,0,11,0,11,11,11,11]", Press(player, "FSlotsRegisterCode2.GetSaveReel"));
-			Assert.Equal("0", Press(player, "FSlotsRegisterCode2.MakeEventSuccess 벨 25"));
+			Assert.Equal("0", player.Press("FSlotsResultCheck.CheckScore true"));
+			Assert.Equal("0", player.Press("FSlotsResultCheck.CheckPool"));
+			Assert.Equal("2", player.Press("FSlotsRegisterCode2.MakeReelSmallerJumsoo"));
+			Assert.Equal("1", player.Press("FSlotsRegisterCode2.MakeEventSuccess 체리 30"));
+			Assert.Equal("[0,11,0,11,0,11,11,11,11]", player.Press("FSlotsRegisterCode2.GetSaveReel"));
+			Assert.Equal("0", player.Press("FSlotsRegisterCode2.MakeEventSuccess 벨 25"));
 			player.Send("press FSlotsRegisterCode2.TestSituation");
-			Assert.Equal("0", Press(player, "FSlotsResultCheck.CheckScore true"));
-			Assert.Equal("1", Press(player, "FSlotsResultCheck.cherry2Event"));
+			Assert.Equal("0", player.Press("FSlotsResultCheck.CheckScore true"));
+			Assert.Equal("1", player.Press("FSlotsResultCheck.cherry2Event"));
 
 			// A call board shows once, and GetCall tells it once.
 			player.Send("press SpinCodePack.IReadCallSpinData 2,2,2,9,10,11,4,5,6,0,0,0,0");
 			player.Send("press FSlotsRegisterCode2.MakeNormalFail");
-			Assert.Equal("1", Press(player, "FSlotsRegisterCode2.GetCall"));
-			Assert.Equal("0", Press(player, "FSlotsRegisterCode2.GetCall"));
+			Assert.Equal("1", player.Press("FSlotsRegisterCode2.GetCall"));
+			Assert.Equal("0", player.Press("FSlotsRegisterCode2.GetCall"));
 			// With a cell held, a board with counts waits (a loss, spins locked) for the next loss.
 			player.Send("press FSlotsRegisterCode2.ResetCounter");
-			Press(player, "FSlotOneCtrl.hold true");
+			player.Press("FSlotOneCtrl.hold true");
 			player.Send("press FSlotsRegisterCode2.MakeNormal 0 0 0 1 0");
-			Assert.Equal("1", Press(player, "SpinCodePack.spinLock"));
-			Assert.Equal("[2,2,2,9,10,11,4,5,6]", Press(player, "FSlotsRegisterCode2.GetSaveReel"));
-			Press(player, "FSlotOneCtrl.hold false");
+			Assert.Equal("1", player.Press("SpinCodePack.spinLock"));
+			Assert.Equal("[2,2,2,9,10,11,4,5,6]", player.Press("FSlotsRegisterCode2.GetSaveReel"));
+			player.Press("FSlotOneCtrl.hold false");
 			player.Send("press FSlotsRegisterCode2.MakeNormalFail");
-			Assert.Equal("[4,4,4,9,10,11,5,6,8]", Press(player, "FSlotsRegisterCode2.GetSaveReel"));
-			Assert.Equal("1", Press(player, "FSlotsRegisterCode2.bell"));
+			Assert.Equal("[4,4,4,9,10,11,5,6,8]", player.Press("FSlotsRegisterCode2.GetSaveReel"));
+			Assert.Equal("1", player.Press("FSlotsRegisterCode2.bell"));
 		});
 	}
 
@@ -148,35 +118,35 @@ public class PartsTests
 			s.Command("pig user01 -40");
 		}, (server, player) =>
 		{
-			Press(player, "MyInfo.userID user01");
+			player.Press("MyInfo.userID user01");
 			player.Send("press SpinCodePack.ReadReelSpinDataCode 1 false");
-			Until(player, "MyInfo.GetPool", "250");
-			Assert.Equal("[7,3,1,1,1]", Press(player, "SpinCodePack.currentSpin"));
-			Assert.Equal("[0,2,1,1,1]", Press(player, "SpinCodePack.abandonEvent"));
-			Assert.Equal("-40", Press(player, "MyInfo.GetPigMoney"));
-			Assert.Contains("[ReelSpinData {spin=3, score=10, eventCount=[0,0,0,0]},ReelSpinData {spin=7, score=20, eventCount=[1,0,0,0]}]", Press(player, "SpinCodePack.reelSpinData"));
-			Assert.Equal("ReelSpinData {spin=7, score=20, eventCount=[1,0,0,0]}", Press(player, "SpinCodePack.GetCurrentReelData"));
+			player.Until("MyInfo.GetPool", "250");
+			Assert.Equal("[7,3,1,1,1]", player.Press("SpinCodePack.currentSpin"));
+			Assert.Equal("[0,2,1,1,1]", player.Press("SpinCodePack.abandonEvent"));
+			Assert.Equal("-40", player.Press("MyInfo.GetPigMoney"));
+			Assert.Contains("[ReelSpinData {spin=3, score=10, eventCount=[0,0,0,0]},ReelSpinData {spin=7, score=20, eventCount=[1,0,0,0]}]", player.Press("SpinCodePack.reelSpinData"));
+			Assert.Equal("ReelSpinData {spin=7, score=20, eventCount=[1,0,0,0]}", player.Press("SpinCodePack.GetCurrentReelData"));
 			player.Send("press SpinCodePack.AddSpin");
-			Assert.Equal("null", Press(player, "SpinCodePack.GetCurrentReelData"));
+			Assert.Equal("null", player.Press("SpinCodePack.GetCurrentReelData"));
 
 			// Counted from a bet of 16: cherry3 and bar at once, bell on its counter's last step.
 			player.Send("press SpinCodePack.OutputEventData 1 1 1 1");
-			Assert.Equal("[0,0,0,0,0]", Press(player, "SpinCodePack.eventCount"));
+			Assert.Equal("[0,0,0,0,0]", player.Press("SpinCodePack.eventCount"));
 			player.Send("press BetSlotsCtrl.PressBet");
 			player.Send("press BetSlotsCtrl.PressBet");
 			Assert.True(player.WaitFor("Canvas/Bet/Text [Text] \"16\""), player.Output);
 			player.Send("press SpinCodePack.OutputEventData 1 1 1 1");
-			Assert.Equal("[0,0,1,2,7]", Press(player, "SpinCodePack.eventCount"));
-			Assert.Equal("Spin_Cherry3", Press(player, "SpinCodePack.CheckEventSeq"));
-			Assert.Equal("체리", Press(player, "SpinCodePack.ConvertEventMode"));
+			Assert.Equal("[0,0,1,2,7]", player.Press("SpinCodePack.eventCount"));
+			Assert.Equal("Spin_Cherry3", player.Press("SpinCodePack.CheckEventSeq"));
+			Assert.Equal("체리", player.Press("SpinCodePack.ConvertEventMode"));
 			player.Send("press SpinCodePack.AddSpin");
-			Assert.Equal("ReelSpinData {spin=2, score=30, eventCount=[0,0,0,0]}", Press(player, "SpinCodePack.GetCurrentReelData"));
+			Assert.Equal("ReelSpinData {spin=2, score=30, eventCount=[0,0,0,0]}", player.Press("SpinCodePack.GetCurrentReelData"));
 			player.Send("press SpinCodePack.SubEventCount");
-			Assert.Equal("Spin_Bell", Press(player, "SpinCodePack.CheckEventSeq"));
-			Assert.Equal("벨", Press(player, "SpinCodePack.ConvertEventMode"));
+			Assert.Equal("Spin_Bell", player.Press("SpinCodePack.CheckEventSeq"));
+			Assert.Equal("벨", player.Press("SpinCodePack.ConvertEventMode"));
 
 			player.Send("press SpinCodePack.ReadReelSpinDataCode 1 true");
-			Until(player, "SpinCodePack.currentSpin", "[1,1,1,1,1]");
+			player.Until("SpinCodePack.currentSpin", "[1,1,1,1,1]");
 			Assert.Contains("/lottery_spin_new.php?room_id=1&free=0", string.Join("\n", server.Requests));
 		});
 	}
@@ -187,12 +157,12 @@ public class PartsTests
 	{
 		Run("Parts", s => s.FindRoom(2).Holder = s.AddUser("user02", "pass02", "Other"), (server, player) =>
 		{
-			Press(player, "MyInfo.userID nobody");
+			player.Press("MyInfo.userID nobody");
 			player.Send("press SpinCodePack.ReadReelSpinDataCode 1 false");
-			Until(player, "SpinCodePack.error", "1");
-			Press(player, "MyInfo.userID user01");
+			player.Until("SpinCodePack.error", "1");
+			player.Press("MyInfo.userID user01");
 			player.Send("press SpinCodePack.ReadReelSpinDataCode 2 false");
-			Until(player, "SpinCodePack.error", "5");
+			player.Until("SpinCodePack.error", "5");
 		});
 	}
 
@@ -207,22 +177,22 @@ public class PartsTests
 			s.Command("statuspage user01 notice Check at noon");
 		}, (server, player) =>
 		{
-			Press(player, "MyInfo.userID user01");
-			Press(player, "GameInfo.roomID 1");
+			player.Press("MyInfo.userID user01");
+			player.Press("GameInfo.roomID 1");
 			player.Send("press SpinCodePack.Status");
-			Until(player, "MyInfo.noticeMsg", "Check at noon");
-			Assert.Equal("True", Press(player, "MyInfo.forceUserExit"));
-			Assert.Equal("False", Press(player, "MyInfo.chatEnable"));
-			Assert.Equal("0", Press(player, "ClientSession.GetErrorCode"));
+			player.Until("MyInfo.noticeMsg", "Check at noon");
+			Assert.Equal("True", player.Press("MyInfo.forceUserExit"));
+			Assert.Equal("False", player.Press("MyInfo.chatEnable"));
+			Assert.Equal("0", player.Press("ClientSession.GetErrorCode"));
 
 			server.Command("statuspage down");
 			for (int i = 1; i <= 10; i++)
 			{
 				player.Send("press SpinCodePack.Status");
-				Until(player, "SpinCodePack.statusError", i.ToString());
-				if (i < 10) Assert.Equal("0", Press(player, "ClientSession.GetErrorCode"));
+				player.Until("SpinCodePack.statusError", i.ToString());
+				if (i < 10) Assert.Equal("0", player.Press("ClientSession.GetErrorCode"));
 			}
-			Assert.Equal("1", Press(player, "ClientSession.GetErrorCode"));
+			Assert.Equal("1", player.Press("ClientSession.GetErrorCode"));
 			Assert.True(SpinWait.SpinUntil(() => server.ErrorLog.Count == 10, 20000), player.Output);
 			Assert.Equal("Status: 404 Not Found", server.ErrorLog[0]);
 		});
@@ -234,9 +204,9 @@ public class PartsTests
 	{
 		Run("Parts", null, (server, player) =>
 		{
-			Assert.Equal("50", Press(player, "ReelInfo.GetScore Reel_Bar 4"));
-			Assert.Equal("1000", Press(player, "ReelInfo.GetScore Reel_Dragon 5"));
-			Assert.Equal("0", Press(player, "ReelInfo.GetScore Reel_Twins 2"));
+			Assert.Equal("50", player.Press("ReelInfo.GetScore Reel_Bar 4"));
+			Assert.Equal("1000", player.Press("ReelInfo.GetScore Reel_Dragon 5"));
+			Assert.Equal("0", player.Press("ReelInfo.GetScore Reel_Twins 2"));
 		});
 	}
 
@@ -268,12 +238,12 @@ public class PartsTests
 		Run("Parts", null, (server, player) =>
 		{
 			Assert.True(player.WaitFor("Canvas/InputFieldID/InputFieldID Input Caret [RectTransform] 2x30 at 0,-30"), player.Output);
-			Assert.Equal("False", Press(player, "CheckProcess.CheckDuplicateProcess"));
+			Assert.Equal("False", player.Press("CheckProcess.CheckDuplicateProcess"));
 			player.Send("press SelectedLineCtrl.SetActive 2 true");
 			player.Send("press SelectedLineCtrl.SetActive 5 true");
-			Assert.Equal("[Line1 (off),Line2 (off),Line3,Line4 (off),Line5 (off),Line6,Line7 (off),Line8 (off)]", Press(player, "SelectedLineCtrl.lineImg"));
+			Assert.Equal("[Line1 (off),Line2 (off),Line3,Line4 (off),Line5 (off),Line6,Line7 (off),Line8 (off)]", player.Press("SelectedLineCtrl.lineImg"));
 			player.Send("press SelectedLineCtrl.GameReset");
-			Assert.Equal(8, Press(player, "SelectedLineCtrl.lineImg").Split(" (off)").Length - 1);
+			Assert.Equal(8, player.Press("SelectedLineCtrl.lineImg").Split(" (off)").Length - 1);
 			player.Send("press DialogObjectReceiver.OnFunctionNo later please");
 			player.Send("press ProgressObjectReceiver.OnCancelDialogFunction 42");
 			Assert.True(player.WaitOutput("OnFunctionNo: later please"), player.Output);
@@ -287,19 +257,19 @@ public class PartsTests
 	{
 		Run("Parts", null, (server, player) =>
 		{
-			string packed = Press(player, "UIRunMsg.CompressString 체리 세 개, three cherries");
-			Assert.Equal("체리 세 개, three cherries", Press(player, "UIRunMsg.DecompressString " + packed));
-			Assert.Equal("105", Press(player, "WWWLocated.MakeChanelRoomNum 4"));
-			Press(player, "MyInfo.roomNum 9");
-			Assert.Equal("115", Press(player, "WWWLocated.MakeChanelRoomNum 14"));
+			string packed = player.Press("UIRunMsg.CompressString 체리 세 개, three cherries");
+			Assert.Equal("체리 세 개, three cherries", player.Press("UIRunMsg.DecompressString " + packed));
+			Assert.Equal("105", player.Press("WWWLocated.MakeChanelRoomNum 4"));
+			player.Press("MyInfo.roomNum 9");
+			Assert.Equal("115", player.Press("WWWLocated.MakeChanelRoomNum 14"));
 			player.Send("press BurnProject.GetNameList");
-			Assert.Equal("Cherry", Press(player, "BurnProject.productName"));
+			Assert.Equal("Cherry", player.Press("BurnProject.productName"));
 			player.Send("press BurnProject.GetNameList");
 			player.Send("press BurnProject.GetNameList");
-			Assert.Equal("Fruits", Press(player, "BurnProject.productName"));
-			Assert.Equal("IconFruits", Press(player, "BurnProject.icon"));
+			Assert.Equal("Fruits", player.Press("BurnProject.productName"));
+			Assert.Equal("IconFruits", player.Press("BurnProject.icon"));
 			player.Send("press BurnWindowData.ReadScriptFile");
-			Assert.StartsWith("[Sign-up terms", Press(player, "BurnWindowData.regScriptText"));
+			Assert.StartsWith("[Sign-up terms", player.Press("BurnWindowData.regScriptText"));
 		});
 	}
 

@@ -115,7 +115,7 @@ public class PlayTests
 			See(player, "[GUI Label] \"운영자 : shown\"");
 			Assert.DoesNotContain("hidden", player.Output);
 			server.Command("chatid user01 7");
-			player.Send("wait 1");
+			player.Until("MyInfo.p2pid", "7");
 			player.Send("gui YUIChatBox 0 again");
 			player.Send("guiclick YUIChatBox 0");
 			See(player, "[GUI Label] \"Tester : again\"");
@@ -329,8 +329,8 @@ public class PlayTests
 			player.Send("press UICoinChange.PressAllin");
 			See(player, "CoinChange/Panel/Coin [Text] \"5,300\"");
 			player.Send("press UICoinChange.PressOK");
-			Assert.True(server.WaitReceived(70, 1, TimeSpan.FromSeconds(20)), player.Output);
-			player.Send("wait 2");
+			// The answer (71) is read.
+			Assert.True(player.WaitOutput("proto:71" + Environment.NewLine), player.Output);
 			See(player, "CoinChange/Panel/Gift [Text] \"0\"");
 			See(player, "Canvas/Game/Coin [Text] \"5,000\"");
 			Assert.Equal((300, 5000), (server.Users["user01"].Gift, server.Users["user01"].Coin));
@@ -338,10 +338,7 @@ public class PlayTests
 			player.Send("press UICoinChange.PressCancel");
 			player.Send("press BetSlotsCtrl.PressBet");
 			server.Command("cherrydraw user01 1,1,2,3,4,5,6,7,8");
-			player.Send("click Canvas/Game/ButtonStart");
-			Assert.True(server.WaitReceived(59, 1, TimeSpan.FromSeconds(20)), player.Output);
-			player.Send("wait 0.5");
-			player.Send("press FSlotsCtrl.PressChangeCoin");
+			player.Send("click Canvas/Game/ButtonStart\nwaitfor Canvas/Game/Win [Text] \"\" 20\npress FSlotsCtrl.PressChangeCoin");
 			Off(player, "UICoinChange.Press100");
 		});
 	}

@@ -79,6 +79,36 @@ public sealed class PlayerRun : IDisposable
 		return false;
 	}
 
+	// What press COMMAND printed after "=> ".
+	public string Press(string command)
+	{
+		int from = Output.Length;
+		Send("press " + command);
+		DateTime end = DateTime.Now.AddSeconds(30);
+		while (DateTime.Now < end)
+		{
+			string o = Output.Substring(from);
+			int i = o.IndexOf("=> "), n = i < 0 ? -1 : o.IndexOf('\n', i);
+			if (n > 0) return o.Substring(i + 3, n - i - 3).TrimEnd('\r');
+			Thread.Sleep(20);
+		}
+		Xunit.Assert.Fail(Output);
+		return null;
+	}
+
+	// Presses until the answer holds TEXT.
+	public string Until(string command, string text)
+	{
+		for (int i = 0; i < 40; i++)
+		{
+			string r = Press(command);
+			if (r.Contains(text)) return r;
+			Thread.Sleep(250);
+		}
+		Xunit.Assert.Fail(Output);
+		return null;
+	}
+
 	public bool WaitExit(double seconds = 20) { return process.WaitForExit((int)(seconds * 1000)); }
 
 	public void Dispose()
