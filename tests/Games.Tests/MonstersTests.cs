@@ -96,11 +96,11 @@ public class MonstersTests
 	{
 		Play(player =>
 		{
-			// A winning normal spin of the schedule; the bet steps up while it turns.
-			for (int i = 0; i < 100; i++) player.Send("press MakeReel.SetSpin " + i + "\npress MakeReel.GetReelData 0");
+			// A winning normal spin of the schedule (about one in twenty wins); the bet steps up while it turns.
+			for (int i = 0; i < 400; i++) player.Send("press MakeReel.SetSpin " + i + "\npress MakeReel.GetReelData 0");
 			Assert.True(player.WaitFor("Coin [Text]"), player.Output);
 			List<Match> boards = Regex.Matches(player.Output, @"=> (\d) score=(\d+)").ToList();
-			Assert.Equal(100, boards.Count);
+			Assert.Equal(400, boards.Count);
 			int at = boards.FindIndex(m => m.Groups[1].Value == "1"), score = int.Parse(boards[at].Groups[2].Value);
 			player.Send("press MakeReel.SetSpin " + at + "\npress UIMain.PressAutoButton\npress UIMain.PressBPLPlus\npress UIMain.PressAutoButton");
 			Assert.True(player.WaitFor("Win [Text] \"" + GameInfo.GetMoneyString(score) + "\""), player.Output);
