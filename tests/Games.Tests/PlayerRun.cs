@@ -149,17 +149,24 @@ public static class Play
 		finally { server.Stop(); }
 	}
 
+	// Sends the command until TEXT shows (a press or click during a list read is dropped).
+	public static void SendUntil(this PlayerRun player, string command, string text)
+	{
+		for (int i = 0; i < 3; i++)
+		{
+			player.Send(command);
+			if (player.WaitFor(text, 10)) return;
+		}
+		Xunit.Assert.Fail(player.Output);
+	}
+
 	// From the lobby into the first room of a list (LISTED, if given, shows once the list is there;
-	// a click during a list read is dropped, so it is clicked until the room's dialog shows).
+	// the room is clicked until its dialog shows).
 	public static void EnterRoom(this PlayerRun player, string list, string listed, string scene, double seconds = 20)
 	{
 		player.Send("press LobbyMain." + list);
 		if (listed != null) Xunit.Assert.True(player.WaitFor(listed), player.Output);
-		for (int i = 0; i < 3; i++)
-		{
-			player.Send("click Canvas/Main/Room(Clone)[0]/Button");
-			if (player.WaitFor("Canvas/LotteryDlg/ButtonGame", 10)) break;
-		}
+		player.SendUntil("click Canvas/Main/Room(Clone)[0]/Button", "Canvas/LotteryDlg/ButtonGame");
 		player.Send("press LobbyRoomLotteryDlg.PressGame");
 		Xunit.Assert.True(player.WaitFor("scene: " + scene, seconds), player.Output);
 	}

@@ -8,20 +8,9 @@ public class RoomTests
 {
 	static void Run(Action<GameServer> setup, Action<GameServer, PlayerRun> body) { Play.LoggedIn(setup, body); }
 
-	// Sends the command until TEXT shows (a press or click during a list read is dropped).
-	static void Until(PlayerRun player, string command, string text)
-	{
-		for (int i = 0; i < 3; i++)
-		{
-			player.Send(command);
-			if (player.WaitFor(text, 10)) return;
-		}
-		Assert.Fail(player.Output);
-	}
-
 	static void OpenRoom(PlayerRun player, int n)
 	{
-		Until(player, "click Canvas/Main/Room(Clone)[" + n + "]/Button", "Canvas/LotteryDlg/ButtonGame");
+		player.SendUntil("click Canvas/Main/Room(Clone)[" + n + "]/Button", "Canvas/LotteryDlg/ButtonGame");
 	}
 
 	static void Got(GameServer server, uint protocol, PlayerRun player)
@@ -104,9 +93,9 @@ public class RoomTests
 			Assert.True(player.WaitFor("[Text] \"30\""), player.Output);
 			// At the first and the last page, Prev and Next stay there.
 			player.Send("press LobbyRoom.PagePrev");
-			Until(player, "press LobbyRoom.PageNext", "[Text] \"60\"");
+			player.SendUntil("press LobbyRoom.PageNext", "[Text] \"60\"");
 			player.Send("press LobbyRoom.PageNext");
-			Until(player, "press LobbyRoom.PagePrev", "[Text] \"30\"");
+			player.SendUntil("press LobbyRoom.PagePrev", "[Text] \"30\"");
 			Assert.DoesNotContain("Exception", player.Output);
 
 			Room room = server.FindRoom(7);
