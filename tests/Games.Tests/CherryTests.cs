@@ -167,6 +167,8 @@ public class CherryTests
 			See(player, "YOU WIN 10");
 			player.Send("press FSlotsCtrl.PressDoubleUp");
 			See(player, "Canvas/DoubleUp/Panel/StartCoin [Text] \"10\"");
+			// The open card is drawn to a random place; here it stays out of the result slot, so the degree decides round 2.
+			player.Send("press CrDoubleUp.openState 2");
 			player.Send("press CrDoubleUp.PressSmall");
 			See(player, "Canvas/DoubleUp/Panel/Odds [Text] \"20\"");
 			player.Send("press CrDoubleUp.PressUpButton");

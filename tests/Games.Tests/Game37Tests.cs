@@ -26,7 +26,7 @@ public class Game37Tests
 	public void SpinShowsTheWinAndStopEndsThePlay()
 	{
 		GameServer server = Play.Server();
-		server.Command("next37 010:4:2 -");
+		server.Command("next37 010:4:2 - - -");     // losses, not draws, for a turn that starts before the stop
 		try
 		{
 			using (PlayerRun player = Enter(server))
@@ -38,7 +38,7 @@ public class Game37Tests
 				Assert.True(player.WaitFor("Canvas/UI/ResultLine1 [Text] \"Line 2\""), player.Output);
 				Assert.True(player.WaitFor("Coins/Multi [Text] \"2\""), player.Output);
 				Assert.True(player.WaitFor("Coins/Gift [Text] \"500\""), player.Output);
-				// Play goes on by itself: the next turn is the loss.
+				// Play goes on by itself: the next turn is a loss.
 				Assert.True(server.WaitReceived(404, 2, TimeSpan.FromSeconds(30)), player.Output);
 				Assert.True(player.WaitFor("Coins/Coin [Text] \"4,800\""), player.Output);
 				player.Send("press STReelCtrl.PressSpinButton");

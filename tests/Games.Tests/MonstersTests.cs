@@ -32,6 +32,17 @@ public class MonstersTests
 		Assert.True(player.WaitFor("TotalBet [Text] \"" + total + "\""), player.Output);
 	}
 
+	// The schedule, drawn at random at the start: spins 0 to 399 as "=> EV score=N" (about one in
+	// twenty a normal win, EV 1).
+	static List<Match> Schedule(PlayerRun player)
+	{
+		for (int i = 0; i < 400; i++) player.Send("press MakeReel.SetSpin " + i + "\npress MakeReel.GetReelData 0");
+		Assert.True(player.WaitFor("Coin [Text]"), player.Output);
+		List<Match> boards = Regex.Matches(player.Output, @"=> (\d) score=(\d+)").ToList();
+		Assert.Equal(400, boards.Count);
+		return boards;
+	}
+
 	[Fact]
 	public void BetPerLineStepsAndStopsAtTheEnds()
 	{
@@ -58,7 +69,9 @@ public class MonstersTests
 		Play(player =>
 		{
 			Assert.True(player.WaitFor("ButtonAuto [Image] \"autoButtonImg0\""), player.Output);
-			player.Send("press UIMain.PressAutoButton");
+			// Play starts two spins before a win.
+			int at = Schedule(player).FindIndex(2, m => m.Groups[1].Value == "1");
+			player.Send("press MakeReel.SetSpin " + (at - 2) + "\npress UIMain.PressAutoButton");
 			Assert.True(player.WaitFor("ButtonAuto [Image] \"autoButtonImg1\""), player.Output);
 			Regex win = new Regex(@"spin ev:\d score:\d+ win:[1-9]");
 			DateTime end = DateTime.Now.AddSeconds(90);
@@ -96,11 +109,8 @@ public class MonstersTests
 	{
 		Play(player =>
 		{
-			// A winning normal spin of the schedule (about one in twenty wins); the bet steps up while it turns.
-			for (int i = 0; i < 400; i++) player.Send("press MakeReel.SetSpin " + i + "\npress MakeReel.GetReelData 0");
-			Assert.True(player.WaitFor("Coin [Text]"), player.Output);
-			List<Match> boards = Regex.Matches(player.Output, @"=> (\d) score=(\d+)").ToList();
-			Assert.Equal(400, boards.Count);
+			// A winning normal spin of the schedule; the bet steps up while it turns.
+			List<Match> boards = Schedule(player);
 			int at = boards.FindIndex(m => m.Groups[1].Value == "1"), score = int.Parse(boards[at].Groups[2].Value);
 			player.Send("press MakeReel.SetSpin " + at + "\npress UIMain.PressAutoButton\npress UIMain.PressBPLPlus\npress UIMain.PressAutoButton");
 			Assert.True(player.WaitFor("Win [Text] \"" + GameInfo.GetMoneyString(score) + "\""), player.Output);
