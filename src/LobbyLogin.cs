@@ -32,14 +32,14 @@ public class LobbyLogin : TCPPacket
 			MyInfo.Instance.deviceID = PlayerPrefs.GetString("deviceID");
 		} else {
 			string dID = string.Format("{0}{1}{2}{3}{4}{5}{6}{7}",
-				                    Random.Range(0,9),
-				                    Random.Range(0,9),
-				                    Random.Range(0,9),
-				                    Random.Range(0,9),
-				                    Random.Range(0,9),
-				                    Random.Range(0,9),
-				                    Random.Range(0,9),
-				                    Random.Range(0,9));		
+				                    Random.Range(0,10),
+				                    Random.Range(0,10),
+				                    Random.Range(0,10),
+				                    Random.Range(0,10),
+				                    Random.Range(0,10),
+				                    Random.Range(0,10),
+				                    Random.Range(0,10),
+				                    Random.Range(0,10));		
 			MyInfo.Instance.deviceID = dID;
 			PlayerPrefs.SetString("deviceID", dID);
 		}
@@ -83,7 +83,7 @@ public class LobbyLogin : TCPPacket
 			if (Application.platform == RuntimePlatform.IPhonePlayer) {
 				type = 1;
 			}
-			myIP = "_" + type.ToString();
+			myIP += "_" + type.ToString();
 			Debug.Log("IP:" + myIP);
 		}
 	}
@@ -116,7 +116,7 @@ public class LobbyLogin : TCPPacket
 			return;
 		}
 		PlayerPrefs.SetString("UserID", inputId.text);
-		PlayerPrefs.SetString("UserPass", inputPass.text);
+		PlayerPrefs.DeleteKey("UserPass");
 
 		NStream ns = WritePackets.WRITE_MSG_USERLOGIN_REQ(inputId.text, inputPass.text, myIP);
 		ClientSession.Instance.WritePacket(4u, ns.Packets, ns.PacketSize);

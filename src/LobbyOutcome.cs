@@ -282,7 +282,7 @@ public class LobbyOutcome : MonoBehaviour {
 		}
 		catch (System.Exception e)
 		{
-				
+			outMoneyText.text = string.Empty;
 		}
 	}
 	

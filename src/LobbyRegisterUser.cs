@@ -68,7 +68,7 @@ public class LobbyRegisterUser : MonoBehaviour {
 		{	
 			s = phoneOrigine.Replace("+82", "0");
 		}
-		phoneStr = s.Substring(0, 3) + s.Substring(3, 4) + s.Substring(7, 4);
+		phoneStr = s.Length < 11 ? s : s.Substring(0, 3) + s.Substring(3, 4) + s.Substring(7, 4);
 	}
 
 	// Update is called once per frame
@@ -175,7 +175,7 @@ public class LobbyRegisterUser : MonoBehaviour {
 		for (int i = 0; i < idStr.Length; i++)
 		{
 			char cc = idStr[i];
-			if (cc < '/' || cc > 128)
+			if (cc > 'z' || !char.IsLetterOrDigit(cc))
 			{
 				alertDlg.contText.text = "아이디는 영문과 숫자 조합입니다";
 				alertDlg.callFunc = null;
@@ -193,7 +193,7 @@ public class LobbyRegisterUser : MonoBehaviour {
 		for (int i = 0; i < passStr.Length; i++)
 		{
 			char cc = passStr[i];
-			if (cc < '/' || cc > 128)
+			if (cc > 'z' || !char.IsLetterOrDigit(cc))
 			{
 				alertDlg.contText.text = "패스워드는 영문과 숫자 조합입니다";
 				alertDlg.callFunc = null;

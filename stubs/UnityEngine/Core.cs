@@ -160,6 +160,12 @@ namespace UnityEngine
 			Save();
 		}
 
+		public static void DeleteKey(string key)
+		{
+			Values.Remove(key);
+			Save();
+		}
+
 		public static void Save()
 		{
 			File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));

@@ -67,6 +67,8 @@ public class LobbyTests
 			using (PlayerRun player = new PlayerRun(server, prefs: prefs))
 			{
 				Assert.True(player.WaitFor("Version 1.7.1"), player.Output);
+				// The fetched address with the platform after it, as the login sends it.
+				Assert.True(player.WaitOutput("IP:127.0.0.1_0"), player.Output);
 				player.Send("type Canvas/Main/inputId user01");
 				player.Send("press LobbyLogin.PressLogin");
 				Alert(player, "비밀번호를 입력해 주세요");
@@ -76,11 +78,12 @@ public class LobbyTests
 				Assert.Contains("DeviceHelper.setAlarm(1, http://service.example/ajax_jquery/adv.php, user01)", player.Output);
 				player.Send("quit");
 				Assert.True(player.WaitExit(), player.Output);
-				// At the next start the id and password are filled in.
+				// At the next start the id is filled in; the password is not kept.
+				Assert.DoesNotContain("pass01", System.IO.File.ReadAllText(prefs));
 				using (PlayerRun again = new PlayerRun(server, prefs: prefs))
 				{
 					Assert.True(again.WaitFor("inputId [InputField] \"user01\""), again.Output);
-					Assert.True(again.WaitFor("inputPass [InputField] \"pass01\""), again.Output);
+					Assert.True(again.WaitFor("inputPass [InputField] \"\""), again.Output);
 				}
 			}
 		}
@@ -187,10 +190,9 @@ public class LobbyTests
 				// The form checks each field in order; the phone is cleared first.
 				Register(player, "4", "", "1", "Newbie", "0", "abc");
 				Alert(player, "아이디를 입력해 주세요 6자 이상입니다");
-				Register(player, "0", "user.01");
-				Alert(player, "아이디는 영문과 숫자 조합입니다");
-				// "_" passes the form; the server refuses it (2).
 				Register(player, "0", "user_01");
+				Alert(player, "아이디는 영문과 숫자 조합입니다");
+				Register(player, "0", "newbie1");
 				Alert(player, "패스워드를 입력해 주세요");
 				Register(player, "2", "pw 1");
 				Alert(player, "패스워드는 영문과 숫자 조합입니다");
@@ -211,8 +213,6 @@ public class LobbyTests
 				Register(player, "5", "ex1");
 				Alert(player, "추천인을 입력해 주세요");
 				Register(player, "9", "nobody");
-				Alert(player, "입력값에 오류가있습니다 다시 확인해 주세요.");
-				Register(player, "0", "newbie1");
 				Alert(player, "추천인 코드를 인식할수없습니다.");
 				Register(player, "9", "user01", "1", "Tester");
 				Alert(player, "이미 사용되는 닉네임 입니다.");
