@@ -48,8 +48,8 @@ namespace MonstersReel {
 		/// <summary>
 		/// Shifts the older lines up by the number of new lines, then writes the new ones into the
 		/// bottom slots. With 7 slots and 2 new lines, slots 2-6 move to 0-4 and the new lines fill
-		/// 5 and 6. Start must have filled chatMsg, and instr may hold at most lineTot entries. An
-		/// empty list leaves the panel unchanged.
+		/// 5 and 6. Start must have filled chatMsg. Of a list longer than lineTot only its last lineTot
+		/// entries are shown. An empty list leaves the panel unchanged.
 		/// </summary>
 		public void AddData(short div,List<ChatData> instr){
 			int tot=lineTot;
@@ -65,7 +65,7 @@ namespace MonstersReel {
 				chatMsg[i-divTot].tx=chatMsg[i].tx;
 			}
 			
-			for(int i=0;i<divTot;i++){
+			for(int i=Math.Max(0,-startid);i<divTot;i++){
 				chatMsg[startid+i].divHead=instr[i].divHead;
 				chatMsg[startid+i].name=instr[i].name;
 				chatMsg[startid+i].str=instr[i].str;
@@ -126,9 +126,8 @@ namespace MonstersReel {
 				}
 			}
 			
-			// The remainder is added only if it is longer than one character, so an empty message
-			// adds no lines.
-			if(preCut<sendStr.Length-1){
+			// The remainder is added only if any is left, so an empty message adds no lines.
+			if(preCut<sendStr.Length){
 				string divStr2=sendStr.Substring(startPos);
 				string fstr=divStr2.Trim();
 				chatData.str= fstr;

@@ -161,6 +161,11 @@ public class MonstersTests
 			Assert.True(player.WaitFor("[GUI TextField 0] \"again\""), player.Output);
 			player.Send("key Return");
 			Assert.True(player.WaitFor("[GUI TextField 0] \"\""), player.Output);
+			// A one-character message shows; one of more than seven lines shows its last seven.
+			player.Send("press ColorUIChatBox.AddChatString 0 Kim x");
+			Assert.True(player.WaitFor("[GUI Label] \"x\""), player.Output);
+			player.Send("press ColorUIChatBox.AddChatString 0 Kim " + string.Concat(Enumerable.Repeat("abcdefghij", 40)) + "END");
+			Assert.True(player.WaitFor("ijEND\""), player.Output);
 		});
 	}
 
