@@ -21,7 +21,7 @@ namespace MonstersReel
         public int gameLine = 25;
         /// <summary>
         /// Each row sums to 100. Column n is the weight of score band n (n*100 to n*100+99, with
-        /// band 9 open-ended). Make turns each weight into n draws per pass.
+        /// band 9 open-ended). Make turns each weight w into w*10 draws per pass.
         /// </summary>
         double[,] reelDegree = new double[,]{
             {40, 20, 10, 10,  7,  5,  3,  3,  1.5,  0.5  },
@@ -199,16 +199,15 @@ namespace MonstersReel
             sratio = UnityEngine.Random.Range(0, 100);
             int degT = 0;
             if (sratio < 60) degT = UnityEngine.Random.Range(0, 3);
-            if (sratio > 60 && sratio < 85) degT = UnityEngine.Random.Range(3, 3);
-            if (sratio > 85) degT = UnityEngine.Random.Range(6, 3);
+            if (sratio >= 60 && sratio < 85) degT = UnityEngine.Random.Range(3, 6);
+            if (sratio >= 85) degT = UnityEngine.Random.Range(6, 9);
             // Keeps filling bands in order until the budget is spent.
             for (int k = 0; k < 20000; k++)
             {
                 for (int n = 0; n < 10; n++)
                 {
-                    // The cast happens before the multiply. For example, 1.5 gives 10 draws and
-                    // 0.5 gives 0 draws.
-                    int dtot = (int)reelDegree[degT, n] * 10;
+                    // For example, 1.5 gives 15 draws and 0.5 gives 5 draws.
+                    int dtot = (int)(reelDegree[degT, n] * 10);
                     for (int i = 0; i < dtot; i++)
                     {
                         int score = GetNormalScore(n, normalBuffer, jokerBuffer);
@@ -301,9 +300,9 @@ namespace MonstersReel
 
         void Shuffle(int[] a, int tot)
         {
-            for (int i = tot; i > 0; --i)
+            for (int i = tot - 1; i > 0; --i)
             {
-                int randomPos = UnityEngine.Random.Range(0, i);
+                int randomPos = UnityEngine.Random.Range(0, i + 1);
                 // swap arr[i] & arr[randomPos]
                 int temp = a[i];
                 a[i] = a[randomPos];

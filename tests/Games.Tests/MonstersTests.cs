@@ -230,6 +230,31 @@ public class MonstersTests
 	}
 
 	[Fact]
+	public void MakeReelDrawsEachRowOfTheDegreeTableAsWeighed()
+	{
+		ReelBuffer.Instance.ReadReelBuffer();
+		MakeReel make = MakeReel.Instance;
+		// Band 8 (850) weighs 1.5 in rows 0, 1, 3 and 4: 15 draws in the first pass. It outweighs
+		// band 7 (750, joker 700) in rows 4, 7 and 8 alone.
+		bool fifteen = false, over = false;
+		for (int n = 0; n < 200 && !(fifteen && over); n++)
+		{
+			make.Make(72);
+			List<int> spin = new List<int>(), raw = new List<int>();
+			for (int from = 0; from < 20000; from += 100)
+			{
+				make.SetSpin(from);
+				make.GetCurReelData(spin, raw);
+			}
+			int band8 = raw.Count(v => v == 850), band7 = raw.Count(v => v == 750 || v == -700);
+			fifteen |= band8 == 15;
+			over |= band8 > band7;
+		}
+		Assert.True(fifteen, "no schedule drew band 8 fifteen times");
+		Assert.True(over, "no schedule drew band 8 over band 7");
+	}
+
+	[Fact]
 	public void ReelBufferReadsTheScoreTables()
 	{
 		ReelBuffer buffer = ReelBuffer.Instance;
