@@ -25,16 +25,19 @@ namespace MonstersReel
 		{
 			if(nextButton != null)
 			{
+				nextButton.onClick.RemoveListener(PressNextButton);
 				nextButton.onClick.AddListener(PressNextButton);
 			}
 
 			if(preButton != null)
 			{
+				preButton.onClick.RemoveListener(PressPrevButton);
 				preButton.onClick.AddListener(PressPrevButton);
 			}
 
 			if(closeButton != null)
 			{
+				closeButton.onClick.RemoveListener(PressCloseButton);
 				closeButton.onClick.AddListener(PressCloseButton);
 			}
 

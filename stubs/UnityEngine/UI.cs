@@ -50,6 +50,8 @@ namespace UnityEngine.Events
 
 		public void AddListener(UnityAction call) { listeners.Add(call); }
 
+		public void RemoveListener(UnityAction call) { listeners.RemoveAll(l => l.Equals(call)); }
+
 		public void RemoveAllListeners() { listeners.Clear(); }
 
 		// The listeners, for the host to find the one a scene wired to a handler.
