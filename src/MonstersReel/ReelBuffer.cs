@@ -146,10 +146,10 @@ namespace MonstersReel
             return data;
         }
 
-        int offset2 = 0;
+        int[] offset2 = new int[6];
         /// <summary>
         /// Hands out every layout of a type in table order, one per call. offset selects the score
-        /// per type, and offset2 selects the layout within it.
+        /// and offset2 the layout within it, each per type.
         /// </summary>
         public int[] GetReelData(ReelTypeAttr type, out int score)
         {
@@ -160,12 +160,12 @@ namespace MonstersReel
             ReelScore rs = reelType[rtype].reelScore[offset[rtype]];
             score = rs.score;
             for (int i = 0; i < data.Length; i++)
-                data[i] = rs.reelData[offset2].number[i];
-            offset2++;
-            if (offset2 >= rs.reelData.Count)
+                data[i] = rs.reelData[offset2[rtype]].number[i];
+            offset2[rtype]++;
+            if (offset2[rtype] >= rs.reelData.Count)
             {
                 offset[rtype]++;
-                offset2 = 0;
+                offset2[rtype] = 0;
             }
             return data;
         }
