@@ -30,6 +30,7 @@ namespace MonstersReel
 
 			startMoney = startm;
 			endMoney = endm;
+			StopAllCoroutines ();
 			StartCoroutine (ProcessDigit (startm, endm));
 		}
 
@@ -40,6 +41,7 @@ namespace MonstersReel
 			
 			startMoney = startm;
 			endMoney = endm;
+			StopAllCoroutines ();
 			StartCoroutine (ProcessDigitSlow (startm, endm));
 		}
 
@@ -50,6 +52,7 @@ namespace MonstersReel
 			
 			startMoney = startm;
 			endMoney = endm;
+			StopAllCoroutines ();
 			StartCoroutine (ProcessWin (startm, endm));
 		}
 
@@ -88,7 +91,7 @@ namespace MonstersReel
 					if(cha>1000 && cha<=10000){diff =100;};
 					if(cha>10000 && cha<=100000){diff =500;};
 					if(cha>100000 && cha<=1000000){diff =1000;};
-					if(cha>1000000 && cha<=10000000){diff =50000;};
+					if(cha>1000000){diff =50000;};
 					
 					m -= diff;
 					if(m<=endmoney)
@@ -115,7 +118,7 @@ namespace MonstersReel
 					if(cha>1000 && cha<=10000){diff =1000;};
 					if(cha>10000 && cha<=100000){diff =5000;};
 					if(cha>100000 && cha<=1000000){diff =10000;};
-					if(cha>1000000 && cha<=10000000){diff =100000;};							
+					if(cha>1000000){diff =100000;};							
 
 					m += diff;
 
