@@ -108,13 +108,14 @@ public class CrDoubleUp : MonoBehaviour
 		allCardBuffer.Clear();
 
 		int[] temp = new int[ 48 ];
-		for(int i = 0; i < 48; i++)
+		int count = 0;
+		for(int i = 0; i < 52; i++)
 		{
 			int shape = i / 13;
 			int num = i - shape * 13;
 			if(num == 6) continue;
 			
-			temp[i] = i;
+			temp[count++] = i;
 		}
 		Shuffle(temp);
 		
@@ -334,6 +335,9 @@ public class CrDoubleUp : MonoBehaviour
 		//완료
 		if(roundState > 4)
 		{
+			// As a take does: the buttons go and the toggling stops while the payout runs.
+			Stop();
+			buttonPanel.SetActive(false);
 			int score = startCoin * 50 + resultCoin;
 			StartCoroutine( EatCoin( score ) );
 			yield break;

@@ -181,6 +181,37 @@ public class CherryTests
 	}
 
 	[Fact]
+	public void DoubleUpDealsEachCardOnceAndPaysFiveWonRoundsOnce()
+	{
+		Run(s => s.Users["user01"].DoubleRate = new[] { 100, 100, 100, 100, 100 }, (server, player) =>
+		{
+			player.Send("press BetSlotsCtrl.PressBet");
+			Draw(server, Orange);
+			player.Send("click Canvas/Game/ButtonStart");
+			See(player, "YOU WIN 10");
+			player.Send("press FSlotsCtrl.PressDoubleUp");
+			See(player, "Canvas/DoubleUp/Panel/StartCoin [Text] \"10\"");
+			// The deck: the 48 cards of the ranks other than 6, each once.
+			string deck = string.Join(",", new[] { "downCardBuffer", "allCardBuffer", "openCardNum", "resultCardNum" }.Select(f => player.Press("CrDoubleUp." + f).Trim('[', ']')));
+			Assert.Equal(Enumerable.Range(0, 52).Where(c => c % 13 != 6), deck.Split(',').Select(int.Parse).OrderBy(c => c));
+			player.Send("press CrDoubleUp.openCardNum 0");
+			foreach (int odds in new[] { 20, 40, 80, 160 })
+			{
+				player.Send("press CrDoubleUp.PressSmall");
+				See(player, "Canvas/DoubleUp/Panel/Odds [Text] \"" + odds + "\"");
+				player.Send("press CrDoubleUp.PressUpButton\nwait 1");
+			}
+			// The fifth win pays 10 x 50 + 320, counted down on Odds; take is off meanwhile.
+			player.Send("press CrDoubleUp.PressSmall");
+			See(player, "Canvas/DoubleUp/Panel/Odds [Text] \"800\"");
+			player.Send("press CrDoubleUp.PressTakeButton\nwait 4");
+			See(player, "PUSH START");
+			See(player, "Canvas/Game/Bonus [Text] \"1,120\"");
+			Assert.Equal(1120, server.Users["user01"].Gift);
+		});
+	}
+
+	[Fact]
 	public void VipRoomStepsTheCoinPerReel()
 	{
 		Run(s => s.Users["user01"].Vip = 1, (server, player) =>
