@@ -201,12 +201,14 @@ public class FSlotsRegisterCode2 : MonoBehaviour {
 			cherry3 = saveReelData.cherry3;
 			bell = saveReelData.bell;
 			bar = saveReelData.bar;
-			MakeReelJumsoo(saveReelData, saveScore);
+			bool made = MakeReelJumsoo(saveReelData, saveScore);
 			WWWLocated.Instance.Log(" 저장된 그림장 출력 : line - " + saveReelData.line);
-			// Cleared so the saved board is replayed only once. The MakeReelJumsoo result is not
-			// checked, so a miss still uses it up.
+			// Cleared so the saved board is replayed only once. A miss uses it up too and goes on
+			// to a random loss below.
 			saveReelData = null;
-			return;
+			if ( made == true ) {
+				return;
+			}
 		}
 
 		ResetCounter();
@@ -508,6 +510,10 @@ public class FSlotsRegisterCode2 : MonoBehaviour {
 				int index = UnityEngine.Random.Range(0,4);
 
 				rdata = FruitsItemCodePack.Instance.GetReelData( GameReelType.노말, allowScore[index], 0,0,0,0 );
+				if ( rdata == null ) {
+					MakeNormalFail();
+					return;
+				}
 
 				int offset = score - allowScore[index];
 				MyInfo.Instance.AddPigMoney( offset );
@@ -745,6 +751,10 @@ public class FSlotsRegisterCode2 : MonoBehaviour {
 			int index = UnityEngine.Random.Range(0,4);
 
 			rdata = FruitsItemCodePack.Instance.GetReelData( type, allowScore[index], 0,0,0,0 );
+			if ( rdata == null ) {
+				MakeEventFail(eattr);
+				return 0;
+			}
 
 			int offset = score - allowScore[index];
 			MyInfo.Instance.AddPigMoney( offset );
