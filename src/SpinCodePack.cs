@@ -198,7 +198,11 @@ public class SpinCodePack : MonoBehaviour
         else
         {
             int spin = currentSpin[(int)eventMode]++;
-            if (spin > finalSpin[(int)eventMode]) currentSpin[(int)eventMode] = 1;
+            if (spin > finalSpin[(int)eventMode])
+            {
+                currentSpin[(int)eventMode] = 1;
+                reelStep[(int)eventMode] = 0;
+            }
         }
     }
 

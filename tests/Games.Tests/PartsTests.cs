@@ -113,6 +113,7 @@ public class PartsTests
 		{
 			s.Command("spin 1 0 3 10");
 			s.Command("spin 1 0 7 20 1000");
+			s.Command("spin 1 2 1 25");
 			s.Command("spin 1 2 2 30");
 			s.Command("spinroom 1 7 250 2_1_3_1_1_1");
 			s.Command("pig user01 -40");
@@ -141,6 +142,9 @@ public class PartsTests
 			Assert.Equal("체리", player.Press("SpinCodePack.ConvertEventMode"));
 			player.Send("press SpinCodePack.AddSpin");
 			Assert.Equal("ReelSpinData {spin=2, score=30, eventCount=[0,0,0,0]}", player.Press("SpinCodePack.GetCurrentReelData"));
+			// Past its last spin the table starts over from its first.
+			player.Send("press SpinCodePack.AddSpin\npress SpinCodePack.AddSpin");
+			Assert.Equal("ReelSpinData {spin=1, score=25, eventCount=[0,0,0,0]}", player.Press("SpinCodePack.GetCurrentReelData"));
 			player.Send("press SpinCodePack.SubEventCount");
 			Assert.Equal("Spin_Bell", player.Press("SpinCodePack.CheckEventSeq"));
 			Assert.Equal("벨", player.Press("SpinCodePack.ConvertEventMode"));
