@@ -516,7 +516,7 @@ public class SpinCodePack : MonoBehaviour
 				ClientSession.Instance.SetError(1);
 			}
 
-			string url = string.Format("{0}?func={1}&str={2}", WWWLocated.Instance.errorLog, "Status", www.error);
+			string url = string.Format("{0}?func={1}&str={2}", WWWLocated.Instance.errorLog, "Status", WWW.EscapeURL(www.error));
 			www = new WWW(url);
 			yield return www;
 		}
