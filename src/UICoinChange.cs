@@ -51,7 +51,7 @@ public class UICoinChange : TCPPacket {
             // calls at their ends show the new totals.
             MyInfo.Instance.SetBonus(gift);
             MyInfo.Instance.SetCoin(coin);
-            SpinCodePack.Instance.SetLog(null, 0, 0, 0, string.Empty);
+            StartCoroutine(SpinCodePack.Instance.SetLog(null, 0, 0, 0, string.Empty));
 
             Transform trans1 = gameObject.transform.GetChild(0);
             trans1.gameObject.SetActive(false);
