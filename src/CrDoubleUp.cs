@@ -79,7 +79,7 @@ public class CrDoubleUp : MonoBehaviour
 	{
 		for(int i = a.Length - 1; i > 0; i--)
 		{
-			int randomIndex = Random.Range(0, i);
+			int randomIndex = Random.Range(0, i + 1);
 			int temp = a[i];
 			
 			a[i] = a[randomIndex];

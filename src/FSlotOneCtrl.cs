@@ -122,7 +122,7 @@ public class FSlotOneCtrl : MonoBehaviour
     {
         for (int i = a.Length - 1; i > 0; i--)
         {
-            int j = UnityEngine.Random.Range(0, i);
+            int j = UnityEngine.Random.Range(0, i + 1);
             int t = a[i];
             a[i] = a[j];
             a[j] = t;
