@@ -207,7 +207,7 @@ public class STReelOneCtrl : MonoBehaviour {
 		action = true;
 		endAni = false;
 		InitSlotBar();
-		StartCoroutine(IReelWheel());
+		c = StartCoroutine(IReelWheel());
 	}
 
 	/// <summary>
@@ -267,6 +267,7 @@ public class STReelOneCtrl : MonoBehaviour {
 		while(true){
 			time += Time.deltaTime*ptime;
 			if(time >= aniEndTime){
+				WheelRoll(startCurve.Evaluate(aniEndTime));
 				break;
 			}
 			float y = startCurve.Evaluate(time*timescale);
