@@ -79,12 +79,20 @@ public class PacketSession
                 {
                     this.NStream.BeginWrite(bArray, 0, (int)wTotalSize, new AsyncCallback(OnAsyncWrite), null);
                 }
+                else
+                {
+                    writeError = true;
+                }
             }
             else
             {
                 if (this.NStream.CanWrite)
                 {
                     this.NStream.Write(bArray, 0, (int)wTotalSize);
+                }
+                else
+                {
+                    writeError = true;
                 }
             }
         }
@@ -126,8 +134,6 @@ public class PacketSession
 
         if (wTotalSize <= mRemainLength)
         {
-            Array.Copy(mPacketBuffer, 0, TempBuffer, 0, MAX_BUFFER_LENGTH);
-
             UInt32 wPacketNumber = 0;
             UInt32 wProtocol = 0;
             Int32 pos = 4;
@@ -221,7 +227,8 @@ public class PacketSession
     }
 
     /// <summary>
-    /// Call once. Each OnAsyncRead starts the next BeginRead itself.
+    /// Call once. Each OnAsyncRead starts the next BeginRead itself, until the peer closes or a read
+    /// fails.
     /// </summary>
     public void StartAsync()
     {
@@ -265,7 +272,8 @@ public class PacketSession
                 readQue.Push(wPacketNumber, mReadPacket, pLength);
             }
 
-            if (this.NStream.CanRead)
+            // A zero-byte read (the peer closed) or a failed one ends the reading; the flag is set.
+            if (n > 0 && this.NStream.CanRead)
             {
                 this.NStream.BeginRead(mReadBuffer, 0, MAX_BUFFER_LENGTH - mRemainLength, new AsyncCallback(OnAsyncRead), null);
             }

@@ -97,6 +97,40 @@ public class NetworkRulesTests
 		}
 	}
 
+	sealed class CountingStream : NetworkStream
+	{
+		public int Reads;
+
+		public CountingStream(Socket socket) : base(socket) { }
+
+		public override IAsyncResult BeginRead(byte[] buffer, int offset, int count, AsyncCallback callback, object state)
+		{
+			Interlocked.Increment(ref Reads);
+			return base.BeginRead(buffer, offset, count, callback, state);
+		}
+	}
+
+	// The peer closing ends the async reading: the read that gets no bytes is the last one.
+	[Fact]
+	public void AsyncReadingStopsWhenThePeerCloses()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		using (TcpClient client = new TcpClient())
+		{
+			client.Connect((IPEndPoint)l.LocalEndpoint);
+			l.AcceptTcpClient().Close();
+			l.Stop();
+			CountingStream s = new CountingStream(client.Client);
+			PacketSession session = new PacketSession { NStream = s };
+			session.StartAsync();
+			for (int i = 0; i < 200 && !session.GetError(); i++) Thread.Sleep(10);
+			Thread.Sleep(200);
+			Assert.True(session.GetError());
+			Assert.Equal(1, s.Reads);
+		}
+	}
+
 	[Fact]
 	public void QueueKeepsOrderAndDropsWhatComesWhenFull()
 	{
