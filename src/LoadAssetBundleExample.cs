@@ -256,6 +256,12 @@ public class LoadAssetBundleExample : MonoBehaviour
 		
 		
 		
+         // No bundle listed (or the list not read): nothing to go on with, as when a download fails.
+         if(localWWW == null)
+         {
+               Application.LoadLevel("CR_DownError");
+               yield break;
+         }
          AssetBundle bundle = localWWW.assetBundle;
 
         

@@ -65,4 +65,11 @@ public class BundleTests
 			Assert.True(player.WaitFor("scene: LoadAssetBundle"), player.Output);
 		});
 	}
+
+	// A list with no bundle leaves nothing to load the game from: the download error scene too.
+	[Fact]
+	public void AnEmptyBundleListLoadsTheDownloadErrorScene()
+	{
+		Run(new string[0], (server, player, cache) => Assert.True(player.WaitOutput("Scene 'CR_DownError' couldn't be loaded", 40), player.Output));
+	}
 }
