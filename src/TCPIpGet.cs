@@ -98,6 +98,10 @@ public class TCPIpGet : MonoBehaviour
 			UnityEngine.Debug.Log(string.Concat("GetIP:(", TCPIpGet.ajaxIP, ")"));
 			Application.LoadLevelAsync(this.nextLevel);
 		}
+		else
+		{
+			Application.LoadLevelAsync("NetError");
+		}
 		UnityEngine.Debug.Log(string.Concat("error:?", www.error));
 	}
 
@@ -112,6 +116,10 @@ public class TCPIpGet : MonoBehaviour
 			TCPIpGet.ajaxPort = Convert.ToInt32(strArrays[1]);
 			UnityEngine.Debug.Log(string.Concat("GetIP:(", TCPIpGet.ajaxIP, ") , ", TCPIpGet.ajaxPort));
 			Application.LoadLevelAsync(this.nextLevel);
+		}
+		else
+		{
+			Application.LoadLevelAsync("NetError");
 		}
 	}
 

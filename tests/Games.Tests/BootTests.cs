@@ -23,12 +23,16 @@ public class BootTests
 		finally { server.Stop(); }
 	}
 
-	[Fact]
-	public void ServerDownEndsInNetErrorAndQuits()
+	// The game server down, or the web server too (no address to connect to).
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void ServerDownEndsInNetErrorAndQuits(bool webToo)
 	{
 		GameServer server = new GameServer();
 		server.Start(0, 0);
-		server.StopGame();
+		if (webToo) server.Stop();
+		else server.StopGame();
 		try
 		{
 			using (PlayerRun player = new PlayerRun(server))
