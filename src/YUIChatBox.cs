@@ -127,13 +127,13 @@ public class YUIChatBox : TCPPacket {
 	{
 		ChatData cd = new ChatData();
 		cd.div = div;	cd.str = str;
-		chatMsg.Add(cd);
+		logMsg.Add(cd);
 
-		int siz = chatMsg.Count * fsize;
+		int siz = logMsg.Count * fsize;
 		
 		// Scrolls to the top of the newest row. For example, 10 rows × 24 = 240, so the scroll is
 		// 216.
-		scrollPos = new Vector2(0, siz-fsize);
+		scrollPos2 = new Vector2(0, siz-fsize);
 	}
 	public void AddChatString(string str)
 	{
@@ -251,6 +251,7 @@ public class YUIChatBox : TCPPacket {
     /// <summary>
     /// Wraps by measured width. A piece grows until it renders at chatSizeX - fsize or wider, for
     /// example 376 px when the box is 400 px wide. The character at i then starts the next piece.
+    /// Before the first OnGUI measures the box (chatSizeX 0) the text stays one piece.
     /// </summary>
     public void AddChatString(short div, string name, string str)
     {
@@ -272,7 +273,7 @@ public class YUIChatBox : TCPPacket {
             
             Vector2 vs = style.CalcSize(new GUIContent(s));
 
-            if (vs.x >= (chatSizeX - fsize))
+            if (chatSizeX > 0 && vs.x >= (chatSizeX - fsize))
             {
                 len = i; istr = i;
                 sli.Add(s);
@@ -280,7 +281,7 @@ public class YUIChatBox : TCPPacket {
         }
 
         // The text after the last break becomes the final piece.
-        if (istr < sss.Length - 1)
+        if (istr < sss.Length)
         {
             string s = sss.Substring(len);
             sli.Add(s);

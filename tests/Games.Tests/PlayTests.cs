@@ -140,6 +140,28 @@ public class PlayTests
 		});
 	}
 
+	// A line written before the chat box first draws is one row; a line that wraps on its last
+	// letter keeps that letter, on the next row.
+	[Fact]
+	public void ChatLinesKeepEveryLetter()
+	{
+		Run(null, (server, player) =>
+		{
+			player.Send("press LobbyMain.Press37GameRoom");
+			See(player, "[Text] \"100 coin\"");
+			player.SendUntil("click Canvas/Main/Room(Clone)[0]/Button", "Canvas/LotteryDlg/ButtonGame");
+			player.Send("press LobbyRoomLotteryDlg.PressGame");
+			// The line goes in the game's first frame, before its first drawing.
+			player.Send("waitfor scene: Game37 20");
+			player.Send("press YUIChatBox.WriteSelf 2 코인충전5,000");
+			See(player, "[GUI Label] \"코인충전5,000\"");
+			player.Send("gui YUIChatBox 0 abcdefghijklmn");
+			player.Send("key Return");
+			See(player, "[GUI Label] \"Tester : abcdefghijklm\"");
+			See(player, "[GUI Label] \"n\"");
+		});
+	}
+
 	[Fact]
 	public void ChatDisabledShowsTheLocalLine()
 	{
