@@ -218,7 +218,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 67;
+		position.Protocols = 68;
 		position.WriteInt16(multi);
 		position.WriteInt16(result);
 		return position;

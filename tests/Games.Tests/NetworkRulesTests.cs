@@ -169,6 +169,14 @@ public class NetworkRulesTests
 		Assert.Equal(7, r.ReadInt16());
 	}
 
+	// The double-up request, answer and result each carry their own code (66, 67, 68).
+	[Fact]
+	public void DoubleUpMessagesCarryTheirOwnCodes()
+	{
+		uint[] codes = { WritePackets.WRITE_MSG_DOUBLEUP_REQ(0).Protocols, WritePackets.WRITE_MSG_DOUBLEUP_ANS(2).Protocols, WritePackets.WRITE_MSG_DOUBLEUP_RESULT(2, 1).Protocols };
+		Assert.Equal(new uint[] { 66, 67, 68 }, codes);
+	}
+
 	[Fact]
 	public void CryptDecryptGivesTheSourceBack()
 	{
