@@ -23,6 +23,9 @@ public class TextChat : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // While the chat field holds the keyboard, the letters typed are the field's, not these keys.
+        if (GUIUtility.keyboardControl != 0) return;
+
         if (Input.GetKeyDown(KeyCode.A))
         {
             GameObject text = Instantiate(textPref);
@@ -41,9 +44,9 @@ public class TextChat : MonoBehaviour
             StartCoroutine(SetScroll());
         }
 
-        if (Input.GetKeyDown(KeyCode.D))
+        if (Input.GetKeyDown(KeyCode.D) && contents.childCount > 0)
         {
-            // Needs at least one child, because GetChild(0) throws on an empty list.
+            // With no line left there is nothing to remove (GetChild(0) would throw).
             Transform child = contents.GetChild(0);
             DestroyImmediate(child.gameObject);
         }

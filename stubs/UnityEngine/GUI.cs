@@ -1,6 +1,6 @@
-// Stand-in for Unity's immediate-mode GUI (GUI, GUIStyle, GUISkin, GUIContent, Event). Nothing is
-// drawn: each OnGUI's labels, boxes, text fields and buttons are recorded per component, and the
-// host hands in the text typed into the n-th text field and the click of the n-th button.
+// Stand-in for Unity's immediate-mode GUI (GUI, GUIUtility, GUIStyle, GUISkin, GUIContent, Event).
+// Nothing is drawn: each OnGUI's labels, boxes, text fields and buttons are recorded per component,
+// and the host hands in the text typed into the n-th text field and the click of the n-th button.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -64,6 +64,13 @@ namespace UnityEngine
 		}
 
 		public GUIStyle GetStyle(string styleName) { return FindStyle(styleName); }
+	}
+
+	// No control takes the keyboard here: the host hands text to a field (gui), not key presses, so
+	// keyboardControl stays 0 unless the code sets it.
+	public static class GUIUtility
+	{
+		public static int keyboardControl;
 	}
 
 	public static class GUI
