@@ -70,10 +70,12 @@ public class ClientSession
 			clientPolicy = new TcpClient ();
 			
 			clientPolicy.Connect(ep);
+			clientPolicy.Close();
         }
         catch (SocketException err)
         {
 			Debug.Log( err.Message );
+			clientPolicy.Close();
             return false;
         }
 		
@@ -83,6 +85,8 @@ public class ClientSession
     public bool ConnectToServer( string ip, int port, bool async)
     {
         Pause = false;
+
+		DisConnect();
 
 		connected = false;
 
@@ -125,6 +129,7 @@ public class ClientSession
         catch (SocketException err)
         {
 			Debug.Log( err.Message );
+			client.Close();
             return false;
         }
 		
@@ -136,6 +141,7 @@ public class ClientSession
 
 	public bool ConnectWithTimeout(string serverip, int serverport, int timeoutMSec, bool async)
 	{
+		DisConnect();
 		TimeoutObject.Reset();
 		socketexception = null;
 		
@@ -169,7 +175,8 @@ public class ClientSession
 			}
 			else
 			{
-				throw socketexception;
+				client.Close();
+				throw socketexception ?? new SocketException((int)SocketError.NotConnected);
 			}
 		}
 		else

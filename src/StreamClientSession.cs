@@ -59,6 +59,7 @@ public class StreamClientSession
         catch (System.Net.Sockets.SocketException e)
         {
             UnityEngine.Debug.Log(e.Message);
+            client.Close();
             return false;
         }
         return true;

@@ -77,12 +77,10 @@ public class TCPMainSimple : MonoBehaviour
 				catch (TimeoutException)
 				{
 					UnityEngine.Debug.Log("Coonection Timeout Error");
-					base.StartCoroutine(this.NextLevel("NetError"));
 				}
 				catch (SocketException)
 				{
 					UnityEngine.Debug.Log("Coonection Socket Exception Error");
-					base.StartCoroutine(this.NextLevel("NetError"));
 				}
 			}
 		}
