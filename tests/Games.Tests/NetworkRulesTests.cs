@@ -97,6 +97,40 @@ public class NetworkRulesTests
 		}
 	}
 
+	sealed class CountingStream : NetworkStream
+	{
+		public int Reads;
+
+		public CountingStream(Socket socket) : base(socket) { }
+
+		public override IAsyncResult BeginRead(byte[] buffer, int offset, int count, AsyncCallback callback, object state)
+		{
+			Interlocked.Increment(ref Reads);
+			return base.BeginRead(buffer, offset, count, callback, state);
+		}
+	}
+
+	// The peer closing ends the async reading: the read that gets no bytes is the last one.
+	[Fact]
+	public void AsyncReadingStopsWhenThePeerCloses()
+	{
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		using (TcpClient client = new TcpClient())
+		{
+			client.Connect((IPEndPoint)l.LocalEndpoint);
+			l.AcceptTcpClient().Close();
+			l.Stop();
+			CountingStream s = new CountingStream(client.Client);
+			PacketSession session = new PacketSession { NStream = s };
+			session.StartAsync();
+			for (int i = 0; i < 200 && !session.GetError(); i++) Thread.Sleep(10);
+			Thread.Sleep(200);
+			Assert.True(session.GetError());
+			Assert.Equal(1, s.Reads);
+		}
+	}
+
 	[Fact]
 	public void QueueKeepsOrderAndDropsWhatComesWhenFull()
 	{
@@ -133,6 +167,14 @@ public class NetworkRulesTests
 		Assert.Equal("ab", a);
 		Assert.Equal("가나", b);
 		Assert.Equal(7, r.ReadInt16());
+	}
+
+	// The double-up request, answer and result each carry their own code (66, 67, 68).
+	[Fact]
+	public void DoubleUpMessagesCarryTheirOwnCodes()
+	{
+		uint[] codes = { WritePackets.WRITE_MSG_DOUBLEUP_REQ(0).Protocols, WritePackets.WRITE_MSG_DOUBLEUP_ANS(2).Protocols, WritePackets.WRITE_MSG_DOUBLEUP_RESULT(2, 1).Protocols };
+		Assert.Equal(new uint[] { 66, 67, 68 }, codes);
 	}
 
 	[Fact]
