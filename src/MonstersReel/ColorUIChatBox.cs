@@ -152,6 +152,8 @@ namespace MonstersReel {
 		
 		// Update is called once per frame
 		void Update () {
+			// While the chat field holds the keyboard, the letters typed are the field's, not these keys.
+			if(GUIUtility.keyboardControl!=0) return;
 			if(Input.GetKeyDown(KeyCode.A)){
 				string str="그는 먼저 행사가 열리기 전, 기자들 앞에 섰다. 검은 정장을 차려입고 숙연한 표정으로 기자들을 맞은 윤제문은 이렇게 기자분들 앞에 서서 몸둘 바를 모르겠다.";
 				AddChatString(0,"똘이녀석",str);				
