@@ -35,7 +35,9 @@ public class BootTests
 		else server.StopGame();
 		try
 		{
-			using (PlayerRun player = new PlayerRun(server))
+			// NetError quits 3 s after it shows: at speed 4 that is 0.75 s, less than a busy machine
+			// may take to read the first command, so this run keeps the real clock.
+			using (PlayerRun player = new PlayerRun(server, speed: 1))
 			{
 				Assert.True(player.WaitFor("scene: NetError"), player.Output);
 				Assert.True(player.WaitExit(), player.Output);
