@@ -21,7 +21,6 @@ public static partial class Scenes
 		Label(Button(noticeRow.transform, "Button", null).transform, "Text");
 
 		LobbyCombine combine = Add<LobbyCombine>(null, "LobbyCombine");
-		LobbyAlertDlg alert = null;
 
 		Transform w = Window(canvas, "Charge", 1, 0);
 		LobbyCharge charge = w.gameObject.AddComponent<LobbyCharge>();
@@ -96,7 +95,7 @@ public static partial class Scenes
 		combine.scorePanelDlg = ScorePanel(canvas, "ScorePanel", 10, 3);
 		combine.stScorePanelDlg = ScorePanel(canvas, "STScorePanel", 11, 2);
 
-		alert = Alert(canvas);
+		LobbyAlertDlg alert = Alert(canvas);
 		charge.alertDlg = chargeList.alertDlg = outcome.alertDlg = outcomeList.alertDlg = alert;
 		qnaList.alertDlg = qnaWrite.alertDlg = alert;
 		foreach (Transform t in canvas)
