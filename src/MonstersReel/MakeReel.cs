@@ -90,7 +90,7 @@ namespace MonstersReel
         /// Make runs synchronously inside this coroutine, so reLoading is true only while Make
         /// runs. The integer Range max is exclusive, so turnrate is 70 to 74.
         /// </summary>
-        public IEnumerator SetReloding()
+        public IEnumerator SetReloading()
         {
             reLoading = true;
             int turnrate = UnityEngine.Random.Range(70, 75);

@@ -12,7 +12,7 @@ namespace MonstersReel
 		// Use this for initialization
 		void Start () {
 			ReelBuffer.Instance.ReadReelBuffer ();
-			StartCoroutine (MakeReel.Instance.SetReloding ());
+			StartCoroutine (MakeReel.Instance.SetReloading ());
 		}
 
 		public void PressAutoPlayStart()
