@@ -194,7 +194,7 @@ namespace MonstersReel
                 }
             }
             UnityEngine.Debug.Log("curcoin2:" + totcoin);
-            bool nomter = false;
+            bool budgetSpent = false;
             // Picks which reelDegree row weights the normal spins.
             sratio = UnityEngine.Random.Range(0, 100);
             int degT = 0;
@@ -222,14 +222,14 @@ namespace MonstersReel
                         // budget.
                         if (totcoin < 0)
                         {
-                            nomter = true;
+                            budgetSpent = true;
                             break;
                         }
                     }
-                    if (nomter == true)
+                    if (budgetSpent == true)
                         break;
                 }
-                if (nomter == true)
+                if (budgetSpent == true)
                     break;
             }
             UnityEngine.Debug.Log("curcoin3:" + totcoin);
