@@ -157,9 +157,8 @@ namespace MonstersReel
                 totcoin -= tmpscattertot;
                 //해당 스캐터 점수 / 제작게임 게임임 기대치 정도 으로 설정해 토탈 개수 구함.
                 int tmpScatterCount = UnityEngine.Random.Range(gameeventCount[n] / 2, gameeventCount[n]) * scatter_count;
-                int eat = tmpScatterCount / gameeventCount[n];
                 totScatter += tmpScatterCount;
-                scatterEA[n] = eat;
+                scatterEA[n] = tmpScatterCount / gameeventCount[n];
 
                 //총합 
                 Shuffle(scatter_array, tmpScatterCount);
