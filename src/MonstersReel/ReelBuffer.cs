@@ -146,10 +146,10 @@ namespace MonstersReel
             return data;
         }
 
-        int[] offset2 = new int[6];
+        int[] layoutOffset = new int[6];
         /// <summary>
-        /// Hands out every layout of a type in table order, one per call. offset selects the score
-        /// and offset2 the layout within it, each per type.
+        /// Hands out every layout of a type in table order, one per call. scoreOffset selects the
+        /// score and layoutOffset the layout within it, each per type.
         /// </summary>
         public int[] GetReelData(ReelTypeAttr type, out int score)
         {
@@ -157,19 +157,19 @@ namespace MonstersReel
             for (int i = 0; i < data.Length; i++)
                 data[i] = -1;
             int rtype = (int)type;
-            ReelScore rs = reelType[rtype].reelScore[offset[rtype]];
+            ReelScore rs = reelType[rtype].reelScore[scoreOffset[rtype]];
             score = rs.score;
             for (int i = 0; i < data.Length; i++)
-                data[i] = rs.reelData[offset2[rtype]].number[i];
-            offset2[rtype]++;
-            if (offset2[rtype] >= rs.reelData.Count)
+                data[i] = rs.reelData[layoutOffset[rtype]].number[i];
+            layoutOffset[rtype]++;
+            if (layoutOffset[rtype] >= rs.reelData.Count)
             {
-                offset[rtype]++;
-                offset2[rtype] = 0;
+                scoreOffset[rtype]++;
+                layoutOffset[rtype] = 0;
             }
             return data;
         }
-        int[] offset = new int[6];
+        int[] scoreOffset = new int[6];
         void Update()
         {
         }
