@@ -85,9 +85,7 @@ namespace MonstersReel
 		}
 		public void PressAutoButton()
 		{
-			var b = true;
-			
-			GameInfo.Instance.autoPress ^= b;
+			GameInfo.Instance.autoPress ^= true;
 
 			SetAutoButtonImg ();
 
