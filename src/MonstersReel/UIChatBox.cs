@@ -76,29 +76,29 @@ namespace MonstersReel
 
 			GUI.Box (userlocationRect, string.Empty);
 
-			int tmpPosy = (int)userlocationRect.y;
+			int lineY = (int)userlocationRect.y;
 
 			for(int i=0; i<lineTot; ++i)
 			{
 				ChatData chat1 =  chatMsg[i];
 
 				GUI.color = Color.green;
-				GUI.Label (new Rect (20+userlocationRect.x, tmpPosy+15, 155, 30), chat1.str1, fontStyle);
+				GUI.Label (new Rect (20+userlocationRect.x, lineY+15, 155, 30), chat1.str1, fontStyle);
 
 				GUI.color = Color.cyan;
-				GUI.Label (new Rect (20+userlocationRect.x+155, tmpPosy+15, 100, 30), chat1.str2, fontStyle);
+				GUI.Label (new Rect (20+userlocationRect.x+155, lineY+15, 100, 30), chat1.str2, fontStyle);
 
-				tmpPosy+=22;
+				lineY+=22;
 			}
 		}
 
 		Rect RectTransformToScreenSpace(RectTransform transform)
 		{
 			Vector2 size = transform.rect.size;
-			var tmpSize = Vector2.Scale (transform.rect.size, transform.lossyScale);
-			float posX = transform.position.x - (tmpSize.x - size.x) / 2;
-			float posY = transform.position.y + (tmpSize.y - size.y) / 2;  
-			return new Rect (posX - transform.rect.width/2, Screen.height-posY - transform.rect.height/2, tmpSize.x, tmpSize.y);
+			var scaledSize = Vector2.Scale (transform.rect.size, transform.lossyScale);
+			float posX = transform.position.x - (scaledSize.x - size.x) / 2;
+			float posY = transform.position.y + (scaledSize.y - size.y) / 2;  
+			return new Rect (posX - transform.rect.width/2, Screen.height-posY - transform.rect.height/2, scaledSize.x, scaledSize.y);
 		}
 	};
 }
