@@ -90,7 +90,7 @@ namespace MonstersReel
         /// Make runs synchronously inside this coroutine, so reLoading is true only while Make
         /// runs. The integer Range max is exclusive, so turnrate is 70 to 74.
         /// </summary>
-        public IEnumerator SetReloding()
+        public IEnumerator SetReloading()
         {
             reLoading = true;
             int turnrate = UnityEngine.Random.Range(70, 75);
@@ -157,9 +157,8 @@ namespace MonstersReel
                 totcoin -= tmpscattertot;
                 //해당 스캐터 점수 / 제작게임 게임임 기대치 정도 으로 설정해 토탈 개수 구함.
                 int tmpScatterCount = UnityEngine.Random.Range(gameeventCount[n] / 2, gameeventCount[n]) * scatter_count;
-                int eat = tmpScatterCount / gameeventCount[n];
                 totScatter += tmpScatterCount;
-                scatterEA[n] = eat;
+                scatterEA[n] = tmpScatterCount / gameeventCount[n];
 
                 //총합 
                 Shuffle(scatter_array, tmpScatterCount);
@@ -194,7 +193,7 @@ namespace MonstersReel
                 }
             }
             UnityEngine.Debug.Log("curcoin2:" + totcoin);
-            bool nomter = false;
+            bool budgetSpent = false;
             // Picks which reelDegree row weights the normal spins.
             sratio = UnityEngine.Random.Range(0, 100);
             int degT = 0;
@@ -222,14 +221,14 @@ namespace MonstersReel
                         // budget.
                         if (totcoin < 0)
                         {
-                            nomter = true;
+                            budgetSpent = true;
                             break;
                         }
                     }
-                    if (nomter == true)
+                    if (budgetSpent == true)
                         break;
                 }
-                if (nomter == true)
+                if (budgetSpent == true)
                     break;
             }
             UnityEngine.Debug.Log("curcoin3:" + totcoin);
