@@ -3,7 +3,7 @@ using System;
 /// <summary>
 /// Mutable per-tile game state. Call init before reuse.
 /// </summary>
-public class GMAE_MAP
+public class GAME_MAP
 {
     public UInt32 User_Index;
     public bool land = false;
