@@ -582,7 +582,7 @@ public class ReadPackets {
 		nStream.ReadString (out obj.who, 32);
 		nStream.ReadString (out obj.str, 128);
 		obj.flag = nStream.ReadInt16 ();
-		obj.chanel = nStream.ReadInt16 ();
+		obj.channel = nStream.ReadInt16 ();
 		obj.room = nStream.ReadInt16 ();
 		nStream.ReadString (out obj.sendnick, 32);
 		obj.notice = nStream.ReadInt16 ();
@@ -620,7 +620,7 @@ public class ReadPackets {
 		nStream.ReadString (out obj.who, 32);
 		nStream.ReadString (out obj.str, 128);
 		obj.flag = nStream.ReadInt16 ();
-		obj.chanel = nStream.ReadInt16 ();
+		obj.channel = nStream.ReadInt16 ();
 		obj.room = nStream.ReadInt16 ();
 		// p2pid is the only field that differs from S_MSG_PT_GAME_CHAT_USER2; it is read after
 		// room.
@@ -654,7 +654,7 @@ public class ReadPackets {
 		nStream.ReadString (out obj.who, 32);
 		nStream.ReadString (out obj.str, 128);
 		obj.flag = nStream.ReadInt16 ();
-		obj.chanel = nStream.ReadInt16 ();
+		obj.channel = nStream.ReadInt16 ();
 		obj.room = nStream.ReadInt16 ();
 
 		Session.Instance.nPool.Put (nStream);
@@ -971,7 +971,7 @@ public class S_MSG_PT_GAME_CHAT2 {
 	public string who;
 	public string str;
 	public short flag;
-	public short chanel;
+	public short channel;
 	public short room;
 	public string sendnick;
 	public short notice;
@@ -996,7 +996,7 @@ public class S_MSG_PT_GAME_CHAT_USER {
 	public string who;
 	public string str;
 	public short flag;
-	public short chanel;
+	public short channel;
 	public short room;
 	public short p2pid;
 	public S_MSG_PT_GAME_CHAT_USER() {}
@@ -1014,7 +1014,7 @@ public class S_MSG_PT_GAME_CHAT_USER2 {
 	public string who;
 	public string str;
 	public short flag;
-	public short chanel;
+	public short channel;
 	public short room;
 	public S_MSG_PT_GAME_CHAT_USER2() {}
 }

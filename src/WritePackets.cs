@@ -331,7 +331,7 @@ public class WritePackets
 		position.WriteString(cls.who, 32);
 		position.WriteString(cls.str, 128);
 		position.WriteInt16(cls.flag);
-		position.WriteInt16(cls.chanel);
+		position.WriteInt16(cls.channel);
 		position.WriteInt16(cls.room);
 		position.WriteString(cls.sendnick, 32);
 		position.WriteInt16(cls.notice);
@@ -359,13 +359,13 @@ public class WritePackets
 		position.WriteString(cls.who, 32);
 		position.WriteString(cls.str, 128);
 		position.WriteInt16(cls.flag);
-		position.WriteInt16(cls.chanel);
+		position.WriteInt16(cls.channel);
 		position.WriteInt16(cls.room);
 		position.WriteInt16(cls.p2pid);
 		return position;
 	}
 
-	public static NStream WRITE_MSG_PT_GAME_CHAT_USER(string nickName, string chatLine, short manager, short chanel, short roomNum, short p2pid)
+	public static NStream WRITE_MSG_PT_GAME_CHAT_USER(string nickName, string chatLine, short manager, short channel, short roomNum, short p2pid)
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
@@ -373,7 +373,7 @@ public class WritePackets
 		position.WriteString(nickName, 32);
 		position.WriteString(chatLine, 128);
 		position.WriteInt16(manager);
-		position.WriteInt16(chanel);
+		position.WriteInt16(channel);
 		position.WriteInt16(roomNum);
 		position.WriteInt16(p2pid);
 		return position;
@@ -397,7 +397,7 @@ public class WritePackets
 		position.WriteString(cls.who, 32);
 		position.WriteString(cls.str, 128);
 		position.WriteInt16(cls.flag);
-		position.WriteInt16(cls.chanel);
+		position.WriteInt16(cls.channel);
 		position.WriteInt16(cls.room);
 		return position;
 	}
