@@ -127,7 +127,7 @@ public class TCPMainSimple : MonoBehaviour
 			if (this.heartBeatTime > 3f)
 			{
 				NStream nStream = WritePackets.WRITE_MSG_CON_CHECK_REQ(0);
-				ClientSession.Instance.WritePacket(97, nStream.Packets, nStream.PacketSize);
+				ClientSession.Instance.WritePacket((uint)Protocol.MSG_CON_CHECK_REQ, nStream.Packets, nStream.PacketSize);
 				this.heartBeatTime = 0f;
 				if (!GameInfo.Instance.heartBeatOn)
 				{

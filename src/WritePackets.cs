@@ -11,7 +11,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 400;
+		position.Protocols = (uint)Protocol.MSG_STATUS_NTF;
 		position.WriteInt16(cls.is_out);
 		position.WriteInt16(cls.is_say);
 		position.WriteInt16(cls.is_gift);
@@ -25,7 +25,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 4;
+		position.Protocols = (uint)Protocol.MSG_USERLOGIN_REQ;
 		position.WriteString(id, 20);
 		position.WriteString(pw, 20);
 		position.WriteString(ip, 20);
@@ -36,7 +36,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 6;
+		position.Protocols = (uint)Protocol.MSG_USERLOGIN_ANS;
 		position.WriteByte(cls.result);
 		position.WriteString(cls.answer, 100);
 		return position;
@@ -46,7 +46,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 5;
+		position.Protocols = (uint)Protocol.MSG_USERLOGOUT_REQ;
 		position.WriteString(id, 20);
 		return position;
 	}
@@ -55,7 +55,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 7;
+		position.Protocols = (uint)Protocol.MSG_USERLOGOUT_ANS;
 		position.WriteByte(result);
 		return position;
 	}
@@ -64,7 +64,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 75;
+		position.Protocols = (uint)Protocol.MSG_POINT_CHAT_NTF;
 		position.WriteString(roomNo, 20);
 		position.WriteString(pointInfo, 50);
 		position.WriteInt16(isPopup);
@@ -77,7 +77,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 70;
+		position.Protocols = (uint)Protocol.MSG_GIFT2COIN_REQ;
 		position.WriteInt32(startgift);
 		position.WriteInt32(startcoin);
 		position.WriteInt32(endgift);
@@ -89,7 +89,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 71;
+		position.Protocols = (uint)Protocol.MSG_GIFT2COIN_ANS;
 		position.WriteInt16(result);
 		return position;
 	}
@@ -98,7 +98,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 72;
+		position.Protocols = (uint)Protocol.MSG_MONEY2COIN_REQ;
 		position.WriteInt32(addmoney);
 		return position;
 	}
@@ -107,7 +107,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 73;
+		position.Protocols = (uint)Protocol.MSG_MONEY2COIN_ANS;
 		position.WriteInt32(coin);
 		position.WriteInt32(money);
 		return position;
@@ -117,7 +117,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 32;
+		position.Protocols = (uint)Protocol.MSG_GAMECHAT_REQ;
 		position.WriteString(str, 128);
 		return position;
 	}
@@ -126,7 +126,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 33;
+		position.Protocols = (uint)Protocol.MSG_GAMECHAT_ANS;
 		position.WriteString(str, 128);
 		return position;
 	}
@@ -135,7 +135,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 59;
+		position.Protocols = (uint)Protocol.MSG_TURNSTART_REQ;
 		position.WriteString(cls.roomNo, 5);
 		position.WriteInt16(cls.bet);
 		position.WriteInt16(cls.coin);
@@ -149,7 +149,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 69;
+		position.Protocols = (uint)Protocol.MSG_EATPOOL_NTF;
 		position.WriteByte(result);
 		return position;
 	}
@@ -158,7 +158,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 60;
+		position.Protocols = (uint)Protocol.MSG_TURNSTART_ANS;
 		position.WriteByte(cls.result);
 		position.WriteBytes(cls.rell, 9);
 		position.WriteInt32(cls.gift);
@@ -179,7 +179,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 65;
+		position.Protocols = (uint)Protocol.MSG_EATCOIN_NTF;
 		position.WriteInt16(multi);
 		return position;
 	}
@@ -188,7 +188,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 64;
+		position.Protocols = (uint)Protocol.MSG_USERINFO_MONEY;
 		position.WriteInt16(cls.type);
 		position.WriteInt32(cls.gift);
 		position.WriteInt32(cls.coin);
@@ -200,7 +200,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 66;
+		position.Protocols = (uint)Protocol.MSG_DOUBLEUP_REQ;
 		position.WriteInt16(flag);
 		return position;
 	}
@@ -209,7 +209,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 67;
+		position.Protocols = (uint)Protocol.MSG_DOUBLEUP_ANS;
 		position.WriteInt16(degree);
 		return position;
 	}
@@ -218,7 +218,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 68;
+		position.Protocols = (uint)Protocol.MSG_DOUBLEUP_RESULT;
 		position.WriteInt16(multi);
 		position.WriteInt16(result);
 		return position;
@@ -228,7 +228,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 97;
+		position.Protocols = (uint)Protocol.MSG_CON_CHECK_REQ;
 		position.WriteInt16(nouse);
 		return position;
 	}
@@ -237,7 +237,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 98;
+		position.Protocols = (uint)Protocol.MSG_CON_CHECK_ANS;
 		position.WriteByte(result);
 		return position;
 	}
@@ -246,7 +246,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 301;
+		position.Protocols = (uint)Protocol.MSG_ROOMIN_REQ;
 		position.WriteInt32(roomSeq);
 		return position;
 	}
@@ -255,7 +255,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 300;
+		position.Protocols = (uint)Protocol.MSG_ROOMIN_ANS;
 		position.WriteByte(cls.result);
 		position.WriteInt32(cls.roomSeq);
 		position.WriteInt32(cls.pool);
@@ -268,7 +268,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 28;
+		position.Protocols = (uint)Protocol.MSG_ROOMOUT_REQ;
 		position.WriteInt32(roomSeq);
 		return position;
 	}
@@ -277,7 +277,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 29;
+		position.Protocols = (uint)Protocol.MSG_ROOMOUT_ANS;
 		return position;
 	}
 
@@ -285,7 +285,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 303;
+		position.Protocols = (uint)Protocol.MSG_REQUESTCHARGE_REQ;
 		position.WriteString(userid, 20);
 		return position;
 	}
@@ -294,7 +294,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 302;
+		position.Protocols = (uint)Protocol.MSG_REQUESTCHARGE_ANS;
 		position.WriteByte(cls.result);
 		position.WriteString(cls.userid, 20);
 		position.WriteInt32(cls.coin);
@@ -308,7 +308,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 304;
+		position.Protocols = (uint)Protocol.MSG_REQUESTCHARGE_NTF;
 		position.WriteByte(result);
 		return position;
 	}
@@ -317,7 +317,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 500;
+		position.Protocols = (uint)Protocol.MSG_PT_GAME_CHAT;
 		position.WriteString(cls.STR, 128);
 		position.WriteInt16(cls.flag);
 		return position;
@@ -327,7 +327,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 501;
+		position.Protocols = (uint)Protocol.MSG_PT_GAME_CHAT2;
 		position.WriteString(cls.who, 32);
 		position.WriteString(cls.str, 128);
 		position.WriteInt16(cls.flag);
@@ -342,7 +342,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 602;
+		position.Protocols = (uint)Protocol.MSG_PT_GAME_CHATALL;
 		position.WriteString(cls.who, 32);
 		position.WriteString(cls.str, 128);
 		position.WriteBytes(cls.channel, 10);
@@ -355,7 +355,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 603;
+		position.Protocols = (uint)Protocol.MSG_PT_GAME_CHAT_USER;
 		position.WriteString(cls.who, 32);
 		position.WriteString(cls.str, 128);
 		position.WriteInt16(cls.flag);
@@ -369,7 +369,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 603;
+		position.Protocols = (uint)Protocol.MSG_PT_GAME_CHAT_USER;
 		position.WriteString(nickName, 32);
 		position.WriteString(chatLine, 128);
 		position.WriteInt16(manager);
@@ -383,7 +383,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 604;
+		position.Protocols = (uint)Protocol.MSG_PT_GAME_CHAT_P2PID;
 		position.WriteString(cls.sendnick, 32);
 		position.WriteInt16(cls.p2pid);
 		return position;
@@ -393,7 +393,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 599;
+		position.Protocols = (uint)Protocol.MSG_PT_GAME_CHAT_USER2;
 		position.WriteString(cls.who, 32);
 		position.WriteString(cls.str, 128);
 		position.WriteInt16(cls.flag);
@@ -406,7 +406,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 1602;
+		position.Protocols = (uint)Protocol.MSG_PT_ROOM_IN_USER;
 		position.WriteInt16(chan);
 		position.WriteInt16(roomnum);
 		position.WriteString(userid, 32);
@@ -419,7 +419,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 401;
+		position.Protocols = (uint)Protocol.MSG_ROOMIN_37ST_REQ;
 		position.WriteInt32(roomSeq);
 		return position;
 	}
@@ -428,7 +428,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 406;
+		position.Protocols = (uint)Protocol.MSG_ROOMIN_37ST_ANS;
 		position.WriteByte(cls.result);
 		position.WriteInt32(cls.roomSeq);
 		position.WriteInt16(cls.gameMode);
@@ -440,7 +440,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 402;
+		position.Protocols = (uint)Protocol.MSG_ROOMOUT_37ST_REQ;
 		position.WriteInt32(roomSeq);
 		return position;
 	}
@@ -449,7 +449,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 403;
+		position.Protocols = (uint)Protocol.MSG_ROOMOUT_37ST_ANS;
 		position.WriteInt32(roomSeq);
 		return position;
 	}
@@ -458,7 +458,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 404;
+		position.Protocols = (uint)Protocol.MSG_TURNSTART_37ST_REQ;
 		position.WriteString(roomNo, 5);
 		return position;
 	}
@@ -467,7 +467,7 @@ public class WritePackets
 	{
 		NStream position = Session.Instance.nPool.Get();
 		position.Reset();
-		position.Protocols = 405;
+		position.Protocols = (uint)Protocol.MSG_TURNSTART_37ST_ANS;
 		position.WriteByte(cls.result);
 		position.WriteInt32(cls.gift);
 		position.WriteInt32(cls.coin);
