@@ -55,9 +55,8 @@ public class TCPMainSimple : MonoBehaviour
 		UnityEngine.Object.DontDestroyOnLoad(gameObject);
 		this.connected = false;
 		this.connectError = false;
-		IPList[] components = base.GetComponents<IPList>();
-		IPList[] ipListArray = components;
-		for (int i = 0; i < (int)ipListArray.Length; i++)
+		IPList[] ipListArray = base.GetComponents<IPList>();
+		for (int i = 0; i < ipListArray.Length; i++)
 		{
 			IPList component = ipListArray[i];
 			if (component.use)
@@ -112,10 +111,9 @@ public class TCPMainSimple : MonoBehaviour
 		{
 			UnityEngine.Debug.Log(string.Concat("proto:", ClientSession.Instance.outProtocol));
 			TCPPacket[] tCPPacketArray = (TCPPacket[])UnityEngine.Object.FindObjectsOfType(typeof(TCPPacket));
-			TCPPacket[] tCPPacketArray1 = tCPPacketArray;
-			for (int i = 0; i < (int)tCPPacketArray1.Length; i++)
+			for (int i = 0; i < tCPPacketArray.Length; i++)
 			{
-				TCPPacket tCPPacket = tCPPacketArray1[i];
+				TCPPacket tCPPacket = tCPPacketArray[i];
 				tCPPacket.ReadPacket(ClientSession.Instance.outProtocol, ClientSession.Instance.outData, ClientSession.Instance.outPacketLength);
 			}
 		}
