@@ -42,13 +42,13 @@ public class NStream
     }
 
     private int position;
-    private Encoding euckrc;
+    private Encoding encoding;
     private UInt32 protocol;
     private Byte[] Packet = new Byte[MAX_BUFFER_LENGTH];
     public Byte[] tBuff = new Byte[MAX_BUFFER_LENGTH];
     public NStream()
     {
-        euckrc = System.Text.Encoding.UTF8;
+        encoding = System.Text.Encoding.UTF8;
     }
     public void Reset()
     {
@@ -87,7 +87,7 @@ public class NStream
     public void WriteString(string str, int size)
     {
 		
-        Byte[] buffer = euckrc.GetBytes(str);
+        Byte[] buffer = encoding.GetBytes(str);
         Array.Clear(Packet, position, size);
         Array.Copy(buffer, 0, Packet, position,buffer.Length);
         position += size;
@@ -99,7 +99,7 @@ public class NStream
     /// </summary>
     public void WriteString(string str)
     {
-        Byte[] buffer = euckrc.GetBytes(str);
+        Byte[] buffer = encoding.GetBytes(str);
         for (int n = 0; n < buffer.Length; n++)
         {
             Packet[position++] = buffer[n];
