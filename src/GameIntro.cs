@@ -17,8 +17,8 @@ public class GameIntro : MonoBehaviour
     void Start()
     {
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        bool bkk = tcpMain.ConnectToServer();
-        if (bkk == false)
+        bool connected = tcpMain.ConnectToServer();
+        if (connected == false)
         {
             // 접속실패 표시
             ClientSession.Instance.SetError(1);
