@@ -43,8 +43,8 @@ public class GameIntro : MonoBehaviour
         {
             if (WWWLocated.Instance.gameType == 1)
             {
-                if (WWWLocated.Instance.gameServerType == 0) StartCoroutine(NextLevel("TLobbyLogin"));
-                if (WWWLocated.Instance.gameServerType == 1) StartCoroutine(NextLevel("TLobbyLogin2"));
+                if (WWWLocated.Instance.gameServerType == (int)TCPIpGet.GameServerType.Open) StartCoroutine(NextLevel("TLobbyLogin"));
+                if (WWWLocated.Instance.gameServerType == (int)TCPIpGet.GameServerType.Secret) StartCoroutine(NextLevel("TLobbyLogin2"));
             }
             else
             {
