@@ -107,9 +107,8 @@ public class YUIChatBox : TCPPacket {
 	/// </summary>
 	public void PressChatOpen()
 	{
-		bool t = true;
 		if (chatAction) return;
-		chatOpen = chatOpen ^ t;
+		chatOpen = chatOpen ^ true;
 
 		int what = 1;
 		
