@@ -254,40 +254,40 @@ public class YUIChatBox : TCPPacket {
     /// </summary>
     public void AddChatString(short div, string name, string str)
     {
-        string sss = name + " : " + str;
+        string line = name + " : " + str;
         if (name.Length == 0)
-            sss = str;
+            line = str;
 
 		GUIStyle style = GUISkin.FindStyle("ChatText");
 
         Debug.Log(name + ":" + str);
 
-        List<string> sli = new List<string>();
+        List<string> pieces = new List<string>();
         
         int len = 0;
         int istr = 0;
-        for (int i = 0; i < sss.Length; i++)
+        for (int i = 0; i < line.Length; i++)
         {
-            string s = sss.Substring(len, i - istr);
+            string s = line.Substring(len, i - istr);
             
             Vector2 vs = style.CalcSize(new GUIContent(s));
 
             if (chatSizeX > 0 && vs.x >= (chatSizeX - fsize))
             {
                 len = i; istr = i;
-                sli.Add(s);
+                pieces.Add(s);
             }
         }
 
         // The text after the last break becomes the final piece.
-        if (istr < sss.Length)
+        if (istr < line.Length)
         {
-            string s = sss.Substring(len);
-            sli.Add(s);
+            string s = line.Substring(len);
+            pieces.Add(s);
         }
         
 
-        AddData(div, sli);
+        AddData(div, pieces);
         
     }
 
