@@ -47,9 +47,7 @@ public class StreamMain : MonoBehaviour
 
 	private void Start()
 	{
-		string str = "127.0.0.1";
-		int num = 3000;
-		if (!StreamClientSession.Instance.ConnectToServer(str, num, false))
+		if (!StreamClientSession.Instance.ConnectToServer("127.0.0.1", 3000, false))
 		{
 			this.connectError = true;
 			return;
