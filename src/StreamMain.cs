@@ -32,9 +32,9 @@ public class StreamMain : MonoBehaviour
 	{
 		if (this.connectError)
 		{
-			int num = Screen.width / 2 - 100;
-			int num1 = Screen.height / 2 - 50;
-			GUI.BeginGroup(new Rect((float)num, (float)num1, 200f, 100f));
+			int x = Screen.width / 2 - 100;
+			int y = Screen.height / 2 - 50;
+			GUI.BeginGroup(new Rect((float)x, (float)y, 200f, 100f));
 			GUI.Box(new Rect(0f, 0f, 200f, 100f), string.Empty);
 			GUI.Label(new Rect(20f, 20f, 180f, 50f), "Not Connect To Server");
 			if (GUI.Button(new Rect(60f, 60f, 80f, 25f), "OK"))
