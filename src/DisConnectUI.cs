@@ -34,9 +34,9 @@ public class DisConnectUI : MonoBehaviour
 		if (this.windowOpen2)
 		{
 			GUI.Box(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), string.Empty);
-			int num = 500;
-			int num1 = 400;
-			this.windowRect2 = new Rect((float)(Screen.width / 2 - num / 2), (float)(Screen.height / 2 - num1 / 2), (float)num, (float)num1);
+			int width = 500;
+			int height = 400;
+			this.windowRect2 = new Rect((float)(Screen.width / 2 - width / 2), (float)(Screen.height / 2 - height / 2), (float)width, (float)height);
 			this.windowRect2 = GUI.Window(1, this.windowRect2, new GUI.WindowFunction(this.CreateErrorWindow), string.Empty);
 		}
 	}
@@ -48,20 +48,20 @@ public class DisConnectUI : MonoBehaviour
 
 	private void CreateErrorWindow(int windowID)
 	{
-		int num = GUI.depth;
+		int depth = GUI.depth;
 		GUI.depth = -100;
 		GUIStyle gUIStyle = this.skin.FindStyle("MidText");
 		string str = "네트웍 상태가 좋지않아\n서버와의 접속이 끊겼습니다..\n재접속 해주십시요..";
-		float single = 40f;
-		GUI.Label(new Rect(20f, single + 40f, this.windowRect2.width - 20f, 80f), str, gUIStyle);
+		float top = 40f;
+		GUI.Label(new Rect(20f, top + 40f, this.windowRect2.width - 20f, 80f), str, gUIStyle);
 		gUIStyle = this.skin.FindStyle("BigButton");
-		int num1 = (int)this.windowRect2.width / 2;
-		int num2 = (int)this.windowRect2.height - 100;
-		if (GUI.Button(new Rect((float)(num1 - 70), (float)num2, 140f, 60f), "확인", gUIStyle))
+		int centerX = (int)this.windowRect2.width / 2;
+		int buttonY = (int)this.windowRect2.height - 100;
+		if (GUI.Button(new Rect((float)(centerX - 70), (float)buttonY, 140f, 60f), "확인", gUIStyle))
 		{
 			Application.Quit();
 		}
-		GUI.depth = num;
+		GUI.depth = depth;
 		if (!this.start)
 		{
 			base.StartCoroutine(this.QuitMsg());
