@@ -153,8 +153,7 @@ public class TCPMainSimple : MonoBehaviour
 			{
 				ClientSession.Instance.SetError(0);
 			}
-			string str = "TimeSpna:";
-			UnityEngine.Debug.Log(str + timeSpan.Seconds);
+			UnityEngine.Debug.Log("TimeSpna:" + timeSpan.Seconds);
 		}
 	}
 
