@@ -183,19 +183,19 @@ public class TCPMainSimple : MonoBehaviour
 					break;
 				}
 			}
-			string str = string.Empty;
+			string roomOutUrl = string.Empty;
 			if (LobbyRoomLotteryDlg.gameType == 0)
 			{
-				str = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}", new object[] { WWWLocated.Instance.roomOut, MyInfo.Instance.userID, GameInfo.Instance.roomID, 0 });
+				roomOutUrl = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}", new object[] { WWWLocated.Instance.roomOut, MyInfo.Instance.userID, GameInfo.Instance.roomID, 0 });
 			}
 			if (LobbyRoomLotteryDlg.gameType == 1)
 			{
-				str = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}", new object[] { WWWLocated.Instance.roomOut37, MyInfo.Instance.userID, GameInfo.Instance.roomID, 0 });
+				roomOutUrl = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}", new object[] { WWWLocated.Instance.roomOut37, MyInfo.Instance.userID, GameInfo.Instance.roomID, 0 });
 			}
-			UnityEngine.Debug.Log(str);
+			UnityEngine.Debug.Log(roomOutUrl);
 			for (int j = 0; j < 5; j++)
 			{
-				WWW wWW = new WWW(str);
+				WWW wWW = new WWW(roomOutUrl);
 				yield return wWW;
 				if ((wWW.error == null) && wWW.text == "1")
 				{
@@ -206,9 +206,9 @@ public class TCPMainSimple : MonoBehaviour
 			}
 		}
 		UnityEngine.Debug.Log("CancelQuit");
-		string str1 = string.Format("{0}?user_id={1}", WWWLocated.Instance.logout, MyInfo.Instance.userID);
-		UnityEngine.Debug.Log(str1);
-		WWW wWW1 = new WWW(str1);
+		string logoutUrl = string.Format("{0}?user_id={1}", WWWLocated.Instance.logout, MyInfo.Instance.userID);
+		UnityEngine.Debug.Log(logoutUrl);
+		WWW wWW1 = new WWW(logoutUrl);
 		yield return wWW1;
 		ClientSession.Instance.DisConnect();
 		this.allowQuit = true;
