@@ -45,8 +45,8 @@ public class TCPIpGet : MonoBehaviour
 		WWWLocated.Instance.gameServerType = (int)this.gameServerType;
 		WWWLocated.Instance.gameType = this.gameType;
 		TextAsset textAsset = (TextAsset)Resources.Load(this.fname);
-		string[] strArrays = textAsset.text.Split(new char[] { '\n' });
-		base.StartCoroutine(this.IGetIPAndPort(strArrays[this.idx].Trim()));
+		string[] keyLines = textAsset.text.Split(new char[] { '\n' });
+		base.StartCoroutine(this.IGetIPAndPort(keyLines[this.idx].Trim()));
 	}
 
 	private void Update()
@@ -78,12 +78,12 @@ public class TCPIpGet : MonoBehaviour
 		return Encoding.UTF8.GetString(bytes);
 	}
 
-	public IEnumerator IGet(string p)
+	public IEnumerator IGet(string key)
 	{
 		WWW www = new WWW("asfsdf");
 		yield return www;
 		UnityEngine.Debug.Log(string.Concat("T:", www.text));
-		UnityEngine.Debug.Log(string.Concat("T:", this.DC(www.text, p)));
+		UnityEngine.Debug.Log(string.Concat("T:", this.DC(www.text, key)));
 	}
 
 	public IEnumerator IGetIP()
@@ -105,15 +105,15 @@ public class TCPIpGet : MonoBehaviour
 		UnityEngine.Debug.Log(string.Concat("error:?", www.error));
 	}
 
-	public IEnumerator IGetIPAndPort(string p)
+	public IEnumerator IGetIPAndPort(string key)
 	{
 		WWW www = new WWW(WWWLocated.Instance.getPort);
 		yield return www;
 		if (www.error == null)
 		{
-			string[] strArrays = this.DC(www.text, p).Split(new char[] { ':' });
-			TCPIpGet.ajaxIP = strArrays[0];
-			TCPIpGet.ajaxPort = Convert.ToInt32(strArrays[1]);
+			string[] address = this.DC(www.text, key).Split(new char[] { ':' });
+			TCPIpGet.ajaxIP = address[0];
+			TCPIpGet.ajaxPort = Convert.ToInt32(address[1]);
 			UnityEngine.Debug.Log(string.Concat("GetIP:(", TCPIpGet.ajaxIP, ") , ", TCPIpGet.ajaxPort));
 			Application.LoadLevelAsync(this.nextLevel);
 		}
