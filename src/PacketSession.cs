@@ -245,14 +245,14 @@ public class PacketSession
             ReadForEventSelect(out n);
             mRemainLength += n;
 
-            UInt32 wPacketNumber = 0;
+            UInt32 protocol = 0;
             UInt32 pLength = 0;
 
-            while (GetPacket(out wPacketNumber, out pLength))
+            while (GetPacket(out protocol, out pLength))
             {
                 // The first value from GetPacket is the protocol. mReadPacket is shared and
                 // overwritten by the next GetPacket.
-                readQue.Push(wPacketNumber, mReadPacket, pLength);
+                readQue.Push(protocol, mReadPacket, pLength);
             }
         }
     }
@@ -264,12 +264,12 @@ public class PacketSession
             ReadForEventSelect(ar, out n);
             mRemainLength += n;
 
-            UInt32 wPacketNumber = 0;
+            UInt32 protocol = 0;
             UInt32 pLength = 0;
 
-            while (GetPacket(out wPacketNumber, out pLength))
+            while (GetPacket(out protocol, out pLength))
             {
-                readQue.Push(wPacketNumber, mReadPacket, pLength);
+                readQue.Push(protocol, mReadPacket, pLength);
             }
 
             // A zero-byte read (the peer closed) or a failed one ends the reading; the flag is set.
