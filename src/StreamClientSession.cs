@@ -80,11 +80,9 @@ public class StreamClientSession
     public void ReadDNS(string domainName)
     {
         IPHostEntry myEntry = Dns.GetHostEntry(domainName);
-        IPAddress ret;
         foreach (IPAddress address in myEntry.AddressList)
         {
-            ret = address;
-            DnsToIp = ret;
+            DnsToIp = address;
             break;
         }
     }
