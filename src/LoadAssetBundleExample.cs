@@ -203,17 +203,17 @@ public class LoadAssetBundleExample : MonoBehaviour
 			while (!Caching.ready)
 			yield return null;
 			
-			string sceneName = string.Empty;
+			string bundleUrl = string.Empty;
 
 		
-			sceneName = sceneListURL + "/Bundles/Scenes/Android/" +  verdir + "/" +h.Key.ToLower() + ".unity3d";
+			bundleUrl = sceneListURL + "/Bundles/Scenes/Android/" +  verdir + "/" +h.Key.ToLower() + ".unity3d";
 
 			
 		
 			int ver = h.Value;
-			Debug.Log("scnenName:" + sceneName);
+			Debug.Log("scnenName:" + bundleUrl);
 
-			WWW www = WWW.LoadFromCacheOrDownload(sceneName, ver);
+			WWW www = WWW.LoadFromCacheOrDownload(bundleUrl, ver);
          while (!www.isDone)
          {
             SetCurPos(www.progress);
