@@ -253,15 +253,15 @@ public class UIChatBox : TCPPacket {
     int yPos = (int)rect.y;
     for (int i = 0; i < lineTot; i++)
     {
-      ChatData var = chatMsg[i];
-      if (var.str1.Length > 0)
+      ChatData row = chatMsg[i];
+      if (row.str1.Length > 0)
       {
-        string str22 = var.str2;
+        string text = row.str2;
         // A leading '@' selects the second game-type icon and is stripped from the text. A row
         // with a non-empty str1 must also have a non-empty str2.
-        if (var.str2[0] == '@')
+        if (row.str2[0] == '@')
         {
-          str22 = var.str2.Substring(1);
+          text = row.str2.Substring(1);
 
           GUI.color = Color.white;
           GUI.DrawTexture(new Rect(rect.x, yPos + 10, 20, 20), gameTypeImg[1]);
@@ -273,9 +273,9 @@ public class UIChatBox : TCPPacket {
         }
 
         GUI.color = Color.green;
-        GUI.Label(new Rect(rect.x + 10, yPos, 65, 30), var.str1, gs);
+        GUI.Label(new Rect(rect.x + 10, yPos, 65, 30), row.str1, gs);
         GUI.color = Color.cyan;
-        GUI.Label(new Rect(rect.x + 65, yPos, 200, 30), str22, gs);
+        GUI.Label(new Rect(rect.x + 65, yPos, 200, 30), text, gs);
       }
 
       // Rows sit 22 px apart even when empty, so each row keeps a fixed position.
