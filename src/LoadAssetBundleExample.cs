@@ -137,19 +137,19 @@ public class LoadAssetBundleExample : MonoBehaviour
 
 
            char[] temp = {'\n'};
-            string[] va =  www.text.Split(temp);
-            for(int i=0; i< va.Length;i++)
+            string[] lines =  www.text.Split(temp);
+            for(int i=0; i< lines.Length;i++)
             {
                 char[] temp2 = {'^'};
 
-               string[] va2 = va[i].Split(temp2);
+               string[] parts = lines[i].Split(temp2);
 
-               if(va2.Length >= 2)
+               if(parts.Length >= 2)
                {
 
-                   int sver =  System.Convert.ToInt32(va2[1]);
-                   Debug.Log("SceneName:" + va2[0] + "," +  va2[1]);
-                   sceneList.Add(va2[0], sver);
+                   int sver =  System.Convert.ToInt32(parts[1]);
+                   Debug.Log("SceneName:" + parts[0] + "," +  parts[1]);
+                   sceneList.Add(parts[0], sver);
                }
             }
             StartCoroutine(LoadAssetBundle());
