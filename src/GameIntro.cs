@@ -17,8 +17,8 @@ public class GameIntro : MonoBehaviour
     void Start()
     {
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
-        bool bkk = tcpMain.ConnectToServer();
-        if (bkk == false)
+        bool connected = tcpMain.ConnectToServer();
+        if (connected == false)
         {
             // 접속실패 표시
             ClientSession.Instance.SetError(1);
@@ -43,8 +43,8 @@ public class GameIntro : MonoBehaviour
         {
             if (WWWLocated.Instance.gameType == 1)
             {
-                if (WWWLocated.Instance.gameServerType == 0) StartCoroutine(NextLevel("TLobbyLogin"));
-                if (WWWLocated.Instance.gameServerType == 1) StartCoroutine(NextLevel("TLobbyLogin2"));
+                if (WWWLocated.Instance.gameServerType == (int)TCPIpGet.GameServerType.Open) StartCoroutine(NextLevel("TLobbyLogin"));
+                if (WWWLocated.Instance.gameServerType == (int)TCPIpGet.GameServerType.Secret) StartCoroutine(NextLevel("TLobbyLogin2"));
             }
             else
             {

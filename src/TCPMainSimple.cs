@@ -55,9 +55,8 @@ public class TCPMainSimple : MonoBehaviour
 		UnityEngine.Object.DontDestroyOnLoad(gameObject);
 		this.connected = false;
 		this.connectError = false;
-		IPList[] components = base.GetComponents<IPList>();
-		IPList[] ipListArray = components;
-		for (int i = 0; i < (int)ipListArray.Length; i++)
+		IPList[] ipListArray = base.GetComponents<IPList>();
+		for (int i = 0; i < ipListArray.Length; i++)
 		{
 			IPList component = ipListArray[i];
 			if (component.use)
@@ -112,10 +111,9 @@ public class TCPMainSimple : MonoBehaviour
 		{
 			UnityEngine.Debug.Log(string.Concat("proto:", ClientSession.Instance.outProtocol));
 			TCPPacket[] tCPPacketArray = (TCPPacket[])UnityEngine.Object.FindObjectsOfType(typeof(TCPPacket));
-			TCPPacket[] tCPPacketArray1 = tCPPacketArray;
-			for (int i = 0; i < (int)tCPPacketArray1.Length; i++)
+			for (int i = 0; i < tCPPacketArray.Length; i++)
 			{
-				TCPPacket tCPPacket = tCPPacketArray1[i];
+				TCPPacket tCPPacket = tCPPacketArray[i];
 				tCPPacket.ReadPacket(ClientSession.Instance.outProtocol, ClientSession.Instance.outData, ClientSession.Instance.outPacketLength);
 			}
 		}
@@ -127,7 +125,7 @@ public class TCPMainSimple : MonoBehaviour
 			if (this.heartBeatTime > 3f)
 			{
 				NStream nStream = WritePackets.WRITE_MSG_CON_CHECK_REQ(0);
-				ClientSession.Instance.WritePacket(97, nStream.Packets, nStream.PacketSize);
+				ClientSession.Instance.WritePacket((uint)Protocol.MSG_CON_CHECK_REQ, nStream.Packets, nStream.PacketSize);
 				this.heartBeatTime = 0f;
 				if (!GameInfo.Instance.heartBeatOn)
 				{
@@ -155,8 +153,7 @@ public class TCPMainSimple : MonoBehaviour
 			{
 				ClientSession.Instance.SetError(0);
 			}
-			string str = "TimeSpna:";
-			UnityEngine.Debug.Log(str + timeSpan.Seconds);
+			UnityEngine.Debug.Log("TimeSpna:" + timeSpan.Seconds);
 		}
 	}
 
@@ -186,19 +183,19 @@ public class TCPMainSimple : MonoBehaviour
 					break;
 				}
 			}
-			string str = string.Empty;
+			string roomOutUrl = string.Empty;
 			if (LobbyRoomLotteryDlg.gameType == 0)
 			{
-				str = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}", new object[] { WWWLocated.Instance.roomOut, MyInfo.Instance.userID, GameInfo.Instance.roomID, 0 });
+				roomOutUrl = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}", new object[] { WWWLocated.Instance.roomOut, MyInfo.Instance.userID, GameInfo.Instance.roomID, 0 });
 			}
 			if (LobbyRoomLotteryDlg.gameType == 1)
 			{
-				str = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}", new object[] { WWWLocated.Instance.roomOut37, MyInfo.Instance.userID, GameInfo.Instance.roomID, 0 });
+				roomOutUrl = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}", new object[] { WWWLocated.Instance.roomOut37, MyInfo.Instance.userID, GameInfo.Instance.roomID, 0 });
 			}
-			UnityEngine.Debug.Log(str);
+			UnityEngine.Debug.Log(roomOutUrl);
 			for (int j = 0; j < 5; j++)
 			{
-				WWW wWW = new WWW(str);
+				WWW wWW = new WWW(roomOutUrl);
 				yield return wWW;
 				if ((wWW.error == null) && wWW.text == "1")
 				{
@@ -209,9 +206,9 @@ public class TCPMainSimple : MonoBehaviour
 			}
 		}
 		UnityEngine.Debug.Log("CancelQuit");
-		string str1 = string.Format("{0}?user_id={1}", WWWLocated.Instance.logout, MyInfo.Instance.userID);
-		UnityEngine.Debug.Log(str1);
-		WWW wWW1 = new WWW(str1);
+		string logoutUrl = string.Format("{0}?user_id={1}", WWWLocated.Instance.logout, MyInfo.Instance.userID);
+		UnityEngine.Debug.Log(logoutUrl);
+		WWW wWW1 = new WWW(logoutUrl);
 		yield return wWW1;
 		ClientSession.Instance.DisConnect();
 		this.allowQuit = true;
