@@ -9,7 +9,7 @@ public class LobbyAlertDlg : BaseWinDialog
 
     public OkFunc callFunc = null;
 
-    public override void WindowOpended()
+    public override void WindowOpened()
     {
         if (buttonType == 0)
         {

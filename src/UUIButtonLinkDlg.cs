@@ -15,7 +15,7 @@ public class BaseWinDialog : MonoBehaviour {
 		UUIWindowDepth wdp = GetComponent<UUIWindowDepth>();
 		UUIRootWindow.Instance.WindowOpen(wdp.windowID,wdp.depth);
 		// Called after registration so overrides see the window as open.
-		WindowOpended();
+		WindowOpened();
 	}
 
 	public virtual void WindowClose()
@@ -29,7 +29,7 @@ public class BaseWinDialog : MonoBehaviour {
 	{
 		WindowClose();
 	}
-	public virtual void WindowOpended()
+	public virtual void WindowOpened()
 	{
 	}
 
