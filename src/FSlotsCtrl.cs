@@ -375,11 +375,11 @@ public class FSlotsCtrl : TCPPacket
 
 					if (rspStatus.is_gift == 0)
 					{
-						MyInfo.Instance.giftChageEnable = false;
+						MyInfo.Instance.giftChangeEnable = false;
 					}
 					else
 					{
-						MyInfo.Instance.giftChageEnable = true;
+						MyInfo.Instance.giftChangeEnable = true;
 					}
 					
 					// Check Notice Msg

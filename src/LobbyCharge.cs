@@ -95,7 +95,7 @@ public class LobbyCharge : MonoBehaviour
 
 	public void PressChange()
 	{
-		if (MyInfo.Instance.giftChageEnable == false)
+		if (MyInfo.Instance.giftChangeEnable == false)
 		{
 			alertDlg.contText.text = "기프트 전환이 불가합니다.";
 			alertDlg.callFunc = null; alertDlg.WindowOpen();

@@ -311,9 +311,9 @@ public class LobbyLogin : TCPPacket
 					MyInfo.Instance.VIP = tot;
 					int gift = System.Convert.ToInt32(va[10]);
 					if (gift == 1)
-						MyInfo.Instance.giftChageEnable = true;
+						MyInfo.Instance.giftChangeEnable = true;
 					else 
-						MyInfo.Instance.giftChageEnable = false;
+						MyInfo.Instance.giftChangeEnable = false;
 					if (WWWLocated.Instance.gameType == 1) {
 						StartCoroutine(NextLevel("TLobbyMain"));
 					} else {

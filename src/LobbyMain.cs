@@ -231,10 +231,10 @@ public class LobbyMain : TCPPacket
 				MyInfo.Instance.outcomEnable = true;
 			}
 			if (va[3] == "0") {
-				MyInfo.Instance.giftChageEnable = false;
+				MyInfo.Instance.giftChangeEnable = false;
 			}
 			if (va[3] == "1") {
-				MyInfo.Instance.giftChageEnable = true;
+				MyInfo.Instance.giftChangeEnable = true;
 			}
 			MyInfo.Instance.SetMoney(System.Convert.ToInt32(va[4]));
 			moneyText2.text = GameInfo.GetMoneyString(MyInfo.Instance.GetMoney());

@@ -55,7 +55,7 @@ public class MyInfo
 
 	public bool chatEnable = true;
 	public bool outcomEnable = true;
-	public bool giftChageEnable = true;
+	public bool giftChangeEnable = true;
 
 	/// <summary>
 	/// Read and cleared by CherryMasterMgr, which shows it once.

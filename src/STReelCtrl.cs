@@ -165,8 +165,8 @@ public class STReelCtrl : TCPPacket {
 			if(statusData.is_say==0) MyInfo.Instance.chatEnable = false;
 			else MyInfo.Instance.chatEnable = true;
 			
-			if(statusData.is_gift==0) MyInfo.Instance.giftChageEnable = false;
-			else MyInfo.Instance.giftChageEnable = true;
+			if(statusData.is_gift==0) MyInfo.Instance.giftChangeEnable = false;
+			else MyInfo.Instance.giftChangeEnable = true;
 			
 			// "0" means no notice. "$$" marks a line break.
 			if(statusData.gongji_memo != "0"){

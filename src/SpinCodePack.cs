@@ -501,8 +501,8 @@ public class SpinCodePack : MonoBehaviour
 			if (va[1] == "0") MyInfo.Instance.chatEnable = false;
 			if (va[1] == "1") MyInfo.Instance.chatEnable = true;
 
-			if (va[2] == "0") MyInfo.Instance.giftChageEnable = false;
-			if (va[2] == "1") MyInfo.Instance.giftChageEnable = true;
+			if (va[2] == "0") MyInfo.Instance.giftChangeEnable = false;
+			if (va[2] == "1") MyInfo.Instance.giftChangeEnable = true;
 
 			if (va[3] != "0") MyInfo.Instance.noticeMsg = va[3];
 
