@@ -813,7 +813,7 @@ public class FSlotsCtrl : TCPPacket
 	{
 		if (this.action != 0)
 			return;
-		if (!MyInfo.Instance.outcomEnable)
+		if (!MyInfo.Instance.outcomeEnable)
 			return;
 
 		var chargeDlg = FindObjectOfType<UICoinChange>();

@@ -134,7 +134,7 @@ public class LobbyMain : TCPPacket
 			alertDlg.WindowOpen();
 			return;
 		}
-		if (!MyInfo.Instance.outcomEnable) {
+		if (!MyInfo.Instance.outcomeEnable) {
 			alertDlg.contText.text = "출금 신청이 불가합니다.";
 			alertDlg.callFunc = null;
 			alertDlg.WindowOpen();
@@ -225,10 +225,10 @@ public class LobbyMain : TCPPacket
 				MyInfo.Instance.userType = 1;
 			}
 			if (va[2] == "0") {
-				MyInfo.Instance.outcomEnable = false;
+				MyInfo.Instance.outcomeEnable = false;
 			}
 			if (va[2] == "1") {
-				MyInfo.Instance.outcomEnable = true;
+				MyInfo.Instance.outcomeEnable = true;
 			}
 			if (va[3] == "0") {
 				MyInfo.Instance.giftChangeEnable = false;

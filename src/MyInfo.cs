@@ -54,7 +54,7 @@ public class MyInfo
 	string bcoinMoneyStr = string.Empty;
 
 	public bool chatEnable = true;
-	public bool outcomEnable = true;
+	public bool outcomeEnable = true;
 	public bool giftChangeEnable = true;
 
 	/// <summary>

@@ -441,9 +441,9 @@ public class STReelCtrl : TCPPacket {
 	}
 	
 	public void PressChangeCoin(){
-		// Blocked while the reels spin, and when outcomEnable is off.
+		// Blocked while the reels spin, and when outcomeEnable is off.
 		if(action) return;
-		if(!MyInfo.Instance.outcomEnable) return;
+		if(!MyInfo.Instance.outcomeEnable) return;
 		UICoinChange ucc = FindObjectOfType<UICoinChange>();
 		ucc.Open();
 	}
