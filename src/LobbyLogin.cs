@@ -119,7 +119,7 @@ public class LobbyLogin : TCPPacket
 		PlayerPrefs.DeleteKey("UserPass");
 
 		NStream ns = WritePackets.WRITE_MSG_USERLOGIN_REQ(inputId.text, inputPass.text, myIP);
-		ClientSession.Instance.WritePacket(4u, ns.Packets, ns.PacketSize);
+		ClientSession.Instance.WritePacket((uint)Protocol.MSG_USERLOGIN_REQ, ns.Packets, ns.PacketSize);
 	}
 
 	IEnumerator NextLevel(string name)
@@ -241,7 +241,7 @@ public class LobbyLogin : TCPPacket
 		switch (protocol) 
 		{
 		//Receive USER LOGIN ACK
-		case 6:
+		case (uint)Protocol.MSG_USERLOGIN_ANS:
 			S_MSG_USERLOGIN_ANS s_login_ans = rPackets.READ_MSG_USERLOGIN_ANS(packet);
 			Debug.Log("login:" + s_login_ans.result);
 			if (s_login_ans.result == 1)

@@ -65,18 +65,18 @@ public class LobbyMain : TCPPacket
 		switch (protocol) 
 		{
 		//Receive USER CHARGE NTF
-		case 304:
+		case (uint)Protocol.MSG_REQUESTCHARGE_NTF:
 			Debug.Log("Lobby Charge NTF:");
 			S_MSG_REQUESTCHARGE_NTF charge_ntf = rPackets.READ_MSG_REQUESTCHARGE_NTF(packet);
 			if (charge_ntf.result == 1)
 			{
 				NStream ns = WritePackets.WRITE_REQUESTCHARGE_REQ(MyInfo.Instance.userID);
-				ClientSession.Instance.WritePacket(303u, ns.Packets, ns.PacketSize);
+				ClientSession.Instance.WritePacket((uint)Protocol.MSG_REQUESTCHARGE_REQ, ns.Packets, ns.PacketSize);
 			}
 			break;
 
 		//Receive USER CHARGE ACK
-		case 302:
+		case (uint)Protocol.MSG_REQUESTCHARGE_ANS:
 			S_MSG_REQUESTCHARGE_ANS charge_ans = rPackets.READ_MSG_REQUESTCHARGE_ANS(packet);
 			MyInfo.Instance.SetMoney(charge_ans.money);
 			MyInfo.Instance.SetCoin(charge_ans.coin);

@@ -408,7 +408,7 @@ public class LobbyRoom : TCPPacket {
 				LobbyRoomLotteryDlg.gameType = 0;
 
 				NStream ns = WritePackets.WRITE_MSG_ROOMIN_REQ (reserveRoom);
-				ClientSession.Instance.WritePacket (301, ns.Packets, ns.PacketSize);
+				ClientSession.Instance.WritePacket ((uint)Protocol.MSG_ROOMIN_REQ, ns.Packets, ns.PacketSize);
 				yield break;
 			}
 
@@ -435,7 +435,7 @@ public class LobbyRoom : TCPPacket {
 	public override void ReadPacket (uint protocol, byte[] packet, uint length)
 	{
 		switch( protocol ) {
-		case 300: {
+		case (uint)Protocol.MSG_ROOMIN_ANS: {
 				S_MSG_ROOMIN_ANS msg = rPackets.READ_MSG_ROOMIN_ANS( packet );
 				if( msg.result == 0 ) {
 					MyInfo.Instance.SetPool( msg.pool );

@@ -53,14 +53,14 @@ public class LobbyRoomLotteryDlg : BaseWinDialog {
 
 		if (gameType == 0) {
 			NStream ns = WritePackets.WRITE_MSG_ROOMIN_REQ (roomID);
-			ClientSession.Instance.WritePacket (301, ns.Packets, ns.PacketSize);
+			ClientSession.Instance.WritePacket ((uint)Protocol.MSG_ROOMIN_REQ, ns.Packets, ns.PacketSize);
 			Debug.Log ("GameType 0");
 			WWWLocated.Instance.gameName = GameName.Game_Cherry;
 		}
 
 		if (gameType == 1) {
 			NStream ns = WritePackets.WRITE_MSG_ROOMIN_37ST_REQ (roomID);
-			ClientSession.Instance.WritePacket (401, ns.Packets, ns.PacketSize);
+			ClientSession.Instance.WritePacket ((uint)Protocol.MSG_ROOMIN_37ST_REQ, ns.Packets, ns.PacketSize);
 			Debug.Log ("GameType 1");
 			WWWLocated.Instance.gameName = GameName.Game_37;
 		}
@@ -105,7 +105,7 @@ public class LobbyRoomLotteryDlg : BaseWinDialog {
 			flag = 11;
 
 		NStream ns = WritePackets.WRITE_MSG_PT_ROOM_IN_USER (0, (short)roomNum, MyInfo.Instance.userID, MyInfo.Instance.nickName, flag);
-		ClientSession.Instance.WritePacket (1602, ns.Packets, ns.PacketSize);
+		ClientSession.Instance.WritePacket ((uint)Protocol.MSG_PT_ROOM_IN_USER, ns.Packets, ns.PacketSize);
 
 		GameInfo.Instance.roomID = roomID;
 		GameInfo.Instance.roomNum = roomNum;

@@ -489,7 +489,7 @@ public class STLobbyRoom : TCPPacket
 				LobbyRoomLotteryDlg.gameType = 1;
 
 				NStream stream = WritePackets.WRITE_MSG_ROOMIN_37ST_REQ(reserveRoom);
-				ClientSession.Instance.WritePacket(401u, stream.Packets, stream.PacketSize);
+				ClientSession.Instance.WritePacket((uint)Protocol.MSG_ROOMIN_37ST_REQ, stream.Packets, stream.PacketSize);
 				yield break;
 			}
 
@@ -517,7 +517,7 @@ public class STLobbyRoom : TCPPacket
 		switch(protocol)
 		{
 		// Room-in answer: result 0 loads Game37, and anything else raises session error 1.
-		case 406u:
+		case (uint)Protocol.MSG_ROOMIN_37ST_ANS:
 		{
 			S_MSG_ROOMIN_37ST_ANS ans = rPackets.READ_MSG_ROOMIN_37ST_ANS(packet);
 			if(ans.result == 0)
