@@ -59,7 +59,7 @@ public class LobbyChargeListDlg : BaseWinDialog
 
 		float y = 0;
 		for (int i = 0; i < chargeItem.Count; i++) {
-			GameObject temp = Instantiate(itemPref) as GameObject;
+			GameObject temp = Instantiate(itemPref);
 			temp.name = chargeItem[i].number.ToString();
 			temp.transform.parent = root;
 			temp.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, y);

@@ -35,7 +35,7 @@ public class LobbyMain : TCPPacket
 		moneyText2.text = GameInfo.GetMoneyString(MyInfo.Instance.GetMoney());
 
 		if (GameObject.Find("Global") != null) {
-			GameObject temp = GameObject.Find("Global").gameObject;
+			GameObject temp = GameObject.Find("Global");
 			Transform t = temp.transform.FindChild("Audio");
 			AudioSource audio = t.GetComponent<AudioSource>();
 			if (!audio.isPlaying) {

@@ -50,7 +50,7 @@ using UnityEngine.EventSystems;
 		float y = 0.0f;
 		for (int i = 0; i < noticeList.Count; i++)
 		{
-			GameObject go = (GameObject)Instantiate(itemPref);
+			GameObject go = Instantiate(itemPref);
 			go.transform.parent = root;
 			go.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f,y);
 					

@@ -62,7 +62,7 @@ public class LobbyOutcomeListDlg : BaseWinDialog {
 		float y = 0.0f;
 		for (int i = 0; i < chargeItem.Count; i++)
 		{
-			GameObject go = (GameObject)Instantiate(itemPref);
+			GameObject go = Instantiate(itemPref);
 			go.name = chargeItem[i].number.ToString();
 			go.transform.parent = root;
 			go.GetComponent<RectTransform>().anchoredPosition = new Vector3(0f,y);

@@ -120,7 +120,7 @@ public class LobbyQnAList : MonoBehaviour {
 		float y = 76.0f;
 		for (int i = 0; i < contents.Count; i++)
 		{
-			GameObject go = (GameObject)Instantiate(itemPref);
+			GameObject go = Instantiate(itemPref);
 			go.name = contents[i].number.ToString() + "_" + contents[i].iNumber;
 			RectTransform trans = go.GetComponent<RectTransform>();
 			trans.parent = root;

@@ -23,7 +23,7 @@ public class LobbyRealTimeOut : MonoBehaviour
 
 	void SetContent(string date, string money, string status, string id, string name)
 	{
-		GameObject obj = (GameObject)Instantiate(itemPref);
+		GameObject obj = Instantiate(itemPref);
 		obj.transform.parent = root;
 		obj.GetComponent<RectTransform>().localPosition = new Vector3(1, 1, 1);
 		obj.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, sy);

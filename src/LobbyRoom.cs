@@ -119,7 +119,7 @@ public class LobbyRoom : TCPPacket {
 
 		for (int i = 0; i < 3; ++i) {
 			for (int j = 0; j < 10; ++j) {
-				GameObject go = GameObject.Instantiate (roomPref) as GameObject;
+				GameObject go = GameObject.Instantiate (roomPref);
 				go.transform.parent = transform;
 				RectTransform rt = go.GetComponent<RectTransform> ();
 				rt.anchoredPosition = new Vector2 (x, y);

@@ -158,7 +158,7 @@ public class LobbyRoomLotteryDlg : BaseWinDialog {
 				string[] temp2 = { "|" };
 				string[] va2 = va [i].Split (temp2, System.StringSplitOptions.None);
 
-				GameObject go = GameObject.Instantiate (itemPref) as GameObject;
+				GameObject go = GameObject.Instantiate (itemPref);
 				go.transform.parent = root;
 				RectTransform rt = go.GetComponent<RectTransform> ();
 				rt.anchoredPosition = new Vector2 (0, ty);

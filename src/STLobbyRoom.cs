@@ -76,7 +76,7 @@ public class STLobbyRoom : TCPPacket
 		{
 			for( int i = 0; i < 10; i++ )
 			{
-				GameObject cloned = Instantiate(roomPref) as GameObject;
+				GameObject cloned = Instantiate(roomPref);
 				cloned.transform.parent = transform;
 
 				RectTransform pos = cloned.GetComponent<RectTransform>();
