@@ -68,8 +68,7 @@ public class LobbyChargeListDlg : BaseWinDialog
 
 			Transform t = temp.transform.FindChild("ButtonDel");
 			Button button = t.GetComponent<Button>();
-			GameObject saveGO = temp;
-			button.onClick.AddListener(()=> { PressDelete(saveGO); } );
+			button.onClick.AddListener(()=> { PressDelete(temp); } );
 
 			y -= 50f;
 			if (i > 6)

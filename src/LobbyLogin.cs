@@ -201,8 +201,7 @@ public class LobbyLogin : TCPPacket
 				}
 				GameInfo.Instance.roomPagerTot = System.Convert.ToInt32(va[7]) - 2;
 				MyInfo.Instance.SetMoney(System.Convert.ToInt32(va[8]));
-				int tot = System.Convert.ToInt32(va[9]);
-				MyInfo.Instance.VIP = tot;
+				MyInfo.Instance.VIP = System.Convert.ToInt32(va[9]);
 				if (WWWLocated.Instance.gameType == 1) {
 					StartCoroutine(NextLevel("TLobbyMain"));
 				} else {
@@ -307,8 +306,7 @@ public class LobbyLogin : TCPPacket
 					}
 					GameInfo.Instance.roomPagerTot = System.Convert.ToInt32(va[7]) - 2;
 					MyInfo.Instance.SetMoney(System.Convert.ToInt32(va[8]));
-					int tot = System.Convert.ToInt32(va[9]);
-					MyInfo.Instance.VIP = tot;
+					MyInfo.Instance.VIP = System.Convert.ToInt32(va[9]);
 					int gift = System.Convert.ToInt32(va[10]);
 					if (gift == 1)
 						MyInfo.Instance.giftChangeEnable = true;

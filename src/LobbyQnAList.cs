@@ -160,8 +160,7 @@ public class LobbyQnAList : MonoBehaviour {
 		trans = go.transform.FindChild("Button");
 		trans = trans.FindChild("Text");
 		
-		string temp = cont.title.Replace("%^", " ");
-		trans.GetComponent<Text>().text = temp;
+		trans.GetComponent<Text>().text = cont.title.Replace("%^", " ");
 		
 		
 	}
@@ -269,13 +268,9 @@ public class LobbyQnAList : MonoBehaviour {
 		Debug.Log("list Num:"+number);
 		LobbyQnAView.titleStr = contents[number].title;
 		
-		string cstr = contents[number].content;
-		string nstr = cstr;
-		LobbyQnAView.contStr = nstr;
+		LobbyQnAView.contStr = contents[number].content;
 		
-		cstr = contents[number].reple;
-		nstr = cstr;
-		LobbyQnAView.repStr = nstr;
+		LobbyQnAView.repStr = contents[number].reple;
 		
 		LobbyCombine.combineAttr = CombineAttr.QnAView;
 		if(WWWLocated.Instance.gameType==1)

@@ -82,12 +82,9 @@ public class LobbyQnAWrite : MonoBehaviour {
 
 	IEnumerator QnAWrite()
 	{
-		string tstr = titleStr;
-		string nstr = contStr;
-
 		string login_url = string.Empty;
 		login_url = string.Format("{0}?user_id={1}&subject={2}&contents={3}",
-			WWWLocated.Instance.qnaWrite, MyInfo.Instance.userID, WWW.EscapeURL(tstr), WWW.EscapeURL(nstr));
+			WWWLocated.Instance.qnaWrite, MyInfo.Instance.userID, WWW.EscapeURL(titleStr), WWW.EscapeURL(contStr));
 		Debug.Log(login_url);
 		WWW www = new WWW(login_url);
 		yield return www;
