@@ -128,11 +128,11 @@ public class LobbyCharge : MonoBehaviour
 		if (UUIRootWindow.Instance.IsWindowOpen(chargeListDlg.GetComponent<UUIWindowDepth>().windowID)) return;
 		if (UUIRootWindow.Instance.IsWindowOpen(alertDlg.GetComponent<UUIWindowDepth>().windowID)) return;
 
-		GUIStyle sBtn1 = guiStyle.FindStyle("InputText");
+		GUIStyle inputStyle = guiStyle.FindStyle("InputText");
 		GUI.skin.settings.cursorColor = Color.white;
 
 		Rect scrRect = RectTransformToScreenSpace(MoneyField.GetComponent<RectTransform>());
-		moneyText = GUI.TextField(scrRect, moneyText, sBtn1);
+		moneyText = GUI.TextField(scrRect, moneyText, inputStyle);
 		int conv = 0;
 		try
 		{
@@ -144,7 +144,7 @@ public class LobbyCharge : MonoBehaviour
 		convertCoinText.text = "Coin " + GameInfo.GetMoneyString(conv);
 
 		scrRect = RectTransformToScreenSpace(changeField.GetComponent<RectTransform>());
-		changeText = GUI.TextField(scrRect, changeText, sBtn1);
+		changeText = GUI.TextField(scrRect, changeText, inputStyle);
 	}
 
 	Rect RectTransformToScreenSpace(RectTransform transform)
@@ -220,10 +220,10 @@ public class LobbyCharge : MonoBehaviour
 				string[] temp2 = new string[] { "^" };
 				string[] va = www.text.Split(temp2, System.StringSplitOptions.None);
 
-				int money = System.Convert.ToInt32(va[2]);
+				int coin = System.Convert.ToInt32(va[2]);
 				int bonus = System.Convert.ToInt32(va[3]);
 
-				MyInfo.Instance.SetCoin(money);
+				MyInfo.Instance.SetCoin(coin);
 				MyInfo.Instance.SetBonus(bonus);
 
 				for (int i = 0; i < bonusText.Length; i++)
