@@ -59,16 +59,16 @@ public class LobbyChargeListDlg : BaseWinDialog
 
 		float y = 0;
 		for (int i = 0; i < chargeItem.Count; i++) {
-			GameObject temp = Instantiate(itemPref);
-			temp.name = chargeItem[i].number.ToString();
-			temp.transform.parent = root;
-			temp.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, y);
-			SetContent(temp, chargeItem[i]);
-			objList.Add(temp);
+			GameObject go = Instantiate(itemPref);
+			go.name = chargeItem[i].number.ToString();
+			go.transform.parent = root;
+			go.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, y);
+			SetContent(go, chargeItem[i]);
+			objList.Add(go);
 
-			Transform t = temp.transform.FindChild("ButtonDel");
+			Transform t = go.transform.FindChild("ButtonDel");
 			Button button = t.GetComponent<Button>();
-			button.onClick.AddListener(()=> { PressDelete(temp); } );
+			button.onClick.AddListener(()=> { PressDelete(go); } );
 
 			y -= 50f;
 			if (i > 6)
