@@ -84,11 +84,11 @@ public class LobbyOutcome : MonoBehaviour {
 	 public void PressOutcome()
 	{
 		
-		int chargeMoney = 0;
+		int outcomeMoney = 0;
 
 		try
 		{
-			chargeMoney = System.Convert.ToInt32(moneyStr);
+			outcomeMoney = System.Convert.ToInt32(moneyStr);
 		}
 		catch (System.Exception e)
 		{
@@ -97,14 +97,14 @@ public class LobbyOutcome : MonoBehaviour {
 						alertDlg.WindowOpen();
 						return;		
 		}	
-		if(chargeMoney < 1000)
+		if(outcomeMoney < 1000)
 		{
 								alertDlg.contText.text = "최소 출금액은 천머니 이상입니다";
 						alertDlg.callFunc = null;
 						alertDlg.WindowOpen();
 						return;	
 		}
-		if(chargeMoney > MyInfo.Instance.GetMoney())
+		if(outcomeMoney > MyInfo.Instance.GetMoney())
 		{
 								alertDlg.contText.text = "보유 머니보다 많은 머니를 신청하셨습니다.";
 						alertDlg.callFunc = null;
@@ -112,7 +112,7 @@ public class LobbyOutcome : MonoBehaviour {
 						return;	
 		}
 		
-		StartCoroutine(GoOutcome(chargeMoney));
+		StartCoroutine(GoOutcome(outcomeMoney));
 	}
 	
 	IEnumerator GoOutcome(int point)
