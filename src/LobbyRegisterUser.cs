@@ -27,11 +27,11 @@ public class LobbyRegisterUser : MonoBehaviour {
 	string hPassStr = string.Empty;
 	string codeStr = string.Empty;
 	string myIP = string.Empty;
-	string recommandID = string.Empty;
+	string recommendID = string.Empty;
 	string depositStr = string.Empty;
 	string bankStr = string.Empty;
 	string accountStr = string.Empty;
-	string phoneOrigine = string.Empty;
+	string phoneOrigin = string.Empty;
 
 	// Use this for initialization
 	void Awake () {
@@ -42,11 +42,11 @@ public class LobbyRegisterUser : MonoBehaviour {
 		UUIRootWindow.Instance.InitRootUICanvas("Canvas");
 		AndroidJNI.AttachCurrentThread();
 		if (LobbyLogin.helperScript != null)
-			phoneOrigine = LobbyLogin.helperScript.GetDevicePhoneNumber("LogPanel");
+			phoneOrigin = LobbyLogin.helperScript.GetDevicePhoneNumber("LogPanel");
 
-		if (recommandID.Length > 0)
+		if (recommendID.Length > 0)
 		{
-			codeStr = recommandID;
+			codeStr = recommendID;
 		}
 		StartCoroutine(IGetInfoIP());
 		SplitPhoneNumber();
@@ -55,18 +55,18 @@ public class LobbyRegisterUser : MonoBehaviour {
 	void OnPermit()
 	{
 		if (LobbyLogin.helperScript != null)
-			phoneOrigine = LobbyLogin.helperScript.GetDevicePhoneNumber("LogPanel");
+			phoneOrigin = LobbyLogin.helperScript.GetDevicePhoneNumber("LogPanel");
 		SplitPhoneNumber();
 	}
 	void SplitPhoneNumber()
 	{
-		if (phoneOrigine.Length == 0)
+		if (phoneOrigin.Length == 0)
 			return;
 
-		string s = phoneOrigine;
-		if (phoneOrigine.Contains("+82"))
+		string s = phoneOrigin;
+		if (phoneOrigin.Contains("+82"))
 		{	
-			s = phoneOrigine.Replace("+82", "0");
+			s = phoneOrigin.Replace("+82", "0");
 		}
 		phoneStr = s.Length < 11 ? s : s.Substring(0, 3) + s.Substring(3, 4) + s.Substring(7, 4);
 	}
@@ -128,9 +128,9 @@ public class LobbyRegisterUser : MonoBehaviour {
 		rect = RectTransformToScreenSpace(inputAccountInfo.GetComponent<RectTransform>());
 		accountStr = GUI.TextField(rect, accountStr, inputStyle);
 		rect = RectTransformToScreenSpace(inputCode.GetComponent<RectTransform>());
-		if (recommandID.Length > 0)
+		if (recommendID.Length > 0)
 		{
-			codeStr = recommandID;
+			codeStr = recommendID;
 		}
 		codeStr = GUI.TextField(rect, codeStr, inputStyle);
 	}
