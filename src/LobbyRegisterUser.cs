@@ -265,7 +265,7 @@ public class LobbyRegisterUser : MonoBehaviour {
 	{
 		string nick = WWW.EscapeURL(nickStr);
 		string bankname = WWW.EscapeURL(bankStr);
-		string bname = WWW.EscapeURL(depositStr);;
+		string bname = WWW.EscapeURL(depositStr);
 
 		string login_url = string.Format("{0}?REMOTE_ADDR={1}&device_name={2}&nickname={3}&device_id={4}&password1={5}&ck2={6}&phone={7}&code={8}&password2={9}&bname={10}&bank={11}&account={12}",
 			WWWLocated.Instance.registerUser, WWW.EscapeURL(myIP), nick, nick, WWW.EscapeURL(idStr), WWW.EscapeURL(passStr), MD5HashFunc(myIP+"SALT_PLACEHOLDER"), WWW.EscapeURL(phoneStr),
