@@ -49,8 +49,8 @@ public class LobbyLogin : TCPPacket
 			inputPass.text = PlayerPrefs.GetString("UserPass");
 		}
 
-		GameObject temp = GameObject.Find("Global");
-		Transform t = temp.transform.FindChild("Audio");
+		GameObject global = GameObject.Find("Global");
+		Transform t = global.transform.FindChild("Audio");
 		AudioSource audio = t.GetComponent<AudioSource>();
 		if (!audio.isPlaying) {
 			audio.Play();

@@ -35,8 +35,8 @@ public class LobbyMain : TCPPacket
 		moneyText2.text = GameInfo.GetMoneyString(MyInfo.Instance.GetMoney());
 
 		if (GameObject.Find("Global") != null) {
-			GameObject temp = GameObject.Find("Global");
-			Transform t = temp.transform.FindChild("Audio");
+			GameObject global = GameObject.Find("Global");
+			Transform t = global.transform.FindChild("Audio");
 			AudioSource audio = t.GetComponent<AudioSource>();
 			if (!audio.isPlaying) {
 				audio.Play();

@@ -25,9 +25,9 @@ using UnityEngine.EventSystems;
 		{
 			WWW www = new WWW(imgURL);
 			yield return www;
-			Texture2D temp = www.texture;
+			Texture2D texture = www.texture;
 			
-			Sprite sprite = Sprite.Create(temp, new Rect(0, 0, temp.width, temp.height), new Vector2(0.5f, 0.5f));
+			Sprite sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 			contImg.sprite = sprite;
 			contImg.gameObject.SetActive(true);
 		}
