@@ -375,11 +375,11 @@ public class FSlotsCtrl : TCPPacket
 
 					if (rspStatus.is_gift == 0)
 					{
-						MyInfo.Instance.giftChageEnable = false;
+						MyInfo.Instance.giftChangeEnable = false;
 					}
 					else
 					{
-						MyInfo.Instance.giftChageEnable = true;
+						MyInfo.Instance.giftChangeEnable = true;
 					}
 					
 					// Check Notice Msg
@@ -813,7 +813,7 @@ public class FSlotsCtrl : TCPPacket
 	{
 		if (this.action != 0)
 			return;
-		if (!MyInfo.Instance.outcomEnable)
+		if (!MyInfo.Instance.outcomeEnable)
 			return;
 
 		var chargeDlg = FindObjectOfType<UICoinChange>();

@@ -49,8 +49,8 @@ public class LobbyLogin : TCPPacket
 			inputPass.text = PlayerPrefs.GetString("UserPass");
 		}
 
-		GameObject temp = GameObject.Find("Global");
-		Transform t = temp.transform.FindChild("Audio");
+		GameObject global = GameObject.Find("Global");
+		Transform t = global.transform.FindChild("Audio");
 		AudioSource audio = t.GetComponent<AudioSource>();
 		if (!audio.isPlaying) {
 			audio.Play();
@@ -119,7 +119,7 @@ public class LobbyLogin : TCPPacket
 		PlayerPrefs.DeleteKey("UserPass");
 
 		NStream ns = WritePackets.WRITE_MSG_USERLOGIN_REQ(inputId.text, inputPass.text, myIP);
-		ClientSession.Instance.WritePacket(4u, ns.Packets, ns.PacketSize);
+		ClientSession.Instance.WritePacket((uint)Protocol.MSG_USERLOGIN_REQ, ns.Packets, ns.PacketSize);
 	}
 
 	IEnumerator NextLevel(string name)
@@ -201,8 +201,7 @@ public class LobbyLogin : TCPPacket
 				}
 				GameInfo.Instance.roomPagerTot = System.Convert.ToInt32(va[7]) - 2;
 				MyInfo.Instance.SetMoney(System.Convert.ToInt32(va[8]));
-				int tot = System.Convert.ToInt32(va[9]);
-				MyInfo.Instance.VIP = tot;
+				MyInfo.Instance.VIP = System.Convert.ToInt32(va[9]);
 				if (WWWLocated.Instance.gameType == 1) {
 					StartCoroutine(NextLevel("TLobbyMain"));
 				} else {
@@ -241,7 +240,7 @@ public class LobbyLogin : TCPPacket
 		switch (protocol) 
 		{
 		//Receive USER LOGIN ACK
-		case 6:
+		case (uint)Protocol.MSG_USERLOGIN_ANS:
 			S_MSG_USERLOGIN_ANS s_login_ans = rPackets.READ_MSG_USERLOGIN_ANS(packet);
 			Debug.Log("login:" + s_login_ans.result);
 			if (s_login_ans.result == 1)
@@ -307,13 +306,12 @@ public class LobbyLogin : TCPPacket
 					}
 					GameInfo.Instance.roomPagerTot = System.Convert.ToInt32(va[7]) - 2;
 					MyInfo.Instance.SetMoney(System.Convert.ToInt32(va[8]));
-					int tot = System.Convert.ToInt32(va[9]);
-					MyInfo.Instance.VIP = tot;
+					MyInfo.Instance.VIP = System.Convert.ToInt32(va[9]);
 					int gift = System.Convert.ToInt32(va[10]);
 					if (gift == 1)
-						MyInfo.Instance.giftChageEnable = true;
+						MyInfo.Instance.giftChangeEnable = true;
 					else 
-						MyInfo.Instance.giftChageEnable = false;
+						MyInfo.Instance.giftChangeEnable = false;
 					if (WWWLocated.Instance.gameType == 1) {
 						StartCoroutine(NextLevel("TLobbyMain"));
 					} else {

@@ -35,8 +35,8 @@ public class LobbyMain : TCPPacket
 		moneyText2.text = GameInfo.GetMoneyString(MyInfo.Instance.GetMoney());
 
 		if (GameObject.Find("Global") != null) {
-			GameObject temp = GameObject.Find("Global").gameObject;
-			Transform t = temp.transform.FindChild("Audio");
+			GameObject global = GameObject.Find("Global");
+			Transform t = global.transform.FindChild("Audio");
 			AudioSource audio = t.GetComponent<AudioSource>();
 			if (!audio.isPlaying) {
 				audio.Play();
@@ -65,18 +65,18 @@ public class LobbyMain : TCPPacket
 		switch (protocol) 
 		{
 		//Receive USER CHARGE NTF
-		case 304:
+		case (uint)Protocol.MSG_REQUESTCHARGE_NTF:
 			Debug.Log("Lobby Charge NTF:");
 			S_MSG_REQUESTCHARGE_NTF charge_ntf = rPackets.READ_MSG_REQUESTCHARGE_NTF(packet);
 			if (charge_ntf.result == 1)
 			{
 				NStream ns = WritePackets.WRITE_REQUESTCHARGE_REQ(MyInfo.Instance.userID);
-				ClientSession.Instance.WritePacket(303u, ns.Packets, ns.PacketSize);
+				ClientSession.Instance.WritePacket((uint)Protocol.MSG_REQUESTCHARGE_REQ, ns.Packets, ns.PacketSize);
 			}
 			break;
 
 		//Receive USER CHARGE ACK
-		case 302:
+		case (uint)Protocol.MSG_REQUESTCHARGE_ANS:
 			S_MSG_REQUESTCHARGE_ANS charge_ans = rPackets.READ_MSG_REQUESTCHARGE_ANS(packet);
 			MyInfo.Instance.SetMoney(charge_ans.money);
 			MyInfo.Instance.SetCoin(charge_ans.coin);
@@ -134,7 +134,7 @@ public class LobbyMain : TCPPacket
 			alertDlg.WindowOpen();
 			return;
 		}
-		if (!MyInfo.Instance.outcomEnable) {
+		if (!MyInfo.Instance.outcomeEnable) {
 			alertDlg.contText.text = "출금 신청이 불가합니다.";
 			alertDlg.callFunc = null;
 			alertDlg.WindowOpen();
@@ -225,16 +225,16 @@ public class LobbyMain : TCPPacket
 				MyInfo.Instance.userType = 1;
 			}
 			if (va[2] == "0") {
-				MyInfo.Instance.outcomEnable = false;
+				MyInfo.Instance.outcomeEnable = false;
 			}
 			if (va[2] == "1") {
-				MyInfo.Instance.outcomEnable = true;
+				MyInfo.Instance.outcomeEnable = true;
 			}
 			if (va[3] == "0") {
-				MyInfo.Instance.giftChageEnable = false;
+				MyInfo.Instance.giftChangeEnable = false;
 			}
 			if (va[3] == "1") {
-				MyInfo.Instance.giftChageEnable = true;
+				MyInfo.Instance.giftChangeEnable = true;
 			}
 			MyInfo.Instance.SetMoney(System.Convert.ToInt32(va[4]));
 			moneyText2.text = GameInfo.GetMoneyString(MyInfo.Instance.GetMoney());

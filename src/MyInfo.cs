@@ -54,8 +54,8 @@ public class MyInfo
 	string bcoinMoneyStr = string.Empty;
 
 	public bool chatEnable = true;
-	public bool outcomEnable = true;
-	public bool giftChageEnable = true;
+	public bool outcomeEnable = true;
+	public bool giftChangeEnable = true;
 
 	/// <summary>
 	/// Read and cleared by CherryMasterMgr, which shows it once.
