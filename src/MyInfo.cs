@@ -16,7 +16,7 @@ public class MyInfo
 	public int userType;
 	public int VIP;
 	public int manager;
-	public int chanel;
+	public int channel;
 	public int roomNum;
 
 	public int p2pid;

@@ -451,7 +451,7 @@ public class YUIChatBox : TCPPacket {
 			{
 				if (MyInfo.Instance.chatEnable)
 				{
-					NStream res =  WritePackets.WRITE_MSG_PT_GAME_CHAT_USER(MyInfo.Instance.nickName,chatLine,(short)MyInfo.Instance.manager,(short)MyInfo.Instance.chanel,(short)GameInfo.Instance.roomNum,(short)MyInfo.Instance.p2pid);
+					NStream res =  WritePackets.WRITE_MSG_PT_GAME_CHAT_USER(MyInfo.Instance.nickName,chatLine,(short)MyInfo.Instance.manager,(short)MyInfo.Instance.channel,(short)GameInfo.Instance.roomNum,(short)MyInfo.Instance.p2pid);
 					ClientSession.Instance.WritePacket ((uint)Protocol.MSG_PT_GAME_CHAT_USER, res.Packets, res.PacketSize);
 				}
 				else AddChatString(0,MyInfo.Instance.nickName,"본 회원은 채팅불가 합니다.");
