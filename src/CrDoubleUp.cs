@@ -291,7 +291,7 @@ public class CrDoubleUp : MonoBehaviour
 		if(win == 2)
 		{
 			NStream ns = WritePackets.WRITE_MSG_DOUBLEUP_RESULT((short)(roundState + 1), 0);
-			ClientSession.Instance.WritePacket(68, ns.Packets, ns.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_DOUBLEUP_RESULT, ns.Packets, ns.PacketSize);
 			
 			Transform panel = transform.FindChild("Panel");
 			panel.gameObject.SetActive(false);
@@ -469,7 +469,7 @@ public class CrDoubleUp : MonoBehaviour
 		// roundState has already been advanced here, so this reports the same round number as the
 		// loss path.
 		NStream ns = WritePackets.WRITE_MSG_DOUBLEUP_RESULT((short)roundState, 1);
-		ClientSession.Instance.WritePacket(68, ns.Packets, ns.PacketSize);
+		ClientSession.Instance.WritePacket((uint)Protocol.MSG_DOUBLEUP_RESULT, ns.Packets, ns.PacketSize);
 		
 		int save = score;
 		int degree = GetDegreeFromValue(score);

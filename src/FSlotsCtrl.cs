@@ -237,7 +237,7 @@ public class FSlotsCtrl : TCPPacket
 	{
 		switch (protocol)
 		{
-			case 60:
+			case (uint)Protocol.MSG_TURNSTART_ANS:
 				{
 					S_MSG_TURNSTART_ANS rspRunStart = rPackets.READ_MSG_TURNSTART_ANS(packet);
 					Debug.Log("ANS: " + rspRunStart.result);
@@ -307,7 +307,7 @@ public class FSlotsCtrl : TCPPacket
 				}
 				break;
 			
-			case 67:
+			case (uint)Protocol.MSG_DOUBLEUP_ANS:
 				{
 					var rspDoubleUpAns = this.rPackets.READ_MSG_DOUBLEUP_ANS(packet);
 					
@@ -316,7 +316,7 @@ public class FSlotsCtrl : TCPPacket
 					this.pressRunReq = false;
 				}
 				break;
-			case 64:
+			case (uint)Protocol.MSG_USERINFO_MONEY:
 				{
 					var rspUserInfo = this.rPackets.READ_MSG_USERINFO_MONEY(packet);
 					this.coinText.text = GameInfo.GetMoneyString(rspUserInfo.coin);
@@ -325,7 +325,7 @@ public class FSlotsCtrl : TCPPacket
 				}
 				break;
 
-			case 304:
+			case (uint)Protocol.MSG_REQUESTCHARGE_NTF:
 				{
 					var rspCharge = this.rPackets.READ_MSG_REQUESTCHARGE_NTF(packet);
 					// Result 1 in this notification makes the client ask for charge data (303).
@@ -333,12 +333,12 @@ public class FSlotsCtrl : TCPPacket
 					if (rspCharge.result == 1)
 					{
 						NStream reqCharge = WritePackets.WRITE_REQUESTCHARGE_REQ(MyInfo.Instance.userID);
-						ClientSession.Instance.WritePacket(303u, reqCharge.Packets, reqCharge.PacketSize);
+						ClientSession.Instance.WritePacket((uint)Protocol.MSG_REQUESTCHARGE_REQ, reqCharge.Packets, reqCharge.PacketSize);
 					}
 				}
 				break;
 
-			case 302:
+			case (uint)Protocol.MSG_REQUESTCHARGE_ANS:
 				{
 					var rspCharge = this.rPackets.READ_MSG_REQUESTCHARGE_ANS(packet);
 					MyInfo.Instance.SetMoney(rspCharge.money);
@@ -351,7 +351,7 @@ public class FSlotsCtrl : TCPPacket
 				}
 				break;
 
-			case 400:
+			case (uint)Protocol.MSG_STATUS_NTF:
 				{
 					var rspStatus = this.rPackets.READ_MSG_STATUS_NTF(packet);
 					Debug.Log("Msg Status:" + rspStatus.is_out + "," + rspStatus.gongji_memo);
@@ -396,7 +396,7 @@ public class FSlotsCtrl : TCPPacket
 				}
 				break;
 
-			case 73:
+			case (uint)Protocol.MSG_MONEY2COIN_ANS:
 				{
 					var rspCoin = this.rPackets.READ_MSG_MONEY2COIN_ANS(packet);
 					MyInfo.Instance.SetCoin(rspCoin.coin);
@@ -446,7 +446,7 @@ public class FSlotsCtrl : TCPPacket
 				{
 					// Eat Normal mode normal coin
 					NStream ns = WritePackets.WRITE_MSG_EATPOOL_NTF(0);
-					ClientSession.Instance.WritePacket(69u, ns.Packets, ns.PacketSize);
+					ClientSession.Instance.WritePacket((uint)Protocol.MSG_EATPOOL_NTF, ns.Packets, ns.PacketSize);
 
 					yield return StartCoroutine(this.EatPool(MyInfo.Instance.GetPool()));
 				}
@@ -651,7 +651,7 @@ public class FSlotsCtrl : TCPPacket
 					{
 						StartCoroutine(this.EatCoin(this.preScore));
 						NStream reqEatCoin = WritePackets.WRITE_MSG_EATCOIN_NTF(1);
-						ClientSession.Instance.WritePacket(65u, reqEatCoin.Packets, reqEatCoin.PacketSize);
+						ClientSession.Instance.WritePacket((uint)Protocol.MSG_EATCOIN_NTF, reqEatCoin.Packets, reqEatCoin.PacketSize);
 					}
 					else
 					{
@@ -747,7 +747,7 @@ public class FSlotsCtrl : TCPPacket
 		{
 			// The server is told about the take before the count animation starts.
 			NStream takeCoin = WritePackets.WRITE_MSG_EATCOIN_NTF(1);
-			ClientSession.Instance.WritePacket(65u, takeCoin.Packets, takeCoin.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_EATCOIN_NTF, takeCoin.Packets, takeCoin.PacketSize);
 			StartCoroutine(this.EatCoin(this.resultScore));
 		}
 	}
@@ -759,7 +759,7 @@ public class FSlotsCtrl : TCPPacket
 
 		this.SetButton(0);
 		NStream reqDoubleup = WritePackets.WRITE_MSG_DOUBLEUP_REQ(0);
-		ClientSession.Instance.WritePacket(66u, reqDoubleup.Packets, reqDoubleup.PacketSize);
+		ClientSession.Instance.WritePacket((uint)Protocol.MSG_DOUBLEUP_REQ, reqDoubleup.Packets, reqDoubleup.PacketSize);
 		// Setting pressRunReq blocks new turn-start requests until the double-up answer (case 67)
 		// clears it. pressAns stays false, so Update never calls PressRun from this.
 		this.pressRunReq = true;
@@ -825,7 +825,7 @@ public class FSlotsCtrl : TCPPacket
 		if (MyInfo.Instance.GetMoney() >= 100)
 		{
 			NStream m2c = WritePackets.WRITE_MSG_MONEY2COIN_REQ(100);
-			ClientSession.Instance.WritePacket(72u, m2c.Packets, m2c.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, m2c.Packets, m2c.PacketSize);
 		}
 	}
 
@@ -834,7 +834,7 @@ public class FSlotsCtrl : TCPPacket
 		if (MyInfo.Instance.GetMoney() >= 1000)
 		{
 			NStream m2c = WritePackets.WRITE_MSG_MONEY2COIN_REQ(1000);
-			ClientSession.Instance.WritePacket(72u, m2c.Packets, m2c.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, m2c.Packets, m2c.PacketSize);
 		}
 	}
 
@@ -845,7 +845,7 @@ public class FSlotsCtrl : TCPPacket
 			// -1 is sent as the amount for the all-in exchange. The request needs only a positive
 			// money balance.
 			NStream m2c = WritePackets.WRITE_MSG_MONEY2COIN_REQ(-1);
-			ClientSession.Instance.WritePacket(72u, m2c.Packets, m2c.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, m2c.Packets, m2c.PacketSize);
 		}
 	}
 	public void PressReelPerCoinLeft()
@@ -1005,7 +1005,7 @@ public class FSlotsCtrl : TCPPacket
 			reqData.coin = (short)GameInfo.Instance.GetReelPerMoney();
 			reqData.roomNo = GameInfo.Instance.roomNum.ToString();
 			NStream reqRunStart = WritePackets.WRITE_MSG_TURNSTART_REQ(reqData);
-			ClientSession.Instance.WritePacket(59u, reqRunStart.Packets, reqRunStart.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_TURNSTART_REQ, reqRunStart.Packets, reqRunStart.PacketSize);
 			this.pressRunReq = true;
 			BetSlotsCtrl.Instance.active = false;
 			this.pressRunTimer = 0.0f;

@@ -117,7 +117,7 @@ public class STReelCtrl : TCPPacket {
 	{
 		switch ( protocol) 
 		{
-		case 405:
+		case (uint)Protocol.MSG_TURNSTART_37ST_ANS:
 			S_MSG_TURNSTART_37ST_ANS turnAns = rPackets.READ_MSG_TURNSTART_37ST_ANS(packet);
 			// Result 3 opens the coin change window, but only if a bonus remains.
 			if(turnAns.result==3){
@@ -138,14 +138,14 @@ public class STReelCtrl : TCPPacket {
 				PressReel(turnAns.item,turnAns.score);
 			}
 			break;
-		case 304:       
+		case (uint)Protocol.MSG_REQUESTCHARGE_NTF:       
 			S_MSG_REQUESTCHARGE_NTF chargeNtf = rPackets.READ_MSG_REQUESTCHARGE_NTF(packet);
 			if(chargeNtf.result==1){
 				NStream chargeReq = WritePackets.WRITE_REQUESTCHARGE_REQ(MyInfo.Instance.userID);
-				ClientSession.Instance.WritePacket((uint)303, chargeReq.Packets, chargeReq.PacketSize);
+				ClientSession.Instance.WritePacket((uint)Protocol.MSG_REQUESTCHARGE_REQ, chargeReq.Packets, chargeReq.PacketSize);
 			}
 			break;
-		case 302:
+		case (uint)Protocol.MSG_REQUESTCHARGE_ANS:
 			S_MSG_REQUESTCHARGE_ANS chargeAns = rPackets.READ_MSG_REQUESTCHARGE_ANS(packet);
 			MyInfo.Instance.SetMoney( chargeAns.money);
 			MyInfo.Instance.SetCoin(chargeAns.coin);
@@ -155,7 +155,7 @@ public class STReelCtrl : TCPPacket {
 			giftText.text = GameInfo.GetMoneyString(chargeAns.gift);
 			
 			break;
-		case 400:       // 강제 종료
+		case (uint)Protocol.MSG_STATUS_NTF:       // 강제 종료
 			S_MSG_STATUS_NTF statusData = rPackets.READ_MSG_STATUS_NTF(packet);
 			Debug.Log("Msg Status:"+statusData.is_out+","+statusData.gongji_memo);
 			// Update reads this flag on the next frame and starts the logout.
@@ -175,7 +175,7 @@ public class STReelCtrl : TCPPacket {
 			
 			if(statusData.status==1) ClientSession.Instance.SetError(1);
 			break;
-		case 73:
+		case (uint)Protocol.MSG_MONEY2COIN_ANS:
 			S_MSG_MONEY2COIN_ANS mcans = rPackets.READ_MSG_MONEY2COIN_ANS(packet);
 			MyInfo.Instance.SetCoin(mcans.coin);
 			MyInfo.Instance.SetMoney(mcans.money);
@@ -253,7 +253,7 @@ public class STReelCtrl : TCPPacket {
 				OffLine();
 				if(play){
 					NStream ns = WritePackets.WRITE_TURNSTART_37ST_REQ(GameInfo.Instance.roomNum.ToString());
-					ClientSession.Instance.WritePacket((uint)404, ns.Packets, ns.PacketSize);
+					ClientSession.Instance.WritePacket((uint)Protocol.MSG_TURNSTART_37ST_REQ, ns.Packets, ns.PacketSize);
 					Debug.Log("37ST_REQ");
 				}
 				break;
@@ -314,7 +314,7 @@ public class STReelCtrl : TCPPacket {
 				spinButtonText.text = "Stop";
 				play = true;
 				NStream ns = WritePackets.WRITE_TURNSTART_37ST_REQ(GameInfo.Instance.roomNum.ToString());
-				ClientSession.Instance.WritePacket((uint)404, ns.Packets, ns.PacketSize);
+				ClientSession.Instance.WritePacket((uint)Protocol.MSG_TURNSTART_37ST_REQ, ns.Packets, ns.PacketSize);
 				spinButtonImg.sprite = buttonSpr[1];
 			}
 		}else{
@@ -421,14 +421,14 @@ public class STReelCtrl : TCPPacket {
 	public void PressMoneyToCoin100(){
 		if(MyInfo.Instance.GetMoney()>=100){
 			NStream ass = WritePackets.WRITE_MSG_MONEY2COIN_REQ(100);
-			ClientSession.Instance.WritePacket((uint)72, ass.Packets, ass.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, ass.Packets, ass.PacketSize);
 		}
 	}
 	
 	public void PressMoneyToCoin1000(){
 		if(MyInfo.Instance.GetMoney()>=1000){
 			NStream ass = WritePackets.WRITE_MSG_MONEY2COIN_REQ(1000);
-			ClientSession.Instance.WritePacket((uint)72, ass.Packets, ass.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, ass.Packets, ass.PacketSize);
 		}
 	}
 	
@@ -436,7 +436,7 @@ public class STReelCtrl : TCPPacket {
 		if(MyInfo.Instance.GetMoney()>0){
 			// -1 asks the server to convert all money.
 			NStream ass = WritePackets.WRITE_MSG_MONEY2COIN_REQ(-1);
-			ClientSession.Instance.WritePacket((uint)72, ass.Packets, ass.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, ass.Packets, ass.PacketSize);
 		}
 	}
 	

@@ -70,13 +70,13 @@ public class UIExitPanel : MonoBehaviour {
 		{
 			// The room-out packet is sent before the web report and regardless of its result.
 			NStream ns = WritePackets.WRITE_ROOMOUT_37ST_REQ(GameInfo.Instance.roomID);
-			ClientSession.Instance.WritePacket(402u, ns.Packets, ns.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_ROOMOUT_37ST_REQ, ns.Packets, ns.PacketSize);
 		}
 		
 		if(LobbyRoomLotteryDlg.gameType == 0)
 		{
 			NStream ns = WritePackets.WRITE_MSG_ROOMOUT_REQ(GameInfo.Instance.roomID);
-			ClientSession.Instance.WritePacket(28u, ns.Packets, ns.PacketSize);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_ROOMOUT_REQ, ns.Packets, ns.PacketSize);
 		}
 		
 		string login_url=string.Empty;
