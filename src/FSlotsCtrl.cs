@@ -633,11 +633,11 @@ public class FSlotsCtrl : TCPPacket
 				// The abandon and event-on values from the turn answer are applied only now, after
 				// all reels have stopped. Slots 1 and 3 follow the mode order used in
 				// LogDebugMode: 1 is cherry2 and 3 is bell.
-				SpinCodePack.Instance.abandonEvent[1] = this.saveEventAbandon[0];
-				SpinCodePack.Instance.abandonEvent[3] = this.saveEventAbandon[1];
+				SpinCodePack.Instance.abandonEvent[(int)SpinIndex.Spin_Cherry2] = this.saveEventAbandon[0];
+				SpinCodePack.Instance.abandonEvent[(int)SpinIndex.Spin_Bell] = this.saveEventAbandon[1];
 
-				SpinCodePack.Instance.eventOn[1] = this.saveEventOn[0];
-				SpinCodePack.Instance.eventOn[3] = this.saveEventOn[1];
+				SpinCodePack.Instance.eventOn[(int)SpinIndex.Spin_Cherry2] = this.saveEventOn[0];
+				SpinCodePack.Instance.eventOn[(int)SpinIndex.Spin_Bell] = this.saveEventOn[1];
 
 				// Gain Animation
 				rcheck.StartGainAnimation();
