@@ -149,7 +149,7 @@ public class FSlotOneCtrl : MonoBehaviour
         // With 10 cells the top cell starts at -90 + 110*8 = 790 and the bottom one at -200.
         float startPos = degree - 2;
 
-        float starty = -sloty + slotySize * (float)startPos;
+        float starty = -sloty + slotySize * startPos;
 
         for (int i = 0; i < slotData.Length; i++)
         {

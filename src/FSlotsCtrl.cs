@@ -990,15 +990,15 @@ public class FSlotsCtrl : TCPPacket
 
 			// Only the first three reels carry hold flags in the request. The bet is narrowed to
 			// short and each line bet to byte.
-			reqData.hold[0] = reqData.hold[1] = reqData.hold[2] = (byte)0;
+			reqData.hold[0] = reqData.hold[1] = reqData.hold[2] = 0;
 			if (this.slotCtrls[0].hold)
-				reqData.hold[0] = (byte)1;
+				reqData.hold[0] = 1;
 
 			if (this.slotCtrls[1].hold)
-				reqData.hold[1] = (byte)1;
+				reqData.hold[1] = 1;
 
 			if (this.slotCtrls[2].hold)
-				reqData.hold[2] = (byte)1;
+				reqData.hold[2] = 1;
 
 			// The coin per reel is taken from the current selectRPM, so the selection cannot
 			// change while reels turn (see PressReelPerCoinLeft/Right).

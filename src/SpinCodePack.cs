@@ -96,38 +96,38 @@ public class SpinCodePack : MonoBehaviour
 
 		int index = 0;
 		index = 2;	// 체리3
-        eventCount[(int)index] = eventMaxCount[(int)index] * cherry3;
+        eventCount[index] = eventMaxCount[index] * cherry3;
 
         index = 4;	// 1바
-        eventCount[(int)index] = eventMaxCount[(int)index] * bar1;
+        eventCount[index] = eventMaxCount[index] * bar1;
 
         index = 1;	// 체리2
         int cherry2hit = 0;
         for (int j = 0; j < cherry2; j++)
         {
-            abandonEvent[(int)index] -= 1;
-            if (abandonEvent[(int)index] < 0) abandonEvent[(int)index] = eventAbandonMaxCount[(int)index] - 1;
-            if (abandonEvent[(int)index] == 0)
+            abandonEvent[index] -= 1;
+            if (abandonEvent[index] < 0) abandonEvent[index] = eventAbandonMaxCount[index] - 1;
+            if (abandonEvent[index] == 0)
             {
                 cherry2hit++;
-                eventOn[(int)index] = true;
+                eventOn[index] = true;
             }
         }
-        eventCount[(int)index] = eventMaxCount[(int)index] * cherry2hit;
+        eventCount[index] = eventMaxCount[index] * cherry2hit;
 
         index = 3;	// 벨
         int bellhit = 0;
         for (int j = 0; j < bell; j++)
         {
-            abandonEvent[(int)index] -= 1;
-			if (abandonEvent[(int)index] < 0) abandonEvent[(int)index] = eventAbandonMaxCount[(int)index] - 1;
-			if (abandonEvent[(int)index] == 0)
+            abandonEvent[index] -= 1;
+			if (abandonEvent[index] < 0) abandonEvent[index] = eventAbandonMaxCount[index] - 1;
+			if (abandonEvent[index] == 0)
             {
                 bellhit++;
-                eventOn[(int)index] = true;
+                eventOn[index] = true;
             }
         }
-        eventCount[(int)index] = eventMaxCount[(int)index] * bellhit;
+        eventCount[index] = eventMaxCount[index] * bellhit;
     }
 
     public SpinIndex CheckEventSeq()
