@@ -962,8 +962,7 @@ public class FSlotsCtrl : TCPPacket
 
 	int GetBetMulti()
 	{
-		int reltbet = BetSlotsCtrl.Instance.GetBetMulti() * GameInfo.Instance.GetReelPerMoney();
-		return reltbet;
+		return BetSlotsCtrl.Instance.GetBetMulti() * GameInfo.Instance.GetReelPerMoney();
 	}
 
 	public bool GetAutoBetButton()
@@ -1123,8 +1122,7 @@ public class FSlotsCtrl : TCPPacket
 	// 자동버튼을 눌렀을때
 	public void PressAuto()
 	{
-		bool one = true;
-		this.autoBet ^= one;
+		this.autoBet ^= true;
 
 		// 오토온이 활성화 될때
 		if (this.autoBet)

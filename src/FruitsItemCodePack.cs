@@ -289,8 +289,7 @@ public class FruitsItemCodePack : MonoBehaviour
 				// 14 comma fields.
 				for(int j=0;j<9;j++)
 				{
-					int t = System.Convert.ToInt32(hstr[j]);
-					rdata.number[j] = (short)t;
+					rdata.number[j] = (short)System.Convert.ToInt32(hstr[j]);
 				}
 				
 				int score = System.Convert.ToInt32(hstr[9]);
