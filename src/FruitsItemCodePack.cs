@@ -263,10 +263,10 @@ public class FruitsItemCodePack : MonoBehaviour
 
 	public void LoadResource()
 	{
-		StartCoroutine(ILoadResouce());
+		StartCoroutine(ILoadResource());
 	}
 
-	IEnumerator ILoadResouce()
+	IEnumerator ILoadResource()
 	{
 		string[] name = {"LogPark1" , "LogPark2" , "LogPark3"};
 		for(int k=0;k<3;k++)
@@ -651,8 +651,8 @@ public class FruitsItemCodePack : MonoBehaviour
 				return null;
 			}
 			
-			int indap = UnityEngine.Random.Range(0,indexs2.Count);
-			int ind = indexs2[indap];
+			int index = UnityEngine.Random.Range(0,indexs2.Count);
+			int ind = indexs2[index];
 			rdata = rscore.reelData[ind];
 		}
 		
@@ -703,10 +703,10 @@ public class FruitsItemCodePack : MonoBehaviour
 			return null;
 		}
 		
-		int reelScoreCOunt = rscore.reelData.Count;
+		int reelScoreCount = rscore.reelData.Count;
 		// offset is clamped to the last layout of that score. A negative offset is not clamped.
-		if(offset >= reelScoreCOunt)
-			offset = reelScoreCOunt-1;
+		if(offset >= reelScoreCount)
+			offset = reelScoreCount-1;
 		
 		ReelData rdata = rscore.reelData[offset];
 
