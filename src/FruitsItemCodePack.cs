@@ -30,7 +30,7 @@ public class FruitsItemCodePack : MonoBehaviour
 	[System.NonSerialized]
 	public ReelData currentReelData = null;
 
-	int testCount;
+	int position;
 	
 	public class ReelScore
 	{
@@ -198,7 +198,7 @@ public class FruitsItemCodePack : MonoBehaviour
 		{
 			if(codes[i].itemId == itemkey)
 			{
-				testCount = i;
+				position = i;
 				break;
 			}
 		}
@@ -206,7 +206,7 @@ public class FruitsItemCodePack : MonoBehaviour
 	
 	public void SetPosZero()
 	{
-		testCount = 0;
+		position = 0;
 	}
 	
 	public CodeData FindCode(string itemkey)
@@ -230,7 +230,7 @@ public class FruitsItemCodePack : MonoBehaviour
 		{
 			if(codes[i].itemId == id)
 			{
-				testCount = i;
+				position = i;
 				break;
 			}	
 		}
@@ -239,8 +239,8 @@ public class FruitsItemCodePack : MonoBehaviour
 	public CodeData GetCodeAuto()
 	{
 		// Returns the code at the current position and advances the position.
-		int a = testCount;
-		testCount ++;
+		int a = position;
+		position ++;
 		if(a >= codes.Count)
 		{
 			return null;
@@ -664,7 +664,7 @@ public class FruitsItemCodePack : MonoBehaviour
 	{
 		jumsoo = 0;
 
-		int reelScore = -1;
+		int dataIndex = -1;
 		ReelScore score = null;
 		for(int i=0;i<reelType[(int)type].reelScore.Count;i++)
 		{
@@ -673,19 +673,19 @@ public class FruitsItemCodePack : MonoBehaviour
 			{
 				if(line == rscore.reelData[j].line)
 				{
-					reelScore = j;
+					dataIndex = j;
 					score = rscore;
 					break;
 				}
 					
 			}
-			if(reelScore >= 0)
+			if(dataIndex >= 0)
 				break;
 		}
 
-			// reelScore is the index within the matched score's layout list. jumsoo reports that
+			// dataIndex is the index within the matched score's layout list. jumsoo reports that
 			// group's score.
-			currentReelData = score.reelData[reelScore];
+			currentReelData = score.reelData[dataIndex];
 		jumsoo = score.score;
 			return currentReelData;
 	}
