@@ -124,54 +124,54 @@ public class FruitsItemCodePack : MonoBehaviour
 		if(www.error == null)
 		{
 			string[] temp = new string[]{"#"};
-			string[] va = www.text.Split(temp , StringSplitOptions.None);
+			string[] records = www.text.Split(temp , StringSplitOptions.None);
 
 			// The last piece after the final '#' is not parsed. Every record must have at least
 			// ten '^' fields.
-			for(int i=0; i < va.Length - 1;i++)
+			for(int i=0; i < records.Length - 1;i++)
 			{
 				temp = new string[]{"^"};
-				string[] va2 = va[i].Split(temp , StringSplitOptions.None);
+				string[] fields = records[i].Split(temp , StringSplitOptions.None);
 				CodeData cd = new CodeData();
-				cd.itemId = va2[0];
-				cd.item1 = va2[1];
-				foreach(char c in va2[2])
+				cd.itemId = fields[0];
+				cd.item1 = fields[1];
+				foreach(char c in fields[2])
 				{
 					short digit = charToShort(c);
 					if(digit > 0)
 						cd.located1.Add(digit);
 				}
-				cd.item2 = va2[3];
+				cd.item2 = fields[3];
 				
-				foreach(char c in va2[4])
+				foreach(char c in fields[4])
 				{
 					short digit = charToShort(c);
 					if(digit > 0)
 						cd.located2.Add(digit);
 				}
 				
-				foreach(char c in va2[5])
+				foreach(char c in fields[5])
 				{
 					short digit = charToShort(c);
 					if(digit > 0)
 						cd.except.Add(digit);
 				}
 				
-				cd.jumsoo = System.Convert.ToInt32(va2[6]);
+				cd.jumsoo = System.Convert.ToInt32(fields[6]);
 				
 				// Convert.ToInt16 throws on an empty string, so an empty field is mapped to 0
 				// instead.
-				if(va2[7].Length == 0)
+				if(fields[7].Length == 0)
 					cd.gubun = 0;
 				else
-					cd.gubun = System.Convert.ToInt16(va2[7]);
+					cd.gubun = System.Convert.ToInt16(fields[7]);
 				
-				if(va2[8].Length == 0)
+				if(fields[8].Length == 0)
 					cd.eventCt = 0;
 				else
-					cd.eventCt = System.Convert.ToInt16(va2[8]);
+					cd.eventCt = System.Convert.ToInt16(fields[8]);
 				
-				cd.eventGubun = System.Convert.ToInt16(va2[9]);
+				cd.eventGubun = System.Convert.ToInt16(fields[9]);
 
 				codes.Add(cd);
 				returnCode = 1;
