@@ -420,23 +420,23 @@ public class STReelCtrl : TCPPacket {
 
 	public void PressMoneyToCoin100(){
 		if(MyInfo.Instance.GetMoney()>=100){
-			NStream ass = WritePackets.WRITE_MSG_MONEY2COIN_REQ(100);
-			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, ass.Packets, ass.PacketSize);
+			NStream ns = WritePackets.WRITE_MSG_MONEY2COIN_REQ(100);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, ns.Packets, ns.PacketSize);
 		}
 	}
 	
 	public void PressMoneyToCoin1000(){
 		if(MyInfo.Instance.GetMoney()>=1000){
-			NStream ass = WritePackets.WRITE_MSG_MONEY2COIN_REQ(1000);
-			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, ass.Packets, ass.PacketSize);
+			NStream ns = WritePackets.WRITE_MSG_MONEY2COIN_REQ(1000);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, ns.Packets, ns.PacketSize);
 		}
 	}
 	
 	public void PressMoneyToCoinAllin(){
 		if(MyInfo.Instance.GetMoney()>0){
 			// -1 asks the server to convert all money.
-			NStream ass = WritePackets.WRITE_MSG_MONEY2COIN_REQ(-1);
-			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, ass.Packets, ass.PacketSize);
+			NStream ns = WritePackets.WRITE_MSG_MONEY2COIN_REQ(-1);
+			ClientSession.Instance.WritePacket((uint)Protocol.MSG_MONEY2COIN_REQ, ns.Packets, ns.PacketSize);
 		}
 	}
 	
