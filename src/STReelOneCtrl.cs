@@ -26,13 +26,13 @@ public class STReelOneCtrl : MonoBehaviour {
 	AnimationCurve startCurve;
 	float aniEndTime = 0;
 	float aniCount;
-	bool scaterSlow;
+	bool scatterSlow;
 	STReelImagePack reelImagePack;
 	int[] saveLastSlotNum= new int[3]; 
 	int lastSlotNum = 0;
 	bool action = false;
 	bool endAni = false;
-	Coroutine c;
+	Coroutine wheelRoutine;
 
 	void Start () {
 		GameObject games = GameObject.Find("Games");
@@ -135,7 +135,7 @@ public class STReelOneCtrl : MonoBehaviour {
 	}
 
 	public void GameReset(){
-		scaterSlow = false;
+		scatterSlow = false;
 		aniCount = 0;
 	}
 
@@ -200,14 +200,14 @@ public class STReelOneCtrl : MonoBehaviour {
 	}
 	
 	public void Play(){
-		if(c!=null){
-			StopCoroutine(c);
-			c = null;
+		if(wheelRoutine!=null){
+			StopCoroutine(wheelRoutine);
+			wheelRoutine = null;
 		}
 		action = true;
 		endAni = false;
 		InitSlotBar();
-		c = StartCoroutine(IReelWheel());
+		wheelRoutine = StartCoroutine(IReelWheel());
 	}
 
 	/// <summary>
@@ -248,7 +248,7 @@ public class STReelOneCtrl : MonoBehaviour {
 	}
 
 	public void ScatterSlow(){
-		scaterSlow = true;
+		scatterSlow = true;
 	}
 
 	public bool GetAction(){
