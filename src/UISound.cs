@@ -40,9 +40,9 @@ public class UISound : MonoBehaviour {
   {
     // Only sources active at the press are changed. Sources created later keep their own volume.
     AudioSource[] audioSources = FindObjectsOfType<AudioSource>();
-    foreach (AudioSource var in audioSources)
+    foreach (AudioSource source in audioSources)
     {
-      var.volume = v;
+      source.volume = v;
     }
   }
 }
