@@ -387,7 +387,7 @@ public class FSlotOneCtrl : MonoBehaviour
             slotData[i].slotImg.sprite = fruitsImgPack.fruitsImgs[random];
         }
 
-        int ttm = 1;
+        int resultSlot = 1;
 
         // Any other cell showing the result takes slot 1's previous sprite. Index 1 then always
         // holds the result, and the result appears nowhere else in this permutation.
@@ -397,14 +397,14 @@ public class FSlotOneCtrl : MonoBehaviour
             if (a[i] == (int)result)
             {
 
-                slotData[i].slotImg.sprite = slotData[ttm].slotImg.sprite;
+                slotData[i].slotImg.sprite = slotData[resultSlot].slotImg.sprite;
 
             }
 
         }
 
         // The enum value is used directly as the sprite index.
-        slotData[ttm].slotImg.sprite = fruitsImgPack.fruitsImgs[(int)result];
+        slotData[resultSlot].slotImg.sprite = fruitsImgPack.fruitsImgs[(int)result];
 
     }
 
@@ -425,7 +425,7 @@ public class FSlotOneCtrl : MonoBehaviour
             slotData[i].slotImg.sprite = fruitsImgPack.fruitsImgs[random];
         }
 
-        int ttm = 1;
+        int resultSlot = 1;
 
         // The event layout repeats 5, 6 and 7, so every duplicate of the result is replaced here
         // as well.
@@ -435,13 +435,13 @@ public class FSlotOneCtrl : MonoBehaviour
             if (a[i] == (int)result)
             {
 
-                slotData[i].slotImg.sprite = slotData[ttm].slotImg.sprite;
+                slotData[i].slotImg.sprite = slotData[resultSlot].slotImg.sprite;
 
             }
 
         }
 
-        slotData[ttm].slotImg.sprite = fruitsImgPack.fruitsImgs[(int)result];
+        slotData[resultSlot].slotImg.sprite = fruitsImgPack.fruitsImgs[(int)result];
 
     }
 
