@@ -902,8 +902,8 @@ public class FSlotsCtrl : TCPPacket
 
 	IEnumerator ILogOut()
 	{
-		string loginurl = string.Format("{0}?user_id={1}", WWWLocated.Instance.logout, MyInfo.Instance.userID);
-		var www2 = new WWW(loginurl);
+		string logoutUrl = string.Format("{0}?user_id={1}", WWWLocated.Instance.logout, MyInfo.Instance.userID);
+		var www2 = new WWW(logoutUrl);
 		// The application quits after the logout request completes, whatever its result.
 		yield return www2;
 		Application.Quit();

@@ -83,8 +83,8 @@ public class STReelCtrl : TCPPacket {
 	/// Quits after the logout request finishes, whatever the response.
 	/// </summary>
 	IEnumerator ILogOut(){
-		string loginurl = string.Format("{0}?user_id={1}",WWWLocated.Instance.logout,MyInfo.Instance.userID);
-		WWW www2 = new WWW( loginurl);
+		string logoutUrl = string.Format("{0}?user_id={1}",WWWLocated.Instance.logout,MyInfo.Instance.userID);
+		WWW www2 = new WWW( logoutUrl);
 		yield return www2;
 		Application.Quit();
 	}

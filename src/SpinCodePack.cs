@@ -268,22 +268,22 @@ public class SpinCodePack : MonoBehaviour
 	public IEnumerator ReadReelSpinDataCode(int roomID, bool reload)
     {
 		string userid = MyInfo.Instance.userID;
-		string loginurl = "";
+		string url = "";
 		startSpinOn = false;
 		if (reload)
 		{
-			loginurl = string.Format("{0}?room_id={1}&free={2}", WWWLocated.Instance.lotterySpin, roomID, MyInfo.Instance.userType);
+			url = string.Format("{0}?room_id={1}&free={2}", WWWLocated.Instance.lotterySpin, roomID, MyInfo.Instance.userType);
 		}
 		else
 		{
-			loginurl = string.Format("{0}?room_id={1}&user_id={2}", WWWLocated.Instance.roomIn, roomID, userid);
+			url = string.Format("{0}?room_id={1}&user_id={2}", WWWLocated.Instance.roomIn, roomID, userid);
 			startSpinOn = true;
 			startSpin = 0;
 		}
 
-		Debug.Log(loginurl);
+		Debug.Log(url);
 
-		WWW www = new WWW(loginurl);
+		WWW www = new WWW(url);
 		yield return www;
 
 		if (reload)
@@ -485,9 +485,9 @@ public class SpinCodePack : MonoBehaviour
 	public IEnumerator Status()
 	{
 		if (GameInfo.Instance.roomID < 0) yield break;
-		string loginurl = string.Format("{0}?room_id={1}&user_id={2}", WWWLocated.Instance.status, GameInfo.Instance.roomID, MyInfo.Instance.userID);
-		Debug.Log(loginurl);
-		WWW www = new WWW(loginurl);
+		string statusUrl = string.Format("{0}?room_id={1}&user_id={2}", WWWLocated.Instance.status, GameInfo.Instance.roomID, MyInfo.Instance.userID);
+		Debug.Log(statusUrl);
+		WWW www = new WWW(statusUrl);
 		yield return www;
 		if (www.error == null)
 		{

@@ -79,23 +79,23 @@ public class UIExitPanel : MonoBehaviour {
 			ClientSession.Instance.WritePacket((uint)Protocol.MSG_ROOMOUT_REQ, ns.Packets, ns.PacketSize);
 		}
 		
-		string login_url=string.Empty;
+		string roomOutUrl=string.Empty;
 		if(LobbyRoomLotteryDlg.gameType==0)
 		{
-			login_url = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}",WWWLocated.Instance.roomOut,MyInfo.Instance.userID,GameInfo.Instance.roomID,reserve);			
+			roomOutUrl = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}",WWWLocated.Instance.roomOut,MyInfo.Instance.userID,GameInfo.Instance.roomID,reserve);			
 		}
 		if(LobbyRoomLotteryDlg.gameType==1)
 		{
-			login_url = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}",WWWLocated.Instance.roomOut37,MyInfo.Instance.userID,GameInfo.Instance.roomID,reserve);
+			roomOutUrl = string.Format("{0}?user_id={1}&room_id={2}&yeyak={3}",WWWLocated.Instance.roomOut37,MyInfo.Instance.userID,GameInfo.Instance.roomID,reserve);
 		}
 		
-		Debug.Log(login_url);
+		Debug.Log(roomOutUrl);
 		
 		// Up to five requests, sent back to back with no delay; the loop ends early only when a
 		// request has no error and its body is exactly "1".
 		for(int i=0 ; i < 5 ; ++i)
 		{
-			WWW www = new WWW(login_url);
+			WWW www = new WWW(roomOutUrl);
 			yield return www;
 			if ( null == www.error )
             {	
