@@ -67,27 +67,27 @@ public class FSlotOneCtrl : MonoBehaviour
 
         SetStartMix();
 
-		AnimationCurve kr = new AnimationCurve ();
-		kr.AddKey(0,0);
-		kr.AddKey(0.1f,slotySize * 1);
-		kr.AddKey(0.2f,slotySize * 2);
-		kr.AddKey(0.3f,slotySize * 3);
+		AnimationCurve curve = new AnimationCurve ();
+		curve.AddKey(0,0);
+		curve.AddKey(0.1f,slotySize * 1);
+		curve.AddKey(0.2f,slotySize * 2);
+		curve.AddKey(0.3f,slotySize * 3);
 
-		startCurve = kr;
+		startCurve = curve;
 
-		kr = new AnimationCurve ();
+		curve = new AnimationCurve ();
 
-		float nn = -sloty;
+		float y = -sloty;
 
-		kr.AddKey(0, nn);
-		nn -= slotySize * 4;
-		kr.AddKey(0.3f, nn);
-		nn -= slotySize * 1.5f;
-		kr.AddKey(0.6f, nn);
-		nn -= slotySize * 0.75f;
-		kr.AddKey(0.9f, nn);
+		curve.AddKey(0, y);
+		y -= slotySize * 4;
+		curve.AddKey(0.3f, y);
+		y -= slotySize * 1.5f;
+		curve.AddKey(0.6f, y);
+		y -= slotySize * 0.75f;
+		curve.AddKey(0.9f, y);
 
-		stopCurve = kr;
+		stopCurve = curve;
               
         // Sets the stop order. Slots 3-5 stop first, then 0-2, then 6-8. Phase two lasts 0.2 +
         // 0.2*stopIndex s, so slot 3 stops after 0.7 s and slot 8 after 2.3 s. Any other slotIndex
@@ -295,12 +295,12 @@ public class FSlotOneCtrl : MonoBehaviour
     public void InitSetting()
     {
 		parent.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
-		float dd = -sloty + slotySize * (slotDegree - 2);
+		float starty = -sloty + slotySize * (slotDegree - 2);
         for (int i = 0; i < slotData.Length; i++)
         {
-            slotData[i].startY = dd;
-			slotData[i].slotImg.rectTransform.anchoredPosition = new Vector3 (slotx, dd, 0f);
-            dd -= slotySize;
+            slotData[i].startY = starty;
+			slotData[i].slotImg.rectTransform.anchoredPosition = new Vector3 (slotx, starty, 0f);
+            starty -= slotySize;
         }
         slotSpeed = 0;
 
