@@ -53,8 +53,8 @@ public class UICoinChange : TCPPacket {
             MyInfo.Instance.SetCoin(coin);
             StartCoroutine(SpinCodePack.Instance.SetLog(null, 0, 0, 0, string.Empty));
 
-            Transform trans1 = gameObject.transform.GetChild(0);
-            trans1.gameObject.SetActive(false);
+            Transform panel = gameObject.transform.GetChild(0);
+            panel.gameObject.SetActive(false);
 
             StartCoroutine(GiftMinus(startGift, gift));
             StartCoroutine(CoinPlus(startCoin, coin));
@@ -66,12 +66,12 @@ public class UICoinChange : TCPPacket {
 
   public void Open()
   {
-    Transform trans1 = gameObject.transform.GetChild(0);
+    Transform panel = gameObject.transform.GetChild(0);
     // Ignored while the panel is already shown, so pending changes are not reset.
-    if (trans1.gameObject.activeSelf)
+    if (panel.gameObject.activeSelf)
       return;
 
-    trans1.gameObject.SetActive(true);
+    panel.gameObject.SetActive(true);
 
     gift = MyInfo.Instance.GetBonus();
     coin = MyInfo.Instance.GetCoin();
@@ -124,8 +124,8 @@ public class UICoinChange : TCPPacket {
 
   public void PressCancel()
   {
-    Transform trans1 = gameObject.transform.GetChild(0);
-    trans1.gameObject.SetActive(false);
+    Transform panel = gameObject.transform.GetChild(0);
+    panel.gameObject.SetActive(false);
   }
 
   IEnumerator GiftMinus(int startgift, int endgift)
