@@ -67,27 +67,27 @@ public class FSlotOneCtrl : MonoBehaviour
 
         SetStartMix();
 
-		AnimationCurve kr = new AnimationCurve ();
-		kr.AddKey(0,0);
-		kr.AddKey(0.1f,slotySize * 1);
-		kr.AddKey(0.2f,slotySize * 2);
-		kr.AddKey(0.3f,slotySize * 3);
+		AnimationCurve curve = new AnimationCurve ();
+		curve.AddKey(0,0);
+		curve.AddKey(0.1f,slotySize * 1);
+		curve.AddKey(0.2f,slotySize * 2);
+		curve.AddKey(0.3f,slotySize * 3);
 
-		startCurve = kr;
+		startCurve = curve;
 
-		kr = new AnimationCurve ();
+		curve = new AnimationCurve ();
 
-		float nn = -sloty;
+		float y = -sloty;
 
-		kr.AddKey(0, nn);
-		nn -= slotySize * 4;
-		kr.AddKey(0.3f, nn);
-		nn -= slotySize * 1.5f;
-		kr.AddKey(0.6f, nn);
-		nn -= slotySize * 0.75f;
-		kr.AddKey(0.9f, nn);
+		curve.AddKey(0, y);
+		y -= slotySize * 4;
+		curve.AddKey(0.3f, y);
+		y -= slotySize * 1.5f;
+		curve.AddKey(0.6f, y);
+		y -= slotySize * 0.75f;
+		curve.AddKey(0.9f, y);
 
-		stopCurve = kr;
+		stopCurve = curve;
               
         // Sets the stop order. Slots 3-5 stop first, then 0-2, then 6-8. Phase two lasts 0.2 +
         // 0.2*stopIndex s, so slot 3 stops after 0.7 s and slot 8 after 2.3 s. Any other slotIndex
@@ -149,7 +149,7 @@ public class FSlotOneCtrl : MonoBehaviour
         // With 10 cells the top cell starts at -90 + 110*8 = 790 and the bottom one at -200.
         float startPos = degree - 2;
 
-        float starty = -sloty + slotySize * (float)startPos;
+        float starty = -sloty + slotySize * startPos;
 
         for (int i = 0; i < slotData.Length; i++)
         {
@@ -295,12 +295,12 @@ public class FSlotOneCtrl : MonoBehaviour
     public void InitSetting()
     {
 		parent.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
-		float dd = -sloty + slotySize * (slotDegree - 2);
+		float starty = -sloty + slotySize * (slotDegree - 2);
         for (int i = 0; i < slotData.Length; i++)
         {
-            slotData[i].startY = dd;
-			slotData[i].slotImg.rectTransform.anchoredPosition = new Vector3 (slotx, dd, 0f);
-            dd -= slotySize;
+            slotData[i].startY = starty;
+			slotData[i].slotImg.rectTransform.anchoredPosition = new Vector3 (slotx, starty, 0f);
+            starty -= slotySize;
         }
         slotSpeed = 0;
 
@@ -387,7 +387,7 @@ public class FSlotOneCtrl : MonoBehaviour
             slotData[i].slotImg.sprite = fruitsImgPack.fruitsImgs[random];
         }
 
-        int ttm = 1;
+        int resultSlot = 1;
 
         // Any other cell showing the result takes slot 1's previous sprite. Index 1 then always
         // holds the result, and the result appears nowhere else in this permutation.
@@ -397,14 +397,14 @@ public class FSlotOneCtrl : MonoBehaviour
             if (a[i] == (int)result)
             {
 
-                slotData[i].slotImg.sprite = slotData[ttm].slotImg.sprite;
+                slotData[i].slotImg.sprite = slotData[resultSlot].slotImg.sprite;
 
             }
 
         }
 
         // The enum value is used directly as the sprite index.
-        slotData[ttm].slotImg.sprite = fruitsImgPack.fruitsImgs[(int)result];
+        slotData[resultSlot].slotImg.sprite = fruitsImgPack.fruitsImgs[(int)result];
 
     }
 
@@ -425,7 +425,7 @@ public class FSlotOneCtrl : MonoBehaviour
             slotData[i].slotImg.sprite = fruitsImgPack.fruitsImgs[random];
         }
 
-        int ttm = 1;
+        int resultSlot = 1;
 
         // The event layout repeats 5, 6 and 7, so every duplicate of the result is replaced here
         // as well.
@@ -435,13 +435,13 @@ public class FSlotOneCtrl : MonoBehaviour
             if (a[i] == (int)result)
             {
 
-                slotData[i].slotImg.sprite = slotData[ttm].slotImg.sprite;
+                slotData[i].slotImg.sprite = slotData[resultSlot].slotImg.sprite;
 
             }
 
         }
 
-        slotData[ttm].slotImg.sprite = fruitsImgPack.fruitsImgs[(int)result];
+        slotData[resultSlot].slotImg.sprite = fruitsImgPack.fruitsImgs[(int)result];
 
     }
 

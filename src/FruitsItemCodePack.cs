@@ -30,7 +30,7 @@ public class FruitsItemCodePack : MonoBehaviour
 	[System.NonSerialized]
 	public ReelData currentReelData = null;
 
-	int testCount;
+	int position;
 	
 	public class ReelScore
 	{
@@ -124,54 +124,54 @@ public class FruitsItemCodePack : MonoBehaviour
 		if(www.error == null)
 		{
 			string[] temp = new string[]{"#"};
-			string[] va = www.text.Split(temp , StringSplitOptions.None);
+			string[] records = www.text.Split(temp , StringSplitOptions.None);
 
 			// The last piece after the final '#' is not parsed. Every record must have at least
 			// ten '^' fields.
-			for(int i=0; i < va.Length - 1;i++)
+			for(int i=0; i < records.Length - 1;i++)
 			{
 				temp = new string[]{"^"};
-				string[] va2 = va[i].Split(temp , StringSplitOptions.None);
+				string[] fields = records[i].Split(temp , StringSplitOptions.None);
 				CodeData cd = new CodeData();
-				cd.itemId = va2[0];
-				cd.item1 = va2[1];
-				foreach(char c in va2[2])
+				cd.itemId = fields[0];
+				cd.item1 = fields[1];
+				foreach(char c in fields[2])
 				{
 					short digit = charToShort(c);
 					if(digit > 0)
 						cd.located1.Add(digit);
 				}
-				cd.item2 = va2[3];
+				cd.item2 = fields[3];
 				
-				foreach(char c in va2[4])
+				foreach(char c in fields[4])
 				{
 					short digit = charToShort(c);
 					if(digit > 0)
 						cd.located2.Add(digit);
 				}
 				
-				foreach(char c in va2[5])
+				foreach(char c in fields[5])
 				{
 					short digit = charToShort(c);
 					if(digit > 0)
 						cd.except.Add(digit);
 				}
 				
-				cd.jumsoo = System.Convert.ToInt32(va2[6]);
+				cd.jumsoo = System.Convert.ToInt32(fields[6]);
 				
 				// Convert.ToInt16 throws on an empty string, so an empty field is mapped to 0
 				// instead.
-				if(va2[7].Length == 0)
+				if(fields[7].Length == 0)
 					cd.gubun = 0;
 				else
-					cd.gubun = System.Convert.ToInt16(va2[7]);
+					cd.gubun = System.Convert.ToInt16(fields[7]);
 				
-				if(va2[8].Length == 0)
+				if(fields[8].Length == 0)
 					cd.eventCt = 0;
 				else
-					cd.eventCt = System.Convert.ToInt16(va2[8]);
+					cd.eventCt = System.Convert.ToInt16(fields[8]);
 				
-				cd.eventGubun = System.Convert.ToInt16(va2[9]);
+				cd.eventGubun = System.Convert.ToInt16(fields[9]);
 
 				codes.Add(cd);
 				returnCode = 1;
@@ -198,7 +198,7 @@ public class FruitsItemCodePack : MonoBehaviour
 		{
 			if(codes[i].itemId == itemkey)
 			{
-				testCount = i;
+				position = i;
 				break;
 			}
 		}
@@ -206,7 +206,7 @@ public class FruitsItemCodePack : MonoBehaviour
 	
 	public void SetPosZero()
 	{
-		testCount = 0;
+		position = 0;
 	}
 	
 	public CodeData FindCode(string itemkey)
@@ -230,7 +230,7 @@ public class FruitsItemCodePack : MonoBehaviour
 		{
 			if(codes[i].itemId == id)
 			{
-				testCount = i;
+				position = i;
 				break;
 			}	
 		}
@@ -239,8 +239,8 @@ public class FruitsItemCodePack : MonoBehaviour
 	public CodeData GetCodeAuto()
 	{
 		// Returns the code at the current position and advances the position.
-		int a = testCount;
-		testCount ++;
+		int a = position;
+		position ++;
 		if(a >= codes.Count)
 		{
 			return null;
@@ -263,10 +263,10 @@ public class FruitsItemCodePack : MonoBehaviour
 
 	public void LoadResource()
 	{
-		StartCoroutine(ILoadResouce());
+		StartCoroutine(ILoadResource());
 	}
 
-	IEnumerator ILoadResouce()
+	IEnumerator ILoadResource()
 	{
 		string[] name = {"LogPark1" , "LogPark2" , "LogPark3"};
 		for(int k=0;k<3;k++)
@@ -289,8 +289,7 @@ public class FruitsItemCodePack : MonoBehaviour
 				// 14 comma fields.
 				for(int j=0;j<9;j++)
 				{
-					int t = System.Convert.ToInt32(hstr[j]);
-					rdata.number[j] = (short)t;
+					rdata.number[j] = (short)System.Convert.ToInt32(hstr[j]);
 				}
 				
 				int score = System.Convert.ToInt32(hstr[9]);
@@ -652,8 +651,8 @@ public class FruitsItemCodePack : MonoBehaviour
 				return null;
 			}
 			
-			int indap = UnityEngine.Random.Range(0,indexs2.Count);
-			int ind = indexs2[indap];
+			int index = UnityEngine.Random.Range(0,indexs2.Count);
+			int ind = indexs2[index];
 			rdata = rscore.reelData[ind];
 		}
 		
@@ -665,7 +664,7 @@ public class FruitsItemCodePack : MonoBehaviour
 	{
 		jumsoo = 0;
 
-		int reelScore = -1;
+		int dataIndex = -1;
 		ReelScore score = null;
 		for(int i=0;i<reelType[(int)type].reelScore.Count;i++)
 		{
@@ -674,19 +673,19 @@ public class FruitsItemCodePack : MonoBehaviour
 			{
 				if(line == rscore.reelData[j].line)
 				{
-					reelScore = j;
+					dataIndex = j;
 					score = rscore;
 					break;
 				}
 					
 			}
-			if(reelScore >= 0)
+			if(dataIndex >= 0)
 				break;
 		}
 
-			// reelScore is the index within the matched score's layout list. jumsoo reports that
+			// dataIndex is the index within the matched score's layout list. jumsoo reports that
 			// group's score.
-			currentReelData = score.reelData[reelScore];
+			currentReelData = score.reelData[dataIndex];
 		jumsoo = score.score;
 			return currentReelData;
 	}
@@ -704,10 +703,10 @@ public class FruitsItemCodePack : MonoBehaviour
 			return null;
 		}
 		
-		int reelScoreCOunt = rscore.reelData.Count;
+		int reelScoreCount = rscore.reelData.Count;
 		// offset is clamped to the last layout of that score. A negative offset is not clamped.
-		if(offset >= reelScoreCOunt)
-			offset = reelScoreCOunt-1;
+		if(offset >= reelScoreCount)
+			offset = reelScoreCount-1;
 		
 		ReelData rdata = rscore.reelData[offset];
 

@@ -96,38 +96,38 @@ public class SpinCodePack : MonoBehaviour
 
 		int index = 0;
 		index = 2;	// 체리3
-        eventCount[(int)index] = eventMaxCount[(int)index] * cherry3;
+        eventCount[index] = eventMaxCount[index] * cherry3;
 
         index = 4;	// 1바
-        eventCount[(int)index] = eventMaxCount[(int)index] * bar1;
+        eventCount[index] = eventMaxCount[index] * bar1;
 
         index = 1;	// 체리2
         int cherry2hit = 0;
         for (int j = 0; j < cherry2; j++)
         {
-            abandonEvent[(int)index] -= 1;
-            if (abandonEvent[(int)index] < 0) abandonEvent[(int)index] = eventAbandonMaxCount[(int)index] - 1;
-            if (abandonEvent[(int)index] == 0)
+            abandonEvent[index] -= 1;
+            if (abandonEvent[index] < 0) abandonEvent[index] = eventAbandonMaxCount[index] - 1;
+            if (abandonEvent[index] == 0)
             {
                 cherry2hit++;
-                eventOn[(int)index] = true;
+                eventOn[index] = true;
             }
         }
-        eventCount[(int)index] = eventMaxCount[(int)index] * cherry2hit;
+        eventCount[index] = eventMaxCount[index] * cherry2hit;
 
         index = 3;	// 벨
         int bellhit = 0;
         for (int j = 0; j < bell; j++)
         {
-            abandonEvent[(int)index] -= 1;
-			if (abandonEvent[(int)index] < 0) abandonEvent[(int)index] = eventAbandonMaxCount[(int)index] - 1;
-			if (abandonEvent[(int)index] == 0)
+            abandonEvent[index] -= 1;
+			if (abandonEvent[index] < 0) abandonEvent[index] = eventAbandonMaxCount[index] - 1;
+			if (abandonEvent[index] == 0)
             {
                 bellhit++;
-                eventOn[(int)index] = true;
+                eventOn[index] = true;
             }
         }
-        eventCount[(int)index] = eventMaxCount[(int)index] * bellhit;
+        eventCount[index] = eventMaxCount[index] * bellhit;
     }
 
     public SpinIndex CheckEventSeq()
@@ -268,22 +268,22 @@ public class SpinCodePack : MonoBehaviour
 	public IEnumerator ReadReelSpinDataCode(int roomID, bool reload)
     {
 		string userid = MyInfo.Instance.userID;
-		string loginurl = "";
+		string url = "";
 		startSpinOn = false;
 		if (reload)
 		{
-			loginurl = string.Format("{0}?room_id={1}&free={2}", WWWLocated.Instance.lotterySpin, roomID, MyInfo.Instance.userType);
+			url = string.Format("{0}?room_id={1}&free={2}", WWWLocated.Instance.lotterySpin, roomID, MyInfo.Instance.userType);
 		}
 		else
 		{
-			loginurl = string.Format("{0}?room_id={1}&user_id={2}", WWWLocated.Instance.roomIn, roomID, userid);
+			url = string.Format("{0}?room_id={1}&user_id={2}", WWWLocated.Instance.roomIn, roomID, userid);
 			startSpinOn = true;
 			startSpin = 0;
 		}
 
-		Debug.Log(loginurl);
+		Debug.Log(url);
 
-		WWW www = new WWW(loginurl);
+		WWW www = new WWW(url);
 		yield return www;
 
 		if (reload)
@@ -485,9 +485,9 @@ public class SpinCodePack : MonoBehaviour
 	public IEnumerator Status()
 	{
 		if (GameInfo.Instance.roomID < 0) yield break;
-		string loginurl = string.Format("{0}?room_id={1}&user_id={2}", WWWLocated.Instance.status, GameInfo.Instance.roomID, MyInfo.Instance.userID);
-		Debug.Log(loginurl);
-		WWW www = new WWW(loginurl);
+		string statusUrl = string.Format("{0}?room_id={1}&user_id={2}", WWWLocated.Instance.status, GameInfo.Instance.roomID, MyInfo.Instance.userID);
+		Debug.Log(statusUrl);
+		WWW www = new WWW(statusUrl);
 		yield return www;
 		if (www.error == null)
 		{
