@@ -159,12 +159,12 @@ public class LobbyCharge : MonoBehaviour
 
     IEnumerator GoCharge()
     {
-        string login_url = "";
-        login_url = string.Format("{0}?user_id={1}&point={2}&name={3}",
+        string url = "";
+        url = string.Format("{0}?user_id={1}&point={2}&name={3}",
             WWWLocated.Instance.charge, MyInfo.Instance.userID, WWW.EscapeURL(moneyText), WWW.EscapeURL(nameText));
-        Debug.Log(login_url);
+        Debug.Log(url);
 
-        WWW www = new WWW(login_url);
+        WWW www = new WWW(url);
         yield return www;
         if (www.error == null)
         {
@@ -191,11 +191,11 @@ public class LobbyCharge : MonoBehaviour
 
     IEnumerator PointChange()
     {
-        string login_url = "";
-		login_url = string.Format("{0}?user_id={1}&point={2}", WWWLocated.Instance.requestChange, MyInfo.Instance.userID, WWW.EscapeURL(changeText));
-		Debug.Log(login_url);
+        string url = "";
+		url = string.Format("{0}?user_id={1}&point={2}", WWWLocated.Instance.requestChange, MyInfo.Instance.userID, WWW.EscapeURL(changeText));
+		Debug.Log(url);
 
-        WWW www = new WWW(login_url);
+        WWW www = new WWW(url);
         yield return www;
         if (www.error == null)
         {
@@ -259,8 +259,8 @@ public class LobbyCharge : MonoBehaviour
 
 	IEnumerator ReadBank()
 	{
-		string login_url = string.Format("{0}?user_id={1}", WWWLocated.Instance.requestBank, MyInfo.Instance.userID);
-		WWW www = new WWW(login_url);
+		string url = string.Format("{0}?user_id={1}", WWWLocated.Instance.requestBank, MyInfo.Instance.userID);
+		WWW www = new WWW(url);
 		yield return www;
 
 		Debug.Log("Login:" + www.text);

@@ -98,12 +98,12 @@ public class LobbyChargeListDlg : BaseWinDialog
 
 	IEnumerator IDelete(string number)
 	{
-		string login_url = string.Format("{0}?user_id={1}&del={2}", 
+		string url = string.Format("{0}?user_id={1}&del={2}", 
 			WWWLocated.Instance.chargeList,
 			MyInfo.Instance.userID,
 			number);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 
 		ReadList();
@@ -111,11 +111,11 @@ public class LobbyChargeListDlg : BaseWinDialog
 
 	IEnumerator IReadList()
 	{
-		string login_url = string.Format("{0}?user_id={1}", 
+		string url = string.Format("{0}?user_id={1}", 
 			WWWLocated.Instance.chargeList, 
 			MyInfo.Instance.userID);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 
 		chargeItem.Clear();

@@ -71,12 +71,12 @@ public class LobbyLogin : TCPPacket
 
 	private IEnumerator IGetInfoIP()
 	{
-		string login_url = string.Format("{0}", 
+		string url = string.Format("{0}", 
 			                   WWWLocated.Instance.getIP);
 		
-		WWW www = new WWW(login_url);
+		WWW www = new WWW(url);
 		yield return www;
-		Debug.Log("IP:" + login_url);
+		Debug.Log("IP:" + url);
 		if (www.error == null) {
 			myIP = www.text;
 			int type = 0;
@@ -134,8 +134,8 @@ public class LobbyLogin : TCPPacket
 			type = 1;
 		}
 		deviceID = MyInfo.Instance.deviceID;
-		string login_url = string.Format("{0}?user_id={1}&user_pwd={2}&type_gu={3}&device_key={4}&version_code={5}", WWWLocated.Instance.login, id, pass, type, deviceID, versionCode);
-		WWW www = new WWW(login_url);
+		string url = string.Format("{0}?user_id={1}&user_pwd={2}&type_gu={3}&device_key={4}&version_code={5}", WWWLocated.Instance.login, id, pass, type, deviceID, versionCode);
+		WWW www = new WWW(url);
 		yield return www;
 		Debug.Log("Login:" + www.text);
 		// 0 : 아이디 ,1 : 패스워드 불량
@@ -223,10 +223,10 @@ public class LobbyLogin : TCPPacket
 
 	IEnumerator ReadGameInfo()
 	{
-		string login_url = string.Format("{0}", 
+		string url = string.Format("{0}", 
 		                                 WWWLocated.Instance.getSetting);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 		if (www.error == null) {
 			catokIDText.text = www.text;

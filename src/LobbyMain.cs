@@ -185,11 +185,11 @@ public class LobbyMain : TCPPacket
 
 	IEnumerator NextCheckLevel(string name)
 	{
-		string login_url = string.Format("{0}?user_id={1}", 
+		string url = string.Format("{0}?user_id={1}", 
 			WWWLocated.Instance.roomPre,
 			MyInfo.Instance.userID);
 
-		WWW www = new WWW(login_url);
+		WWW www = new WWW(url);
 		yield return www;
 		if (www.error == null && www.text == "5") {
 			alertDlg.WindowOpen();
@@ -203,11 +203,11 @@ public class LobbyMain : TCPPacket
 	IEnumerator ReadChargeMoneyStatus()
 	{
 		if (MyInfo.Instance.userID.Length == 0) yield break;
-		string login_url = string.Format("{0}?user_id={1}", 
+		string url = string.Format("{0}?user_id={1}", 
 			WWWLocated.Instance.requestCharge,
 			MyInfo.Instance.userID);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 		if (www.error == null) {
 			Debug.Log("Charge:" + www.text);

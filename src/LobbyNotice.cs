@@ -98,9 +98,9 @@ using UnityEngine.EventSystems;
 
 	IEnumerator ReadNotice()
 	{
-		string login_url = string.Format("{0}",WWWLocated.Instance.noticeList);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		string url = string.Format("{0}",WWWLocated.Instance.noticeList);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 			
 		if (www.error == null)
@@ -134,9 +134,9 @@ using UnityEngine.EventSystems;
 	
 	IEnumerator ReadNoticeText(string code)
 	{
-		string login_url = string.Format("{0}?seqn={1}",WWWLocated.Instance.noticeText,code);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		string url = string.Format("{0}?seqn={1}",WWWLocated.Instance.noticeText,code);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 			
 		if (www.error == null)

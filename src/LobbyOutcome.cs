@@ -117,16 +117,16 @@ public class LobbyOutcome : MonoBehaviour {
 	
 	IEnumerator GoOutcome(int point)
 	{
-		string login_url = string.Empty;
+		string url = string.Empty;
 		
-		login_url = string.Format("{0}?user_id={1}&point={2}&bank={3}&account={4}&name={5}&pass={6}",WWWLocated.Instance.outcome, 
+		url = string.Format("{0}?user_id={1}&point={2}&bank={3}&account={4}&name={5}&pass={6}",WWWLocated.Instance.outcome, 
 			WWW.EscapeURL(MyInfo.Instance.userID),point, 
 			WWW.EscapeURL(bankStr),numberStr, 
 			WWW.EscapeURL(nameStr),WWW.EscapeURL(passStr));
 			
 		
 		Debug.Log(WWWLocated.Instance.outcome);
-		WWW www = new WWW(login_url);
+		WWW www = new WWW(url);
 		yield return www;
 		if(www.error == null)
 		{
@@ -168,11 +168,11 @@ public class LobbyOutcome : MonoBehaviour {
 		int nstr = MyInfo.Instance.GetMoney()+MyInfo.Instance.GetBonus()+1234;
 		string wstr = MD5HashFunc(nstr.ToString());
 			
-		string login_url=string.Empty;
+		string url=string.Empty;
 		
-		login_url = string.Format("{0}?save=true&user_id={1}&money={2}&gift={3}&armho={4}",WWWLocated.Instance.saveGift, MyInfo.Instance.userID,MyInfo.Instance.GetMoney(),MyInfo.Instance.GetBonus(),wstr);
-	    Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		url = string.Format("{0}?save=true&user_id={1}&money={2}&gift={3}&armho={4}",WWWLocated.Instance.saveGift, MyInfo.Instance.userID,MyInfo.Instance.GetMoney(),MyInfo.Instance.GetBonus(),wstr);
+	    Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 		
 	}
@@ -180,8 +180,8 @@ public class LobbyOutcome : MonoBehaviour {
 	IEnumerator ReadBank()
 		{
 			
-			string login_url=string.Format("{0}?user_id={1}",WWWLocated.Instance.requestBank, MyInfo.Instance.userID);
-			WWW www = new WWW(login_url);
+			string url=string.Format("{0}?user_id={1}",WWWLocated.Instance.requestBank, MyInfo.Instance.userID);
+			WWW www = new WWW(url);
 			yield return www;
 			Debug.Log("Login:"+www.text);
 			

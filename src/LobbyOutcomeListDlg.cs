@@ -106,10 +106,10 @@ public class LobbyOutcomeListDlg : BaseWinDialog {
 	
 	IEnumerator IDelete(string number)
 	{
-		string login_url=string.Format("{0}?user_id={1}&del={2}",WWWLocated.Instance.outcomeList, 
+		string url=string.Format("{0}?user_id={1}&del={2}",WWWLocated.Instance.outcomeList, 
 			MyInfo.Instance.userID,number);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 		
 		ReadList();
@@ -118,9 +118,9 @@ public class LobbyOutcomeListDlg : BaseWinDialog {
 	IEnumerator IReadList()
 	{
 		
-		string login_url=string.Format("{0}?user_id={1}",WWWLocated.Instance.outcomeList, MyInfo.Instance.userID);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		string url=string.Format("{0}?user_id={1}",WWWLocated.Instance.outcomeList, MyInfo.Instance.userID);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 		
 		chargeItem.Clear();

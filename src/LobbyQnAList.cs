@@ -222,16 +222,16 @@ public class LobbyQnAList : MonoBehaviour {
 	
 	IEnumerator QnAWrite(string tstr, string nstr)
 	{
-		string login_url = string.Empty;
+		string url = string.Empty;
 		
-		login_url = string.Format("{0}?user_id={1}&subject={2}&contents={3}",WWWLocated.Instance.qnaWrite, 
+		url = string.Format("{0}?user_id={1}&subject={2}&contents={3}",WWWLocated.Instance.qnaWrite, 
 			MyInfo.Instance.userID,
 			WWW.EscapeURL(tstr), 
 			WWW.EscapeURL(nstr));
 			
 		
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 		if(www.error == null)
 		{
@@ -283,9 +283,9 @@ public class LobbyQnAList : MonoBehaviour {
 	
 	IEnumerator ReadQnA()
 	{
-		string login_url = string.Format("{0}?user_id={1}&page={2}",WWWLocated.Instance.qnaList,MyInfo.Instance.userID, page);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		string url = string.Format("{0}?user_id={1}&page={2}",WWWLocated.Instance.qnaList,MyInfo.Instance.userID, page);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 			
 		if (www.error == null)
@@ -320,9 +320,9 @@ public class LobbyQnAList : MonoBehaviour {
 	IEnumerator ReadQnAStatus()
 	{
 		//status진행중 or 완료
-		string login_url = string.Format("{0}?user_id={1}",WWWLocated.Instance.qnaListStatus,MyInfo.Instance.userID);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		string url = string.Format("{0}?user_id={1}",WWWLocated.Instance.qnaListStatus,MyInfo.Instance.userID);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 			
 		if (www.error == null)
@@ -345,9 +345,9 @@ public class LobbyQnAList : MonoBehaviour {
 		string[] va2 = name.Split(temp2, System.StringSplitOptions.None);
 		int inum = System.Convert.ToInt32(va2[1]);
 		
-		string login_url = string.Format("{0}?user_id={1}&page={2}&del={3}",WWWLocated.Instance.qnaList,MyInfo.Instance.userID, page,inum);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		string url = string.Format("{0}?user_id={1}&page={2}&del={3}",WWWLocated.Instance.qnaList,MyInfo.Instance.userID, page,inum);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 		
 		PagePre();

@@ -82,11 +82,11 @@ public class LobbyQnAWrite : MonoBehaviour {
 
 	IEnumerator QnAWrite()
 	{
-		string login_url = string.Empty;
-		login_url = string.Format("{0}?user_id={1}&subject={2}&contents={3}",
+		string writeUrl = string.Empty;
+		writeUrl = string.Format("{0}?user_id={1}&subject={2}&contents={3}",
 			WWWLocated.Instance.qnaWrite, MyInfo.Instance.userID, WWW.EscapeURL(titleStr), WWW.EscapeURL(contStr));
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		Debug.Log(writeUrl);
+		WWW www = new WWW(writeUrl);
 		yield return www;
 		string errorStr = string.Empty;
 		if(www.error == null){

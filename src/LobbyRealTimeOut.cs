@@ -46,9 +46,9 @@ public class LobbyRealTimeOut : MonoBehaviour
 
 	IEnumerator IReadList()
 	{
-		string login_url = string.Format("{0}", WWWLocated.Instance.returnAllList);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		string url = string.Format("{0}", WWWLocated.Instance.returnAllList);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 		for (int i = 0; i < objList.Count; i++) {
 			DestroyImmediate(objList[i]);

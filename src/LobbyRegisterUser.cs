@@ -146,10 +146,10 @@ public class LobbyRegisterUser : MonoBehaviour {
 
 	IEnumerator IGetInfoIP()
 	{
-		string login_url = string.Format("{0}", WWWLocated.Instance.getIP);
-		WWW www = new WWW(login_url);
+		string url = string.Format("{0}", WWWLocated.Instance.getIP);
+		WWW www = new WWW(url);
 		yield return www;
-		Debug.Log("IP:" + login_url);
+		Debug.Log("IP:" + url);
 		if(www.error == null){
 			myIP = www.text;
 			Debug.Log("IP:" + myIP);
@@ -267,10 +267,10 @@ public class LobbyRegisterUser : MonoBehaviour {
 		string bankname = WWW.EscapeURL(bankStr);
 		string bname = WWW.EscapeURL(depositStr);
 
-		string login_url = string.Format("{0}?REMOTE_ADDR={1}&device_name={2}&nickname={3}&device_id={4}&password1={5}&ck2={6}&phone={7}&code={8}&password2={9}&bname={10}&bank={11}&account={12}",
+		string url = string.Format("{0}?REMOTE_ADDR={1}&device_name={2}&nickname={3}&device_id={4}&password1={5}&ck2={6}&phone={7}&code={8}&password2={9}&bname={10}&bank={11}&account={12}",
 			WWWLocated.Instance.registerUser, WWW.EscapeURL(myIP), nick, nick, WWW.EscapeURL(idStr), WWW.EscapeURL(passStr), MD5HashFunc(myIP+"SALT_PLACEHOLDER"), WWW.EscapeURL(phoneStr),
 			WWW.EscapeURL(codeStr), WWW.EscapeURL(hPassStr), bname, bankname, WWW.EscapeURL(accountStr));
-		WWW www = new WWW(login_url);
+		WWW www = new WWW(url);
 		yield return www;
 		if(www.error == null){
 			Debug.Log(www.text);

@@ -366,11 +366,11 @@ public class LobbyRoom : TCPPacket {
 
 		readCoroutine = true;
 
-		string login_url = string.Format ("{0}?user_id={1}&vip={2}", WWWLocated.Instance.roomInfo, MyInfo.Instance.userID, VIP);
+		string url = string.Format ("{0}?user_id={1}&vip={2}", WWWLocated.Instance.roomInfo, MyInfo.Instance.userID, VIP);
 
-		Debug.Log (login_url);
+		Debug.Log (url);
 
-		WWW www = new WWW (login_url);
+		WWW www = new WWW (url);
 		yield return www;
 		Debug.Log (www.text);
 

@@ -128,15 +128,15 @@ public class LobbyRoomLotteryDlg : BaseWinDialog {
 			yield break;
 		}
 			
-		string login_url = string.Empty;
+		string url = string.Empty;
 		if (gameType == 0)
-			login_url = string.Format ("{0}?room_id={1}", WWWLocated.Instance.roomLotteryInfo, roomID);
+			url = string.Format ("{0}?room_id={1}", WWWLocated.Instance.roomLotteryInfo, roomID);
 		if (gameType == 1)
-			login_url = string.Format ("{0}?room_id={1}", WWWLocated.Instance.roomLotteryInfo37, roomID);
+			url = string.Format ("{0}?room_id={1}", WWWLocated.Instance.roomLotteryInfo37, roomID);
 
-		Debug.Log (login_url);
+		Debug.Log (url);
 
-		WWW www = new WWW (login_url);
+		WWW www = new WWW (url);
 		yield return www;
 
 		if (www.error == null) {

@@ -420,9 +420,9 @@ public class STLobbyRoom : TCPPacket
 		}
 
 		readCoroutine = true;
-		string login_url = string.Format("{0}?user_id={1}&room_div={2}", WWWLocated.Instance.roomInfo37, MyInfo.Instance.userID, GameInfo.Instance.roomDiv);
-		Debug.Log(login_url);
-		WWW www = new WWW(login_url);
+		string url = string.Format("{0}?user_id={1}&room_div={2}", WWWLocated.Instance.roomInfo37, MyInfo.Instance.userID, GameInfo.Instance.roomDiv);
+		Debug.Log(url);
+		WWW www = new WWW(url);
 		yield return www;
 		
 		Debug.Log(www.text);
