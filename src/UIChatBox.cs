@@ -127,9 +127,9 @@ public class UIChatBox : TCPPacket {
   /// </summary>
   IEnumerator GetMessenger()
   {
-    string chat_url = string.Format("{0}?lastId={1}", WWWLocated.Instance.chatting, WWW.EscapeURL(lastId));
-    Debug.Log(chat_url);
-    WWW www = new WWW(chat_url);
+    string url = string.Format("{0}?lastId={1}", WWWLocated.Instance.chatting, WWW.EscapeURL(lastId));
+    Debug.Log(url);
+    WWW www = new WWW(url);
     yield return (www);
     if (www.error == null)
     {
